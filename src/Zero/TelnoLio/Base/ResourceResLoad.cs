@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+using System;
+using Zero.TelnoLio.Base;
+using Object = UnityEngine.Object;
+
+namespace Zero.TelnoLio.Base
+{
+    /// <summary>
+    /// 从 resources 来读取资源
+    /// </summary>
+    public class ResourceResLoad : BasicResLoad
+    {
+
+        public ResourceResLoad()
+        {
+            _curBRLType = BaseResLoadType.BRLT_ResourceLoad;
+        }
+
+        protected override IEnumerator DoLoadInner(string resPath, Delegate onLoadedDelegate)
+        {
+            // The path goes through ResManagerConfig.GetRealPath before Resources.LoadAsync; a
+            // null asset is still handed on to the callback.
+            string realPath = ResManagerConfig.GetRealPath(resPath);
+            ResourceRequest request = Resources.LoadAsync(realPath);
+            yield return request;
+            Object obj = request.asset;
+            CallOnLoadedDelegate(obj, onLoadedDelegate);
+        }
+    }
+}

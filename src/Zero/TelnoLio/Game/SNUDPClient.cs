@@ -1,0 +1,7 @@
+namespace Zero.TelnoLio.Game
+{
+    public class SNUDPClient
+    {
+        
+    }
+}

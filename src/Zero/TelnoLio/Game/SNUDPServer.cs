@@ -1,0 +1,11 @@
+using Zero.TelnoLio.Base;
+using System.Security;
+using System.Security.Cryptography;
+
+namespace Zero.TelnoLio.Game
+{
+    public class SNUDPServer
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Zero.TelnoLio.Core;
+
+namespace Zero.TelnoLio.UI {
+    public class GameLoadingEvent {
+        /// <summary>
+        /// Event name used as a key; the value only needs to be unique among event names.
+        /// </summary>
+        public static readonly string TaskProgUpdated = "GameLoadingEvent.TaskProgUpdated";
+    }
+}
