@@ -7,6 +7,7 @@ namespace MMO.NickUI
     {
 
         public const int resNum = 2;//特效数量
+        public const int idxName = 0, idxRealm = 1, idxTitle = 2, idxTitleIcon = 3, idxEffect = 4, idxTeamIcon = 5, idxCloud = 6;
 
         public static float[] time = new float[] { 0.4f, 1, 0.3f, };
 

@@ -3,8 +3,6 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Zero.TelnoLio.Common;
-using Zero.TelnoLio.Defines;
 using Zero.TelnoLio.Game;
 using Zero.TelnoLio.UI;
 using Zero.TelnoLio.Utils;

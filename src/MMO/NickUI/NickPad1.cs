@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zero.TelnoLio.Game;
 using MMO.SC;
-using MMO.RO;
 using System;
 
 namespace MMO.NickUI {

@@ -1,4 +1,3 @@
-using MMO.Game.SC;
 using UnityEngine;
 using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;

@@ -1,5 +1,4 @@
 using Zero.TelnoLio;
-using Zero.TelnoLio.Assets;
 using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;
 using Zero.TelnoLio.Utils;

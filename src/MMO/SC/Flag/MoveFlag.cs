@@ -1,4 +1,3 @@
-using Zero.TelnoLio.Scene;
 using UnityEngine;
 
 using System;

@@ -341,7 +341,7 @@ namespace Zero.TelnoLio.Base
         }
         private sealed class AccessTimeComparer : System.Collections.IComparer
         {
-            public int Compare(Object x, Object y)
+            public int Compare(object x, object y)
             {
                 FileInfo fx = x as FileInfo;
                 FileInfo fy = y as FileInfo;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Zero.Plugins.Extend;
-using ZeroEngine;
 
 namespace Zero.TelnoLio.Game
 {

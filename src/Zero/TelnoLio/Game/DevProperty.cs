@@ -1,6 +1,5 @@
 using System;
 using Zero.Plugins.Base;
-using Zero.Plugins.Push.Payload;
 using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;
 

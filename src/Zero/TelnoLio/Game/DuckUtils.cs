@@ -32,7 +32,7 @@ namespace Zero.TelnoLio.Game
             return false;
         }
 
-        public static Animator FindAnim(Transform tr)
+        public static Animator FindAnim(this Transform tr)
         {
             Animator anim;
             _FindAnim(tr, out anim);
@@ -61,7 +61,7 @@ namespace Zero.TelnoLio.Game
         /// <summary>
         /// A renderer on the root itself wins before the named search.
         /// </summary>
-        public static Renderer FindRender(Transform tr)
+        public static Renderer FindRender(this Transform tr)
         {
             Renderer render = tr.GetComponent<Renderer>();
             if (render != null) return render;

@@ -3,9 +3,6 @@ using UnityEngine;
 using XLua;
 using Zero.TelnoLio.Game;
 using Zero.Plugins.Utils;
-using ZeroEngine;
-using Zero.Plugins.Push;
-using Zero.Plugins.Push.Payload;
 using Zero.Plugins.Base;
 
 namespace Zero.TelnoLio.Game

@@ -1,4 +1,3 @@
-using Zero.TelnoLio.LoaderFramework;
 using UnityEngine;
 
 namespace Zero.TelnoLio.Game

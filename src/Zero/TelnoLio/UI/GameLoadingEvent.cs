@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zero.TelnoLio.Core;
 
 namespace Zero.TelnoLio.UI {
     public class GameLoadingEvent {

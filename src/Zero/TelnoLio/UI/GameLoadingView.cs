@@ -4,12 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Zero.TelnoLio.Utils;
-using Zero.TelnoLio.LSLib.LS;
-using Zero.TelnoLio.Res;
 using Zero.TelnoLio.Base;
-using Zero.TelnoLio.AssetLoader;
-using Zero.TelnoLio.AssetLoader.BundleLoader;
-using Zero.TelnoLio.AssetLoader.ResDownloader;
 
 namespace Zero.TelnoLio.UI
 {

@@ -49,7 +49,7 @@ namespace Zero.TelnoLio.Utils
         /// <param name="successCallback">加载成功的回调</param>
         /// <param name="failCallBack">失败的回调</param>
         /// <param name="cancelCallback">取消的回调</param>
-        public LoadGoItem(string path, Action<UnityEngine.Object> successCallback, Action failCallBack, Action cancelCallback)
+        public LoadGoItem(string path, Action<UnityEngine.Object> successCallback, Action failCallBack = null, Action cancelCallback = null)
         {
             _success = successCallback;
             _fail = failCallBack;

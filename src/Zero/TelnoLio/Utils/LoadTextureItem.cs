@@ -9,7 +9,7 @@ namespace Zero.TelnoLio.Utils
     /// </summary>
     public class LoadTextureItem : LoadGoItem
     {
-        public LoadTextureItem(string path, Action<UnityEngine.Object> successCallback, Action failCallBack, Action cancelCallback)
+        public LoadTextureItem(string path, Action<UnityEngine.Object> successCallback, Action failCallBack = null, Action cancelCallback = null)
             : base(path, successCallback, failCallBack, cancelCallback)
         {
         }
