@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 using XLua;
+using RealStatePtr = System.IntPtr;
+using LuaAPI = XLua.LuaDLL.Lua;
 
 namespace XLua.CSObjectWrap {
     public class ZeroZeroEngineGameDuckLoadMgrWrap {

@@ -1,0 +1,155 @@
+// Stands in for xLua's reflection access: members of types without a wrapper, reached by name from Lua.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LuaAPI = XLua.LuaDLL.Lua;
+
+namespace XLua
+{
+    public partial class ObjectTranslator
+    {
+        const BindingFlags Instance = BindingFlags.Public | BindingFlags.Instance;
+        const BindingFlags Static = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+        static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
+
+        /// <summary>The raw C# helpers the bootstrap chunk of LuaEnv wraps.</summary>
+        internal Dictionary<string, LuaDLL.lua_CSFunction> Helpers()
+        {
+            return new Dictionary<string, LuaDLL.lua_CSFunction>
+            {
+                ["gc"] = Release,
+                ["eq"] = L => { LuaAPI.lua_pushboolean(L, Equals(FastGetCSObj(L, 1), FastGetCSObj(L, 2))); return 1; },
+                ["tostring"] = L => { LuaAPI.lua_pushstring(L, FastGetCSObj(L, 1)?.ToString() ?? "null"); return 1; },
+                ["get"] = L => Member(L, FastGetCSObj(L, 1), Instance),
+                ["set"] = L => SetMember(L, FastGetCSObj(L, 1), Instance),
+                ["sget"] = L => Member(L, null, Static),
+                ["sset"] = L => SetMember(L, null, Static),
+                ["new"] = L => { var t = (Type)FastGetCSObj(L, 1); return Call(L, t.GetConstructors(), 2, null, t.FullName); },
+                ["type"] = FindType,
+                ["search"] = L => env.Search(L),
+            };
+        }
+
+        int FindType(IntPtr L)
+        {
+            string name = LuaAPI.lua_tostring(L, 1);
+            Type t;
+            lock (typesByName)
+            {
+                if (!typesByName.TryGetValue(name, out t))
+                {
+                    t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+                    if (t != null)
+                        typesByName[name] = t;
+                }
+            }
+            if (t == null)
+                return 0;
+            PushClass(L, t);
+            return 1;
+        }
+
+        /// <summary>
+        /// o[k] (or a class's static k when o is null; the class table passes its Type at slot 1):
+        /// a method gives a function and true (to be cached), a property or field its value, a
+        /// nested type its class table, an integer key on a list its element.
+        /// </summary>
+        int Member(IntPtr L, object o, BindingFlags flags)
+        {
+            Type t = o == null ? (Type)FastGetCSObj(L, 1) : o.GetType();
+            if (o is IList list && LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
+            {
+                Push(L, list[LuaAPI.xlua_tointeger(L, 2)]);
+                return 1;
+            }
+            string name = LuaAPI.lua_tostring(L, 2);
+            MethodBase[] methods = t.GetMethods(flags).Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
+            if (methods.Length > 0)
+            {
+                bool isStatic = o == null;
+                PushFunction(L, L2 => Call(L2, methods, isStatic ? 1 : 2, isStatic ? null : FastGetCSObj(L2, 1), t.FullName + "." + name));
+                LuaAPI.lua_pushboolean(L, true);
+                return 2;
+            }
+            PropertyInfo p = t.GetProperties(flags).FirstOrDefault(x => x.Name == name && x.GetIndexParameters().Length == 0);
+            FieldInfo f = t.GetField(name, flags);
+            Type nested = o == null ? t.GetNestedType(name) : null;
+            if (p != null)
+                Push(L, p.GetValue(o));
+            else if (f != null)
+                Push(L, f.GetValue(o));
+            else if (nested != null)
+                PushClass(L, nested);
+            else
+                return 0;
+            return 1;
+        }
+
+        int SetMember(IntPtr L, object o, BindingFlags flags)
+        {
+            Type t = o == null ? (Type)FastGetCSObj(L, 1) : o.GetType();
+            string name = LuaAPI.lua_tostring(L, 2);
+            PropertyInfo p = t.GetProperties(flags).FirstOrDefault(x => x.Name == name && x.CanWrite);
+            FieldInfo f = t.GetField(name, flags);
+            if (p != null)
+                p.SetValue(o, Arg(L, 3, p.PropertyType));
+            else if (f != null && !f.IsLiteral && !f.IsInitOnly)
+                f.SetValue(o, Arg(L, 3, f.FieldType));
+            else
+                return LuaAPI.luaL_error(L, t.FullName + " has no writable member " + name);
+            return 0;
+        }
+
+        object Arg(IntPtr L, int idx, Type t)
+        {
+            if (!Assignable(L, idx, t))
+                throw new ArgumentException("a Lua " + LuaAPI.lua_type(L, idx) + " does not convert to " + t);
+            return GetObject(L, idx, t);
+        }
+
+        /// <summary>
+        /// Calls the first candidate whose parameters take the Lua arguments from slot first on
+        /// (trailing optional parameters may be left out); pushes its result.
+        /// </summary>
+        int Call(IntPtr L, MethodBase[] candidates, int first, object target, string name)
+        {
+            int n = LuaAPI.lua_gettop(L) - first + 1;
+            foreach (var m in candidates)
+            {
+                var ps = m.GetParameters();
+                if (ps.Length < n || (ps.Length > n && !ps[n].IsOptional))
+                    continue;
+                bool fits = true;
+                for (int i = 0; i < n && fits; i++)
+                    fits = Assignable(L, first + i, ps[i].ParameterType);
+                if (!fits)
+                    continue;
+                var args = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                    args[i] = i < n ? GetObject(L, first + i, ps[i].ParameterType) : ps[i].DefaultValue;
+                object ret;
+                try
+                {
+                    ret = m is ConstructorInfo c ? c.Invoke(args) : m.Invoke(target, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return LuaAPI.luaL_error(L, "c# exception:" + e.InnerException);
+                }
+                if (m is MethodInfo mi && mi.ReturnType == typeof(void))
+                    return 0;
+                Push(L, ret);
+                return 1;
+            }
+            var type = first == 2 && target == null ? (Type)FastGetCSObj(L, 1) : null;
+            if (n == 0 && type != null && type.IsValueType)
+            {
+                Push(L, Activator.CreateInstance(type));
+                return 1;
+            }
+            return LuaAPI.luaL_error(L, "invalid arguments to " + name);
+        }
+    }
+}
