@@ -23,7 +23,7 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2
     }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
+    public partial class YieldInstruction
     {
         // Stand-in hook: a coroutine that yielded this resumes at the first frame where it is true.
         internal virtual bool StandInDone { get { return true; } }

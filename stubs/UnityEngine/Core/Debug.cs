@@ -13,7 +13,7 @@ namespace UnityEngine
         Exception = 4
     }
 
-    public static class Debug
+    public static partial class Debug
     {
         [ThreadStatic] static bool s_InCallback;
 

@@ -155,10 +155,12 @@ namespace UnityEngine
             }
         }
 
+        // Repeated: OnDestroy handlers may make new objects (a singleton getter, say).
         static void DestroyAll()
         {
-            foreach (GameObject root in GameObject.s_Roots.ToArray())
-                root.DestroyNow();
+            for (int i = 0; i < 3 && GameObject.s_Roots.Count > 0; i++)
+                foreach (GameObject root in GameObject.s_Roots.ToArray())
+                    root.DestroyNow();
         }
 
         static void ProcessDestroys()

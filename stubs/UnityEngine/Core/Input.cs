@@ -37,7 +37,7 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    public static class Input
+    public static partial class Input
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
@@ -62,7 +62,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
 
         public static Vector3 acceleration { get; private set; }

@@ -29,7 +29,7 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public static class Screen
+    public static partial class Screen
     {
         static Screen() { Reset(); }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
         Default = 7
     }
 
-    public static class SystemInfo
+    public static partial class SystemInfo
     {
         static string ReadLine(string path, string prefix)
         {

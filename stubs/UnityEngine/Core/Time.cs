@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace UnityEngine
 {
-    public static class Time
+    public static partial class Time
     {
         static Stopwatch s_Clock = Stopwatch.StartNew();
         // Stand-in: the scene part sets this to Time.time when a level loads.

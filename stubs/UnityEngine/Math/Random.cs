@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Random (Range; the int form excludes max, as Unity's).
 namespace UnityEngine
 {
-    public static class Random
+    public static partial class Random
     {
         public static float Range(float min, float max)
         {

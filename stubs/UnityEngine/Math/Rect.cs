@@ -21,7 +21,6 @@ namespace UnityEngine
         public float height { get { return m_Height; } set { m_Height = value; } }
         public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } set { m_XMin = value.x; m_YMin = value.y; } }
         public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
-        public Vector2 center { get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); } }
         public float xMin { get { return Math.Min(m_XMin, m_XMin + m_Width); } }
         public float xMax { get { return Math.Max(m_XMin, m_XMin + m_Width); } }
         public float yMin { get { return Math.Min(m_YMin, m_YMin + m_Height); } }
