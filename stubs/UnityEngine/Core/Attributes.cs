@@ -1,5 +1,4 @@
-// Stand-in for the Unity attributes the code applies (SerializeField, HideInInspector, Tooltip,
-// RequireComponent, CreateAssetMenu); only RequireComponent and SerializeField change behaviour.
+// Stand-in for the Unity attributes the code applies (SerializeField, HideInInspector, Tooltip, RequireComponent, CreateAssetMenu).
 using System;
 
 namespace UnityEngine

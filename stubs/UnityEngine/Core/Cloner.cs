@@ -1,5 +1,4 @@
-// Stand-in for Unity's Object.Instantiate: a GameObject hierarchy is deep-cloned with all components and their
-// serialized fields; references into the cloned hierarchy are remapped to the clones.
+// Stand-in for Unity's Object.Instantiate: deep clone of a GameObject hierarchy, references inside it remapped to the clones.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Stand-in for Unity's coroutine types (YieldInstruction, Coroutine, WaitFor*, CustomYieldInstruction,
-// AsyncOperation) and the scheduler that resumes coroutines inside EngineLoop.Step.
+// Stand-in for Unity's coroutines: YieldInstruction, Coroutine, WaitFor*, CustomYieldInstruction, AsyncOperation and their scheduler.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in only (no Unity counterpart): the frame loop a host program or a test steps, and the lifecycle
-// bookkeeping behind GameObject/Component (Awake, OnEnable, Start, Update..., OnDisable, OnDestroy).
+// Stand-in only (no Unity counterpart): the frame loop a host or a test steps, and the lifecycle messages behind GameObject/Component.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -67,7 +66,7 @@ namespace UnityEngine
         public static void Reset()
         {
             DestroyAll();
-            s_PendingDestroy.Clear();
+            DropPendingDestroys();
             s_Receivers.Clear();
             s_StartQueue.Clear();
             s_Coroutines.Clear();
@@ -90,7 +89,7 @@ namespace UnityEngine
         {
             Broadcast(m => m.OnApplicationQuit, null, false);
             DestroyAll();
-            s_PendingDestroy.Clear();
+            DropPendingDestroys();
         }
 
         public static void SendApplicationFocus(bool hasFocus)
@@ -161,6 +160,13 @@ namespace UnityEngine
             for (int i = 0; i < 3 && GameObject.s_Roots.Count > 0; i++)
                 foreach (GameObject root in GameObject.s_Roots.ToArray())
                     root.DestroyNow();
+        }
+
+        static void DropPendingDestroys()
+        {
+            foreach (Object o in s_PendingDestroy)
+                o.m_DestroyQueued = false;
+            s_PendingDestroy.Clear();
         }
 
         static void ProcessDestroys()

@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, KeyCode, Touch and TouchPhase: state the host or a test sets
-// through the Set* methods. Key and button presses and touches last one frame (until Step ends).
+// Stand-in for Unity's UnityEngine.Input, KeyCode, Touch and TouchPhase: state set through the Set* methods; presses and touches last one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine

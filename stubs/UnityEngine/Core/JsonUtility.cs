@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.JsonUtility: public and [SerializeField] fields by Unity's rules; engine structs
-// as objects of their fields (Vector3 {"x","y","z"}, Matrix4x4 "e00".."e33"); Object references as {"instanceID":n}.
+// Stand-in for Unity's UnityEngine.JsonUtility (Unity's field rules; Vector3 as {"x","y","z"}, Matrix4x4 as "e00".."e33", Objects as {"instanceID":n}).
 using System;
 using System.Collections;
 using System.IO;

@@ -1,5 +1,5 @@
-// Stand-in only (no Unity counterpart): the text form of prefabs and scene contents, a JSON description of a
-// GameObject hierarchy:
+// Stand-in only (no Unity counterpart): the text form of prefabs and scene contents.
+// Format: a JSON description of a GameObject hierarchy:
 //   {"name":"Root", "active":true, "layer":0, "tag":"Untagged",
 //    "components":[{"type":"RectTransform", "fields":{"sizeDelta":{"x":100,"y":20}, "anchoredPosition":{"x":0,"y":5}}},
 //                  {"type":"Zero.TelnoLio.UI.HeadTexture", "fields":{"icon":"@path:Icon", "speed":2.5}}],

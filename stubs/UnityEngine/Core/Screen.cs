@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.Screen, SleepTimeout, ScreenOrientation and DeviceOrientation: plain state
-// (SetResolution sets the size; SetDpi is the stand-in setter for dpi).
+// Stand-in for Unity's UnityEngine.Screen, SleepTimeout, ScreenOrientation and DeviceOrientation (plain state; SetDpi is stand-in only).
 namespace UnityEngine
 {
     public enum ScreenOrientation

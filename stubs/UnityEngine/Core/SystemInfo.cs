@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.SystemInfo (read from this machine; no GPU, every format supported),
-// with the TextureFormat and RenderTextureFormat members the code names.
+// Stand-in for Unity's UnityEngine.SystemInfo (this machine; no GPU; every format supported) and the TextureFormat/RenderTextureFormat it takes.
 using System;
 using System.IO;
 using System.Linq;
