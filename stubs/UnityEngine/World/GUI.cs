@@ -1,0 +1,26 @@
+// Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState) as the FPS overlay calls it: nothing is drawn
+// and no input reaches it, so a toggle keeps the value it is given.
+namespace UnityEngine
+{
+    public class GUIStyleState
+    {
+        public Texture2D background { get; set; }
+        public Color textColor { get; set; }
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public int fontSize { get; set; }
+    }
+
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+
+        public static void Box(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
+    }
+}
