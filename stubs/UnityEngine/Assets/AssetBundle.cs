@@ -119,7 +119,7 @@ namespace UnityEngine
             {
                 if (e.IsScene)
                     continue;
-                bool named = string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase) || e.Path == name;
+                bool named = string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(e.Path, name, StringComparison.OrdinalIgnoreCase);
                 if (!named && !e.Path.EndsWith(".atlas", StringComparison.OrdinalIgnoreCase))
                     continue;
                 foreach (Object o in Load(e))

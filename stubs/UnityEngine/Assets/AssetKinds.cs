@@ -1,5 +1,5 @@
-// Stand-in only (no Unity counterpart): reads one asset file (a bundle entry or a Resources file) as the kind its
-// extension names; the kinds and their formats are listed at the top of AssetBundle.cs.
+// Stand-in only (no Unity counterpart): reads one asset file (bundle entry or Resources file) as its kind.
+// The kinds, by file extension, and their formats are listed at the top of AssetBundle.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Resources and ResourceRequest: empty unless the host names a folder (SetFolder) whose files,
-// read as the asset kinds of AssetBundle.cs, play the part of the game's Resources folders.
+// Stand-in for Unity's Resources and ResourceRequest: empty unless the host names a folder (SetFolder).
+// That folder's files, read as the asset kinds of AssetBundle.cs, play the part of the game's Resources folders.
 using System;
 using System.IO;
 

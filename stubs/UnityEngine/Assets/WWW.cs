@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: file:// and http(s):// URLs read for real on a background task; yielded, it waits until done.
-// Errors read as Unity's: "404 Not Found" (the status line), "Cannot connect to destination host",
+// Errors read as Unity's: the status code and reason ("404 Not Found"), "Cannot connect to destination host",
 // "Couldn't open file <path>", "<url> is not a valid URL" (a plain path or another scheme).
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Animator, RuntimeAnimatorController, AnimationClip, AnimatorStateInfo and the legacy Animation:
-// state machines as described in .controller files (AssetBundle.cs), run by time; no poses are computed.
+// Stand-in for Unity's Animator, RuntimeAnimatorController, AnimationClip, AnimatorStateInfo and legacy Animation.
+// State machines as described in .controller files (AssetBundle.cs), run by time; no poses are computed.
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,6 +1,6 @@
-// Stand-in for Unity's Camera, CameraClearFlags, DepthTextureMode and Graphics: real view and projection math (OpenGL
-// conventions, as Unity's matrices); no pixels are drawn, but each frame OnRenderImage(source, destination) is sent to
-// the enabled cameras' objects, so image effects run their passes.
+// Stand-in for Unity's Camera, CameraClearFlags, DepthTextureMode and Graphics: real projection math, no pixels drawn.
+// The matrices follow Unity's (OpenGL) conventions. Each frame OnRenderImage(source, destination) is sent to the
+// enabled cameras' objects, so image effects run their passes.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState) as the FPS overlay calls it: nothing is drawn
-// and no input reaches it, so a toggle keeps the value it is given.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState) as the FPS overlay calls it: draws nothing.
+// No input reaches it, so a toggle keeps the value it is given.
 namespace UnityEngine
 {
     public class GUIStyleState

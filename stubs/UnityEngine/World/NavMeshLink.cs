@@ -1,5 +1,5 @@
-// Stand-in for the NavMeshLink component of Unity's NavMeshComponents package (not the engine; namespace UnityEngine.AI):
-// while enabled it adds its link at its transform's position and rotation.
+// Stand-in for the NavMeshLink component of Unity's NavMeshComponents package (not the engine; UnityEngine.AI).
+// While enabled it adds its link at its transform's position and rotation.
 namespace UnityEngine.AI
 {
     public class NavMeshLink : MonoBehaviour

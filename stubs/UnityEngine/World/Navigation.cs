@@ -1,6 +1,6 @@
-// Stand-in for Unity's navigation (UnityEngine.AI: NavMesh, NavMeshData, NavMeshPath, NavMeshHit, NavMeshObstacle, links):
-// the added data's boxes (its "areas") are the walkable surface, carving obstacles cut holes in it, and paths are straight
-// lines. Areas 0-2 are Unity's built-in "Walkable", "Not Walkable" and "Jump"; NavMesh.SetAreaName names the others.
+// Stand-in for Unity's navigation (UnityEngine.AI): NavMesh, NavMeshData, NavMeshPath, NavMeshHit, NavMeshObstacle, links.
+// The added data's boxes (its "areas") are the walkable surface, carving obstacles cut holes in it, and paths are
+// straight lines. Areas 0-2 are Unity's built-in "Walkable", "Not Walkable" and "Jump"; NavMesh.SetAreaName names others.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,6 @@
-// Stand-in for Unity's Physics ray casts, RaycastHit and the collider kinds: analytic ray tests in world space against the
-// enabled colliders of active scene objects (a mesh collider by its mesh's bounds). No rigid bodies, no simulation.
+// Stand-in for Unity's Physics ray casts, RaycastHit and the collider kinds: analytic ray tests, no simulation.
+// Rays are tested in world space against the enabled colliders of active scene objects (a mesh collider by its mesh's
+// bounds). There are no rigid bodies.
 using System;
 using System.Collections.Generic;
 

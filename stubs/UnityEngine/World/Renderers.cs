@@ -1,5 +1,5 @@
-// Stand-in for Unity's Renderer kinds, MeshFilter, Mesh, ParticleSystem, LightmapSettings and the rendering enums the
-// code names: materials, sorting and lightmap values are kept; bounds follow the mesh and the transform; nothing is drawn.
+// Stand-in for Unity's Renderer kinds, MeshFilter, Mesh, ParticleSystem, LightmapSettings and rendering enums.
+// Materials, sorting and lightmap values are kept; bounds follow the mesh and the transform; nothing is drawn.
 using System;
 
 namespace UnityEngine

@@ -1,6 +1,6 @@
-// Stand-in for Unity's scene management (UnityEngine.SceneManagement: SceneManager, Scene, LoadSceneMode): scenes come
-// from .scene entries of loaded asset bundles (AssetBundle.cs) and load at the next frame; the start scene is "Main".
-// New GameObjects join the active scene; DontDestroyOnLoad objects belong to none and survive every unload.
+// Stand-in for Unity's scene management (UnityEngine.SceneManagement: SceneManager, Scene, LoadSceneMode).
+// Scenes come from .scene entries of loaded asset bundles (AssetBundle.cs) and load at the next frame; the start scene
+// is "Main". New GameObjects join the active scene; DontDestroyOnLoad objects belong to none and survive every unload.
 using System;
 using System.Collections.Generic;
 
