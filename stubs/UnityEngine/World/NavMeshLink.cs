@@ -12,7 +12,7 @@ namespace UnityEngine.AI
         [SerializeField] bool m_Bidirectional = true;
         [SerializeField] int m_Area;
 
-        NavMeshLinkInstance m_Instance;
+        [System.NonSerialized] NavMeshLinkInstance m_Instance;
 
         public int agentTypeID { get { return m_AgentTypeID; } set { m_AgentTypeID = value; } }
         public Vector3 startPoint { get { return m_StartPoint; } set { m_StartPoint = value; } }

@@ -20,7 +20,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return Data?.Name; } }
         public string path { get { return Data?.Path; } }
-        public int buildIndex { get { return Data != null ? Data.BuildIndex : -1; } }
         public bool isLoaded { get { return Data != null && Data.Loaded; } }
 
         public bool IsValid() { return Data != null; }
@@ -45,7 +44,6 @@ namespace UnityEngine.SceneManagement
             public int Handle;
             public string Name;
             public string Path;
-            public int BuildIndex = -1;
             public bool Loaded;
         }
 
@@ -61,7 +59,7 @@ namespace UnityEngine.SceneManagement
         static void Reset()
         {
             s_Scenes.Clear();
-            s_Scenes.Add(new Data { Handle = 1, Name = "Main", Path = "Assets/Main.unity", BuildIndex = 0, Loaded = true });
+            s_Scenes.Add(new Data { Handle = 1, Name = "Main", Path = "Assets/Main.unity", Loaded = true });
             s_NextHandle = 2;
             GameObject.s_NewObjectScene = 1;
         }
