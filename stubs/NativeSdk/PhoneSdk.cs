@@ -42,6 +42,9 @@ namespace NativeSdk
                 case "UtilsManager.getRotationSetting":
                     return autoRotate ? "true" : "false";
                 case "UtilsManager.getVersionName":
+                    // The app's version name: the one the host gave the app, else the program's own.
+                    if (!string.IsNullOrEmpty(Application.version))
+                        return Application.version;
                     Version v = (Assembly.GetEntryAssembly() ?? typeof(PhoneSdk).Assembly).GetName().Version;
                     return string.Format("{0}.{1}.{2}", v.Major, v.Minor, Math.Max(v.Build, 0));
                 case "UtilsManager.getWifiInfo":
