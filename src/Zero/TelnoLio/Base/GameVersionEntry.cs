@@ -270,7 +270,7 @@ namespace Zero.TelnoLio.Base
 
         public GameUpdatePkgVerEntry Clone() { return new GameUpdatePkgVerEntry(_filePath, _version, _byteSize); }
 
-        public override string ToVersionStr() { return string.Format("#{0},{1},{2}", _filePath, _version, _byteSize); }
+        public override string ToVersionStr() { return string.Format("#{0},{1},{2},0", _filePath, _version, _byteSize); }
 
         static public GameUpdatePkgVerEntry CreateFromStr(string str)
         {
