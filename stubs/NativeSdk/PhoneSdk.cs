@@ -83,20 +83,7 @@ namespace NativeSdk
         public static bool SendMessage(string method, string arg)
         {
             GameObject go = string.IsNullOrEmpty(callbackObjectName) ? null : GameObject.Find(callbackObjectName);
-            if (go == null)
-                return false;
-            bool received = false;
-            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-            {
-                MethodInfo mi = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
-                    null, new Type[] { typeof(string) }, null);
-                if (mi != null)
-                {
-                    mi.Invoke(mb, new object[] { arg });
-                    received = true;
-                }
-            }
-            return received;
+            return EngineLoop.SendMessage(go, method, arg) > 0;
         }
 
         private static int ReadConfirmButton()
@@ -119,7 +106,9 @@ namespace NativeSdk
             NetworkInterface link = GetLink();
             if (link == null)
                 return ":0:0";
-            long speed = Math.Max(link.Speed, 0) / 1000000;
+            long speed = link.Speed / 1000000;
+            if (speed < 0 || speed > int.MaxValue)
+                speed = 0; // not reported
             int strength = 0;
             if (File.Exists("/proc/net/wireless"))
             {
