@@ -59,7 +59,7 @@ namespace NativeSdk
                     Application.Quit();
                     return "0";
                 case "touxiangManager.GetSaveImgDir":
-                    string dir = Path.Combine(Path.GetTempPath(), "NativeSdk", "touxiang") + "/";
+                    string dir = Application.temporaryCachePath + "/touxiang/";
                     Directory.CreateDirectory(dir);
                     return dir;
                 default:
