@@ -1,16 +1,25 @@
 using System.IO;
+using System.IO.Compression;
 using System.Runtime.CompilerServices;
+using System.Text;
+using MMO;
 using MMO.Game.PathFinder;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.UI;
+using Zero.Plugins.Base;
+using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
     // Test data for the world jobs (path finding, maps, plates, units, Duck loading): the project's layer and
-    // navigation-area names, a map of two walkable halves with a safe corner, link and minimap bytes.
+    // navigation-area names, the scene objects UMain's modules find and a host ticking them, bundles of maps and models.
     internal static class WorldData
     {
+        // Each Start gives a new number: resource paths of a test end with it (ResManager's pool outlives the engine reset).
+        public static int N;
+
         static readonly string[] Layers = { "Map", "AdditiveScene", "UIModel", "Role", "Walkable", "Not Walkable", "Flyable", "Ex1", "Ex2", "NoCamera", "T4M" };
 
         // The game reads layer and area numbers once (LayerType, AreaType): name them before any test runs.
@@ -31,7 +40,39 @@ namespace Game.Tests
                 LayerMask.SetLayerName(8 + i, Layers[i]);
         }
 
-        static string V(float x, float y, float z) { return "{\"x\":" + x + ",\"y\":" + y + ",\"z\":" + z + "}"; }
+        // A fresh engine with empty version lists (every bundle read from StreamingAssets), the main camera,
+        // URoot/UICamera and URoot/Canvas/NickLayer, and a host ticking the modules as UMain does.
+        public static WorldHost Start()
+        {
+            TestEnv.Fresh();
+            NameLayers();
+            N++;
+            PathFinder.Instance.ClearGraphData();
+            GameVersionMgr.Release();
+            GameVersionMgr.Instance.InitLocalVersion("");
+            GameVersionMgr.Instance.InitLoadVersion("");
+            GameVersionMgr.Instance.MarkLoadDone();
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            Transform root = new GameObject("URoot").transform;
+            new GameObject("UICamera", typeof(Camera)).transform.SetParent(root);
+            Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler)).transform;
+            canvas.SetParent(root);
+            new GameObject("NickLayer", typeof(RectTransform)).transform.SetParent(canvas);
+            return new GameObject("UMain").AddComponent<WorldHost>();
+        }
+
+        // Writes the bundle StreamingAssets/<path>.assetbundle; an entry's content is text or bytes.
+        public static void Bundle(string path, params (string entry, object content)[] entries)
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, path + ".assetbundle");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+                foreach (var (entry, content) in entries)
+                    using (Stream w = zip.CreateEntry(entry).Open())
+                        w.Write(content as byte[] ?? Encoding.UTF8.GetBytes((string)content));
+        }
+
+        static string V(float x, float y, float z) { return System.FormattableString.Invariant($"{{\"x\":{x},\"y\":{y},\"z\":{z}}}"); }
 
         static string Box(float cx, float sx, int area)
         {
@@ -61,6 +102,28 @@ namespace Game.Tests
             return go;
         }
 
+        // A map's bundles under MMO/Map/<name><N>: the scene (an "Obstacles" root holding "door" at (-5,0,0), the walkable
+        // ground), its NavMeshData, link bytes and minimap bytes written from a camera 30 above the origin looking down.
+        public static MapData Map(string name)
+        {
+            name += N;
+            string dir = "MMO/Map/" + name;
+            Bundle(dir, (name + ".scene", "[{\"name\":\"Obstacles\",\"children\":[{\"name\":\"door\",\"components\":[{\"type\":\"Transform\","
+                + "\"fields\":{\"localPosition\":" + V(-5, 0, 0) + "}},{\"type\":\"NavMeshObstacle\",\"fields\":{\"shape\":\"Box\",\"carving\":true}}]}]},"
+                + "{\"name\":\"Ground\",\"layer\":12,\"components\":[{\"type\":\"BoxCollider\",\"fields\":{\"center\":" + V(0, -0.5f, 0)
+                + ",\"size\":" + V(20, 1, 20) + "}}]}]"));
+            Bundle(dir + "_nav", (name + "_nav.navmesh", NavMeshJson));
+            Bundle(dir + "_link", (name + "_link.bytes", Links((new Vector3(-2, 0, 0), new Vector3(2, 0, 0), true))));
+            Camera cam = new GameObject("MinimapCamera").AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 30, 0);
+            cam.transform.eulerAngles = new Vector3(90, 0, 0);
+            MemoryStream ms = new MemoryStream();
+            new BinaryWriter(ms).Write(MinimapJson.ToJson(cam));
+            Object.DestroyImmediate(cam.gameObject);
+            Bundle(dir + "_mini", (name + "_mini.bytes", ms.ToArray()));
+            return new MapData { MapPath = dir, NavMeshPath = dir + "_nav", NavMeshLinkPath = dir + "_link", MinimapPath = dir + "_mini", AfterLoadActive = true };
+        }
+
         // Link bytes as the map tools write them: Int32 count, then one NavMeshLinkJson string each.
         public static byte[] Links(params (Vector3 start, Vector3 end, bool both)[] links)
         {
@@ -71,6 +134,20 @@ namespace Game.Tests
                 w.Write("{\"startPoint\":" + V(s.x, s.y, s.z) + ",\"endPoint\":" + V(e.x, e.y, e.z) + ",\"bidirectional\":" + (both ? "true" : "false")
                     + ",\"positon\":" + V(0, 0, 0) + ",\"rotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}}");
             return ms.ToArray();
+        }
+    }
+
+    // Ticks the game's modules as UMain does: BaseModule (resources, time), CameraModule, DuckModule.
+    internal sealed class WorldHost : AppBase
+    {
+        protected override void AwakeProc()
+        {
+            UMainData.keepme = new GameObject("keepme");
+            foreach (CAppModule m in new CAppModule[] { new BaseModule(), new CameraModule(), new DuckModule() })
+            {
+                m.Init();
+                AddModule(m, true, false, false);
+            }
         }
     }
 }
