@@ -1,46 +1,9 @@
-using MMO;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
-using Zero.Plugins.Base;
-using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // The scene objects the Player builds for UMain's modules (URoot/Canvas with NickLayer, URoot/UICamera, a tagged main
-    // camera, an event system, the kept object), then an app object that inits the given modules and ticks them each
-    // frame, as UMain adds them.
-    internal class ModuleHost : AppBase
-    {
-        private static CAppModule[] s_Modules;
-
-        public static void Start(params CAppModule[] modules)
-        {
-            TestEnv.Fresh();
-            Transform root = new GameObject("URoot").transform;
-            GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
-            canvas.transform.SetParent(root, false);
-            new GameObject("NickLayer", typeof(RectTransform)).transform.SetParent(canvas.transform, false);
-            new GameObject("UICamera", typeof(Camera)).transform.SetParent(root, false);
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            new GameObject("EventSystem", typeof(EventSystem));
-            UMainData.keepme = new GameObject("keepme");
-            s_Modules = modules;
-            new GameObject("UMain", typeof(ModuleHost));
-        }
-
-        protected override void AwakeProc()
-        {
-            foreach (CAppModule module in s_Modules)
-            {
-                module.Init();
-                AddModule(module, true, false, false);
-            }
-        }
-    }
-
     // Job 23: the camera rig, added by CameraModule and ticked each frame.
     public class CameraTests
     {
@@ -49,7 +12,7 @@ namespace Game.Tests
 
         private GameCameraManager Start()
         {
-            ModuleHost.Start(new CameraModule());
+            WorldData.Start();
             _hero = new GameObject("Hero").transform;
             GameCameraManager gcm = GameCameraManager.Instance;
             gcm.SetParam(new Vector3(0, 1, -1), 10f, 45f, 0f, 0f, 40f);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using MMO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Zero.TelnoLio.Utils;
@@ -21,7 +21,7 @@ namespace Game.Tests
             _start = f => _log.Add("start " + S((_last = f).startPosition));
             _touch = f => _log.Add("touch " + S(f.deltaPosition));
             _end = f => _log.Add("end " + S(f.nowPosition));
-            ModuleHost.Start(new CameraModule(), new DuckModule());
+            WorldData.Start();
             EasyDuck.Instance.AddOnStart(_start);
             EasyDuck.Instance.AddOnTouch(_touch);
             EasyDuck.Instance.AddOnEnd(_end);
@@ -82,8 +82,11 @@ namespace Game.Tests
         public void ATouchOverBlockingUiIsMarkedAndNotGivenToTheStick()
         {
             Stick(DuckStick.StickType.Static);
+            GameObject canvas = GameObject.Find("URoot/Canvas");
+            canvas.AddComponent<GraphicRaycaster>();
+            new GameObject("EventSystem", typeof(EventSystem));
             GameObject button = new GameObject("Button", typeof(Image));
-            button.transform.SetParent(GameObject.Find("URoot/Canvas").transform, false);
+            button.transform.SetParent(canvas.transform, false);
             EngineLoop.Step();
             Frame((640, 360, TouchPhase.Began));
             Assert.True(_last.onGUI);

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Zero.TelnoLio.Game;
+
+namespace Game.Tests
+{
+    // Job 27: post effects on the main camera as Lua sets them, with shaders from ShaderManager (J10).
+    public class PostFxTests : IDisposable
+    {
+        // The start chain's shader step: the AllShader bundle (variants) and the shader list.
+        public PostFxTests()
+        {
+            WorldData.Start();
+            string dir = Application.streamingAssetsPath + "/Zero/Shader/";
+            TestEnv.Bundle(dir + "AllShader.assetbundle", ("CurShaderVariants.shadervariants", ""));
+            string list = "";
+            foreach (string s in new[] { "PostGray", "RadialBlur", "MobileBloom", "Twist", "Diffuse" })
+                list += (list == "" ? "" : ",") + "\"@asset:" + s + "\"";
+            TestEnv.Bundle(dir + "ShaderList.assetbundle",
+                ("ShaderList.prefab", "{\"name\":\"ShaderList\",\"components\":[{\"type\":\"AssetList\",\"fields\":{\"list\":[" + list + "]}}]}"),
+                ("PostGray.shader", "X7/Post/PostGray"), ("RadialBlur.shader", "X7/Post/RadialBlur"),
+                ("MobileBloom.shader", "X7/Post/MobileBloom"), ("Twist.shader", "X7/Post/Twist"), ("Diffuse.shader", "X1/Diffuse"));
+            bool loaded = false;
+            ShaderManager.Instance.Init(() => loaded = true);
+            TestEnv.Until(() => loaded);
+        }
+
+        public void Dispose()
+        {
+            PostFXUtils.DestroyInstance();
+            ShaderManager.Instance.Destroy();
+        }
+
+        private static Material Fx()
+        {
+            object fx = Camera.main.GetComponent<PostFXUtils>();
+            return (Material)typeof(PostFXUtils).GetField("_material", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx);
+        }
+
+        [Fact]
+        public void GrayStateDrawsWithTheGrayShaderOnTheMainCamera()
+        {
+            PostFXUtils.SetGrayState(0.6f, 2f);
+            EngineLoop.Step();
+            Assert.True(Camera.main.GetComponent<PostFXUtils>().enabled);
+            Assert.Equal("X7/Post/PostGray", Fx().shader.name);
+            Assert.Equal(0.6f, Fx().GetFloat("_Amount"));
+            Assert.Equal(2f, Fx().GetFloat("_GrayTimes"));
+        }
+
+        [Fact]
+        public void EachStateSetsItsMaterialAndOffClearsIt()
+        {
+            PostFXUtils.SetRadialBlurState(new Vector3(0.5f, 0.5f, 0), 0.3f);
+            EngineLoop.Step();
+            Assert.Equal(new Vector4(0.5f, 0.5f, 0, 0), Fx().GetVector("_CenterPos"));
+            Assert.Equal(512, Fx().GetTexture("_MainTex").width);
+            PostFXUtils.SetBloomState(0.5f, 0.25f, 0f, 4, 1f, 1);
+            EngineLoop.Step();
+            Assert.Equal("X7/Post/MobileBloom", Fx().shader.name);
+            Assert.Equal(new Vector4(0.0625f, 1f, 0f, 0.5f), Fx().GetVector("_Parameter"));
+            Assert.Equal(Screen.width / 4, Fx().GetTexture("_Bloom").width);
+            EngineLoop.Step(10f);
+            PostFXUtils.SetTwistState(new Vector4(0.5f, 0.5f, 0.2f, 0), 2f, 1f);
+            Assert.Equal(Time.timeSinceLevelLoad + 1f, Fx().GetFloat("_TimeOffset"));
+            PostFXUtils.SetOffState();
+            Assert.False(Camera.main.GetComponent<PostFXUtils>().enabled);
+            Assert.Null(Fx());
+            PostFXUtils.DestroyInstance();
+            Assert.Null(Camera.main.GetComponent<PostFXUtils>());
+        }
+
+        [Fact]
+        public void FindShaderTriesTheListThenShaderFindThenTheDefault()
+        {
+            string warned = "";
+            Application.logMessageReceived += (m, s, t) => warned += m;
+            Assert.Equal("X7/Post/Twist", ShaderManager.Instance.FindShader("X7/Post/Twist").name);
+            Assert.Equal("", warned);
+            string other = TestEnv.Bundle(Application.streamingAssetsPath + "/other.assetbundle", ("Outline.shader", "X7/Outline"));
+            AssetBundle.LoadFromFile(other).LoadAsset<Shader>("Outline.shader");
+            Assert.Equal("X7/Outline", ShaderManager.Instance.FindShader("X7/Outline").name);
+            Assert.Contains("X7/Outline", warned);
+            Assert.Equal("X1/Diffuse", ShaderManager.Instance.FindShader("X7/Missing").name);
+        }
+    }
+}
