@@ -1,0 +1,3 @@
+X1/Diffuse
+_MainTex
+_Color

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MMO;
+using UnityEngine;
+using UnityEngine.UI;
+using XLua;
+using Xunit;
+using Zero.Plugins.Common;
+using Zero.Plugins.Utils;
+using Zero.TelnoLio.Base;
+using Zero.TelnoLio.Game;
+using Zero.TelnoLio.UI;
+
+namespace Game.Tests
+{
+    // Jobs 1, 4 and 29: the game's start as the Player runs it (its scene, the built StreamingAssets), stepped here.
+    public class StartTests
+    {
+        private static readonly List<string> Logs = new List<string>();
+
+        // A fresh engine on the built-in data, the Player's scene, frames until Lua StartGame has run.
+        private static void StartGame(Action<float> eachFrame = null)
+        {
+            TestEnv.Fresh();
+            Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+            Application.SetVersion("2.3.4");
+            DriverConfig.isCheckUpdate = false;
+            USpriteMgr.Instance.Destroy();
+            Logs.Clear();
+            Application.logMessageReceived += (message, stack, type) => Logs.Add(message);
+            Player.Program.BuildScene();
+            TestEnv.Until(() =>
+            {
+                eachFrame?.Invoke(GameLoadingView.Instance.progress);
+                return Logs.Contains("[Lua] game started");
+            });
+        }
+
+        private static T LuaGame<T>(string key)
+        {
+            return LuaModule.CurEnvGlobal().Get<LuaTable>("game").Get<T>(key);
+        }
+
+        private static string ViewText(string path)
+        {
+            return GameLoadingView.Instance.viewTransform.Find(path).GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void Job1_TheChainRunsEveryStageToLuaStartGame()
+        {
+            StartGame();
+            Assert.Equal("Loading the game", GameTPHelper.I18NGetContent("GameNotice"));
+            Assert.Equal("#version,1,0,0\n", File.ReadAllText(FileUtils.resRoot + "/ZeroThemePark/mmo/GameVersion_local.txt"));
+            Assert.NotNull(UIResLoadMgr.Instance.font);
+            Assert.Same(GameObject.Find("URoot/Canvas/TopLayer").transform, GameLoadingView.Instance.viewTransform.parent);
+            Assert.Equal(new[] { "Zero/Font/FZY4JW" }, ResManager.Instance.resDepender.GetResDepList("Zero/UI/Module/FirstLoad/UFirstLoadView"));
+            Assert.Equal("X1/Diffuse", ShaderManager.Instance.FindShader("X1/Diffuse").name);
+            Assert.NotNull(UIResLoadMgr.Instance.GetAtlasRes("Zero/UI/Atlas/Icon_PreSprite"));
+            Assert.True(LuaGame<bool>("started"));
+            Assert.False(GameLoadingView.Instance.gameObject.activeSelf);
+            Assert.DoesNotContain(Logs, l => l.Contains("failed") || l.Contains("error"));
+        }
+
+        [Fact]
+        public void Job29_TheLoadingViewAdvancesThroughTheStageWeightsAndShowsTheVersion()
+        {
+            List<float> seen = new List<float>();
+            StartGame(seen.Add);
+            seen.RemoveRange(0, seen.IndexOf(0f)); // the view is a singleton: an earlier start's value until the stages are set
+            for (int i = 1; i < seen.Count; i++)
+                Assert.True(seen[i] >= seen[i - 1]);
+            Assert.Contains(seen, p => Math.Abs(p - 0.1f) < 1e-4f);
+            Assert.Contains(seen, p => Math.Abs(p - 0.2f) < 1e-4f);
+            Assert.Equal(0.1f + 0.1f + 0.6f + 0.2f * 0.99f, GameLoadingView.Instance.progress, 4);
+            Assert.Equal("Starting 100%", ViewText("SldLoading/Text"));
+            Assert.Equal("Loading the game", ViewText("NoticePanel/Text"));
+            Assert.Equal("2.3.4.0", ViewText("TextVersion"));
+        }
+
+        [Fact]
+        public void Job4_FramesDriveModulesAndLuaUntilEscapeEndsTheRun()
+        {
+            StartGame();
+            int updates = LuaGame<int>("updates"), lateUpdates = LuaGame<int>("lateUpdates");
+            EngineLoop.Step(0.05f);
+            EngineLoop.Step(0.05f);
+            Assert.Equal(updates + 2, LuaGame<int>("updates"));
+            Assert.Equal(lateUpdates + 2, LuaGame<int>("lateUpdates"));
+            Assert.True(LuaGame<int>("fixedUpdates") > 0);
+            Assert.Equal(0.05f, TimeHelper.curDeltaTime);
+            EngineLoop.SendApplicationFocus(false);
+            EngineLoop.SendApplicationPause(true);
+            Assert.False(LuaGame<bool>("focus"));
+            Assert.True(LuaGame<bool>("paused"));
+
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Step();
+            Assert.True(EngineLoop.QuitRequested);
+            EngineLoop.Shutdown();
+            Assert.Equal(new[] { "[Lua] exit", "[Lua] game destroyed" }, Logs.FindAll(l => l.StartsWith("[Lua] ") && l != "[Lua] game started"));
+            Assert.Null(LuaModule.CurEnvGlobal());
+        }
+
+        [Fact]
+        public void AMissingLuaEntryLogsAndTearsTheModuleDownInsteadOfCrashing()
+        {
+            TestEnv.Fresh();
+            LuaFileManager.Instance.RemoveAllLuaBytes();
+            Logs.Clear();
+            Application.logMessageReceived += (message, stack, type) => Logs.Add(message);
+            LuaModule lua = new LuaModule();
+            lua.Init();
+            lua.Update();
+            lua.LateUpdate();
+            lua.StartGame();
+            Assert.Null(LuaModule.CurEnvGlobal());
+            Assert.Contains(Logs, l => l.Contains("Lua Init failed"));
+            Assert.Contains(Logs, l => l.Contains("StartGame failed"));
+        }
+    }
+}
