@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState) as the FPS overlay calls it: draws nothing.
-// No input reaches it, so a toggle keeps the value it is given.
+// A toggle flips when the left mouse button goes down inside it that frame (GUI rects count y from the top).
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -21,6 +21,10 @@ namespace UnityEngine
 
         public static void Box(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
-        public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
+        public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
+        {
+            Vector3 mouse = Input.mousePosition;
+            return Input.GetMouseButtonDown(0) && position.Contains(new Vector2(mouse.x, Screen.height - mouse.y)) ? !value : value;
+        }
     }
 }
