@@ -22,7 +22,8 @@ namespace Game.Tests
 
         static readonly string[] Layers = { "Map", "AdditiveScene", "UIModel", "Role", "Walkable", "Not Walkable", "Flyable", "Ex1", "Ex2", "NoCamera", "T4M" };
 
-        // The game reads layer and area numbers once (LayerType, AreaType): name them before any test runs.
+        // The game reads layer and area numbers once (LayerType, AreaType): name them before any test runs. String id 0
+        // means "nothing" to Duck loading: Lua's first registered string is a placeholder.
         [ModuleInitializer]
         internal static void Names()
         {
@@ -31,6 +32,8 @@ namespace Game.Tests
             NavMesh.SetAreaName(4, "Flyable");
             RuntimeHelpers.RunClassConstructor(typeof(LayerType).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(AreaType).TypeHandle);
+            if (Zero.TelnoLio.Utils.StrForCS.GetAllStr().Length == 0)
+                Zero.TelnoLio.Utils.StrForCS.AddStr("");
         }
 
         // EngineLoop.Reset forgets the layer names: the tag manager's names again, Map = 8 ... T4M = 18.
@@ -70,6 +73,15 @@ namespace Game.Tests
                 foreach (var (entry, content) in entries)
                     using (Stream w = zip.CreateEntry(entry).Open())
                         w.Write(content as byte[] ?? Encoding.UTF8.GetBytes((string)content));
+        }
+
+        // A bundle at <path><N> whose main asset is the prefab (PrefabFormat JSON), its path registered as Lua does; gives the id.
+        public static int Prefab(string path, string json, params (string entry, object content)[] more)
+        {
+            path += N;
+            string name = Path.GetFileName(path);
+            Bundle(path, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Prepend(more, (name + ".prefab", json))));
+            return Zero.TelnoLio.Utils.StrForCS.AddStr(path);
         }
 
         static string V(float x, float y, float z) { return System.FormattableString.Invariant($"{{\"x\":{x},\"y\":{y},\"z\":{z}}}"); }

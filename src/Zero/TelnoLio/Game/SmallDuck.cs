@@ -39,6 +39,7 @@ namespace Zero.TelnoLio.Game
 
         public void OK()
         {
+            _duckResult.Combine();
             _callback(_duckResult.ob);
         }
 
