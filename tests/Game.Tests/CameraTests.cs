@@ -49,6 +49,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StatesPlaceTheCameraFromCasterAndTarget()
+        {
+            GameCameraManager gcm = Start();
+            Transform foe = new GameObject("Foe").transform;
+            foe.position = new Vector3(0, 0, 10);
+            gcm.SetTarget(foe, true);
+            gcm.SetCameraState(CameraState.聚焦模式);
+            Steps(Frame);
+            Near(new Vector3(0, 1, -1).normalized * 10f, gcm.transform.position);
+            Near((foe.position - gcm.transform.position).normalized, gcm.transform.forward);
+            _hero.rotation = Quaternion.Euler(0, 90, 0);
+            gcm.SetCameraState(CameraState.肩扛模式);
+            Steps(Frame);
+            Near(new Vector3(-1, 1, 0).normalized * 10f, gcm.transform.position);
+            Near(Vector3.right, gcm.transform.forward);
+            gcm.SetCameraState(CameraState.锁定模式);
+            Steps(Frame);
+            Near((foe.position - gcm.transform.position).normalized, gcm.transform.forward);
+        }
+
+        [Fact]
         public void TimedMovesEaseAndCallBackOnceAtTheirEnd()
         {
             GameCameraManager gcm = Start();

@@ -50,10 +50,12 @@ namespace Game.Tests
             EngineLoop.Step();
         }
 
-        // The stick's root: screen centre (640, 360) for an overlay canvas on the default 1280x720 screen.
+        // The stick's root, a UI node at the centre of the screen (640, 360 on the default 1280x720).
         private DuckStick Stick(DuckStick.StickType type)
         {
-            _stick = DuckStick.AddDuckStick(type, new GameObject("Hock", typeof(RectTransform)).transform,
+            Transform hock = new GameObject("Hock", typeof(RectTransform)).transform;
+            hock.SetParent(GameObject.Find("URoot/Canvas").transform, false);
+            _stick = DuckStick.AddDuckStick(type, hock,
                 v => _log.Add("stick start " + S(v)), v => _log.Add("stick touch " + S(v)), () => _log.Add("stick end"));
             EngineLoop.Step();
             return _stick;
@@ -111,10 +113,10 @@ namespace Game.Tests
         public void DynamicStickAppearsWhereTouchedAndHidesOnRelease()
         {
             DuckStick stick = Stick(DuckStick.StickType.Dynamic);
-            GameObject go = GameObject.Find("Hock/DuckStick");
+            GameObject go = GameObject.Find("URoot/Canvas/Hock/DuckStick");
             Assert.Null(go);
             Frame((650, 370, TouchPhase.Began));
-            go = GameObject.Find("Hock/DuckStick");
+            go = GameObject.Find("URoot/Canvas/Hock/DuckStick");
             Assert.Equal(new Vector2(10, 10), ((RectTransform)go.transform.Find("duckStick")).anchoredPosition);
             Frame((650, 410, TouchPhase.Moved));
             Frame();
