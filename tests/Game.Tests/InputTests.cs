@@ -112,7 +112,7 @@ namespace Game.Tests
         [Fact]
         public void DynamicStickAppearsWhereTouchedAndHidesOnRelease()
         {
-            DuckStick stick = Stick(DuckStick.StickType.Dynamic);
+            Stick(DuckStick.StickType.Dynamic);
             GameObject go = GameObject.Find("URoot/Canvas/Hock/DuckStick");
             Assert.Null(go);
             Frame((650, 370, TouchPhase.Began));
