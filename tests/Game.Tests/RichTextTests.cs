@@ -20,6 +20,17 @@ namespace Game.Tests
             return new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster)).transform;
         }
 
+        // A w x h object with those components (a Graphic among them) at the centre of parent, thus of the screen.
+        internal static GameObject Widget(Transform parent, float w, float h, params System.Type[] types)
+        {
+            GameObject go = new GameObject("W", typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+            foreach (System.Type t in types)
+                go.AddComponent(t);
+            return go;
+        }
+
         // The face and common atlases prepared, the tables given from Lua, a 200-wide rich text on the canvas.
         private static UMultiImageBehavior Start()
         {
@@ -71,6 +82,7 @@ namespace Game.Tests
             PointerInput.Click(link);
             Assert.Equal(new[] { "item1 link_item1_0" }, clicked);
         }
+
         [Fact]
         public void LongTextWrapsAndIsCutWithDotsAtTheLineLimit()
         {

@@ -131,15 +131,8 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
 
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
+        // Assigning the label leaves its text as it is (TextSelector reads it back right after).
+        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
 
         // A single-line field drops line breaks; a change updates the label and is reported.
         public string text
