@@ -25,10 +25,10 @@ namespace Game.Tests
             TestEnv.Fresh();
             Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             Application.SetVersion("2.3.4");
-            DriverConfig.isCheckUpdate = false;
-            USpriteMgr.Instance.Destroy();
+            DriverConfig.isCheckUpdate = false; // the settings file's value, whatever an earlier test set
+            USpriteMgr.Instance.Destroy(); // the atlases load once per process until released, as Lua does
             Logs.Clear();
-            Application.logMessageReceived += (message, stack, type) => Logs.Add(message);
+            Application.logMessageReceived += (message, stack, type) => Logs.Add(type == LogType.Log || type == LogType.Warning ? message : "ERROR " + message);
             Player.Program.BuildScene();
             TestEnv.Until(() =>
             {
@@ -60,7 +60,9 @@ namespace Game.Tests
             Assert.NotNull(UIResLoadMgr.Instance.GetAtlasRes("Zero/UI/Atlas/Icon_PreSprite"));
             Assert.True(LuaGame<bool>("started"));
             Assert.False(GameLoadingView.Instance.gameObject.activeSelf);
-            Assert.DoesNotContain(Logs, l => l.Contains("failed") || l.Contains("error"));
+            Assert.DoesNotContain(Logs, l => l.StartsWith("ERROR "));
+            NativeSdk.PhoneSdk.SendMessage("HandleNativeCall", "{\"event\":1}");
+            Assert.Equal("{\"event\":1}", LuaGame<string>("nativeCall"));
         }
 
         [Fact]
