@@ -52,5 +52,21 @@ namespace Game.Tests
             Assert.True(mgr.IsNeedToUpdate("b.ab"));
             Assert.False(mgr.IsNeedToUpdate("updatePackage_3_0_p.zip"));
         }
+
+        [Fact]
+        public void ConfigValuesSetTheDlcLevelThatPicksFiles()
+        {
+            TestEnv.Fresh();
+            string server = "d1.ab,m5,4,1,13\nd2.ab,m6,8,1,23\nopt.ab,m7,2,1,2\n#version,3,0,0\n#config,gameVersionNum:3\n";
+            GameVersionMgr mgr = Load("#version,3,0,0\n#config,dlcVersion:1\n", server);
+            Assert.Equal(new[] { 1, 2 }, new[] { DLCUpdaterVIP.GetCurrentDLC(), DLCUpdaterVIP.GetMaxDLC() });
+            List<GameResVerEntry> files;
+            int bytes;
+            mgr.CollectNeedToUpdateGameReses(out files, out bytes, DLCUpdaterVIP.GetCurrentDLC());
+            Assert.Equal(new[] { "d1.ab" }, files.ConvertAll(e => e.filePath));
+            mgr.MarkConfig("dlcVersion", "2");
+            string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, GameTPHelper.GetTPPath(GameCommPaths.GameVersionFilePath_local)));
+            Assert.Equal("2", Load(saved, server).GetLocalConfigValue("dlcVersion"));
+        }
     }
 }

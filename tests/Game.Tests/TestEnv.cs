@@ -40,6 +40,23 @@ namespace Game.Tests
             return path;
         }
 
+        // What the start chain leaves for resource loads: version lists read (here empty), and the module tick
+        // (ResManager, TimeHelper) on a scene object, as UMain adds its BaseModule.
+        public static void Modules()
+        {
+            Zero.TelnoLio.Base.GameVersionMgr.Release();
+            Zero.TelnoLio.Base.GameVersionMgr.Instance.Init();
+            new GameObject("modules").AddComponent<ModuleApp>();
+        }
+
+        internal sealed class ModuleApp : Zero.Plugins.Base.AppBase
+        {
+            protected override void AwakeProc()
+            {
+                AddModule(new MMO.BaseModule(), true, false, false);
+            }
+        }
+
         // Steps frames until done() holds; fails the test when it never does.
         public static void Until(Func<bool> done, int maxFrames = 1000)
         {

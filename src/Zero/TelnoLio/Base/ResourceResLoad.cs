@@ -19,9 +19,9 @@ namespace Zero.TelnoLio.Base
 
         protected override IEnumerator DoLoadInner(string resPath, Delegate onLoadedDelegate)
         {
-            // The path goes through ResManagerConfig.GetRealPath before Resources.LoadAsync; a
-            // null asset is still handed on to the callback.
-            string realPath = ResManagerConfig.GetRealPath(resPath);
+            // Resources.LoadAsync takes a Resources-relative path without extension (not the WWW
+            // URL of GetRealPath); a null asset is still handed on to the callback.
+            string realPath = ResManagerConfig.basePath + resPath;
             ResourceRequest request = Resources.LoadAsync(realPath);
             yield return request;
             Object obj = request.asset;
