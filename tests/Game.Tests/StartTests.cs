@@ -26,7 +26,7 @@ namespace Game.Tests
             Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             Application.SetVersion("2.3.4");
             DriverConfig.isCheckUpdate = false; // the settings file's value, whatever an earlier test set
-            USpriteMgr.Instance.Destroy(); // the atlases load once per process until released, as Lua does
+            USpriteMgr.Instance.Destroy(); // PrepareAtlas runs once until USpriteMgr is released; nothing in C# releases it
             Logs.Clear();
             Application.logMessageReceived += (message, stack, type) => Logs.Add(type == LogType.Log || type == LogType.Warning ? message : "ERROR " + message);
             Player.Program.BuildScene();
