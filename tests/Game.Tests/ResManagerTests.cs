@@ -120,6 +120,7 @@ namespace Game.Tests
             TestEnv.Modules();
             Bundle("r5t/ab", ("ab.txt", "1"));
             Bundle("r5t/obj", ("obj.txt", "2"));
+            Bundle("r5t/list", ("first.txt", "4"), ("second.txt", "5"));
             File.WriteAllText(Path.Combine(TestEnv.Dir(root, "Resources", "r5t"), "res.txt"), "3");
             Resources.SetFolder(Path.Combine(root, "Resources"));
             try
@@ -134,6 +135,8 @@ namespace Game.Tests
             ResItem obj = Load(new LoadParam("r5t/obj", null, null, LoadPriority.Normal, BaseResLoadType.BRLT_ABCacheLoad, RIContentType.RICT_AB_RESOBJ));
             Assert.Equal(RIContentType.RICT_AB_RESOBJ, obj.GetContentType());
             Assert.Equal("2", ((TextAsset)obj.res).text);
+            ResItem list = Load(new LoadParam("r5t/list", null, null, LoadPriority.Normal, BaseResLoadType.BRLT_ABCacheLoad, RIContentType.RICT_AB_RESOBJLIST));
+            Assert.Equal("4", ((TextAsset)list.res).text);
             ResItem ab = Load(LoadParam.ABLoadParam("r5t/ab", null));
             Assert.Equal(RIContentType.RICT_AB, ab.GetContentType());
             Assert.IsType<AssetBundle>(ab.res);

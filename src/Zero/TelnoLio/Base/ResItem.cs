@@ -235,6 +235,11 @@ namespace Zero.TelnoLio.Base
                     _content = new ABAsyncResObjContent();
                 }
                 break;
+            case RIContentType.RICT_AB_RESOBJLIST:
+                {
+                    _content = new ABResObjsContent();
+                }
+                break;
             default:
                 {
                     ZLogger.Error("ResSet({0}) ricType({1}, {2}) Error", _rsParam.resPath, _rsParam.ricType, _rsParam.isUpRICTypeLoad);
