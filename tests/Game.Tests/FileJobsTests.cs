@@ -25,7 +25,7 @@ namespace Game.Tests
             TestEnv.Bundle(Path.Combine(Application.streamingAssetsPath, resPath + ".assetbundle"), entries);
         }
 
-        // A file name's bytes, or null when the file is gone.
+        // A file's text, or null when the file is gone.
         private static string Read(string dir, string name)
         {
             string path = Path.Combine(dir, name);
