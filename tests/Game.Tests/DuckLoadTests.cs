@@ -12,7 +12,7 @@ namespace Game.Tests
         public void SimpleLoadHandsTheInstanceToTheCallback()
         {
             WorldData.Start();
-            int id = WorldData.Prefab("MMO/Role/m", "{\"name\":\"m\",\"children\":[{\"name\":\"body\"}]}");
+            int id = WorldData.Asset("MMO/Role/m", ".prefab", "{\"name\":\"m\",\"children\":[{\"name\":\"body\"}]}");
             Object got = null;
             int calls = 0;
             SmallDuck duck = DuckLoadMgr.Instance.SimpleLoad(new GameObject("user").transform, o => { got = o; calls++; });

@@ -1,7 +1,12 @@
+using System;
 using MMO.SC;
+using MMO.SC.Flag;
 using UnityEngine;
+using XLua;
 using Xunit;
 using Zero.TelnoLio.Game;
+using Zero.TelnoLio.Utils;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -19,9 +24,270 @@ namespace Game.Tests
             return scv;
         }
 
+        private static Zealot LoadedHero(OB ob = null)
+        {
+            int calls = 0;
+            Zealot hero = (Zealot)SCVMgr.Instance.GenSCV(SCDefine.ZealotType);
+            ob = ob ?? Hero(null);
+            ob.callback = () => calls++;
+            hero.ReadyToWork(ob);
+            TestEnv.Until(() => calls > 0);
+            return hero;
+        }
+
+        private static Renderer BodyOf(SCV unit)
+        {
+            return unit.gameObject.transform.GetChild(0).Find("body").GetComponent<Renderer>();
+        }
+
+        [Fact]
+        public void RidingPutsTheModelOnTheMountsBack()
+        {
+            WorldData.Start();
+            using LuaEnv lua = new LuaEnv();
+            LuaTable ids = States(lua);
+            Zealot hero = LoadedHero();
+            Transform model = BodyOf(hero).transform.parent, horse = hero.gameObject.transform.Find("horse" + WorldData.N + "(Clone)");
+            Assert.False(horse.gameObject.activeSelf);
+            hero.Ride(true);
+            Assert.True(hero.inRide);
+            Assert.Equal("back_", model.parent.name);
+            Assert.Equal(2.7f, hero.height, 3);
+            EngineLoop.Step();
+            Assert.Equal(ids.Get<int>("ride"), model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
+            hero.Ride(false);
+            Assert.Same(hero.gameObject.transform, model.parent);
+            Assert.False(horse.gameObject.activeSelf);
+            Assert.Equal(2f, hero.height, 3);
+        }
+
+        [Fact]
+        public void ZealotMovesShiftsAndStopsAsUpdated()
+        {
+            WorldData.Start();
+            Zealot z = (Zealot)SCVMgr.Instance.GenSCV(SCDefine.ZealotType);
+            int arrived = 0;
+            z.SetMoveSpeed(2);
+            z.MoveTo(new Vector3(0, 3, 4), () => arrived++);
+            Assert.True(z.moving);
+            Assert.Equal(0f, z.dir.y);
+            z.Update(1);
+            Near(new Vector3(0, 1.2f, 1.6f), z.pos);
+            z.Update(2);
+            Assert.Equal(1, arrived);
+            Assert.False(z.moving);
+            z.MoveList(new[] { new Vector3(0, 3, 6), new Vector3(2, 3, 6), new Vector3(2, 3, 10) }, () => arrived++);
+            z.Update(1.5f);
+            Near(new Vector3(1, 3, 6), z.pos);
+            Assert.Equal(1f, z.dir.x, 3);
+            z.Update(5);
+            Assert.Equal(2, arrived);
+            z.MoveTo(Vector3.zero, () => arrived++);
+            z.Stop();
+            z.Update(10);
+            Assert.Equal(2, arrived);
+            z.Shift(new Vector3(2, 3, 12), 1, () => arrived++);
+            z.Update(0.5f);
+            Near(new Vector3(2, 3, 11), z.pos);
+            z.Update(0.5f);
+            Assert.Equal(3, arrived);
+        }
+
+        [Fact]
+        public void LarvaLoadsItsModelAndJumpsOntoTheTarget()
+        {
+            WorldData.Start();
+            OB ob = Hero(null);
+            ob.height = 3;
+            int calls = 0;
+            ob.callback = () => calls++;
+            Larva larva = (Larva)SCVMgr.Instance.GenSCV(SCDefine.LarvaType);
+            larva.ReadyToWork(ob);
+            TestEnv.Until(() => calls > 0);
+            Assert.Equal(3f, larva.height);
+            Assert.Equal(0.5f, larva.radius, 3);
+            Transform target = new GameObject("target").transform;
+            target.position = new Vector3(4, 0, 0);
+            larva.StartToJump(4, -4, 1, 4, target, () => calls++);
+            for (int i = 0; i < 9; i++)
+                larva.Update(0.1f);
+            Assert.Equal(1.98f, larva.pos.y, 2);
+            for (int i = 0; i < 12; i++)
+                larva.Update(0.1f);
+            Assert.Equal(2, calls);
+            Near(target.position, larva.pos);
+        }
+
+        [Fact]
+        public void ShadersFlashAndIntsSwapTheBodyMaterialAndComeBack()
+        {
+            WorldData.Start();
+            WorldData.Bundle("Zero/Shader/ghost", ("ghost.shader", "X7/Ghost\n_Flag"));
+            AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/Zero/Shader/ghost.assetbundle").LoadAsset<Shader>("ghost");
+            Zealot hero = LoadedHero();
+            Renderer body = BodyOf(hero);
+            Material shared = body.sharedMaterial;
+            hero.SetShader(StrForCS.AddStr("X7/Ghost"), false);
+            Assert.Equal("X7/Ghost", body.sharedMaterial.shader.name);
+            hero.SetShader(0, false);
+            Material own = body.sharedMaterial;
+            Assert.NotSame(shared, own);
+            Assert.Equal("X7/Role", own.shader.name);
+            hero.SetShader(0, true, true);
+            Assert.Same(shared, body.sharedMaterial);
+            hero.SetShader(StrForCS.AddStr("X7/None"), true);
+            Assert.Same(shared, body.sharedMaterial);
+            hero.SetShader(0);
+            hero.SetWingInt("_Flag", 7);
+            Material wing = hero.GetMount("back").GetChild(0).Find("body").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal(7, wing.GetInt("_Flag"));
+            hero.Dispose();
+            Assert.Equal(3, wing.GetInt("_Flag"));
+            Zealot other = LoadedHero();
+            other.SetRideInt("_Flag", 5);
+            Assert.Equal(5, wing.GetInt("_Flag"));
+            other.Del();
+            Assert.Equal(3, wing.GetInt("_Flag"));
+        }
+
+        [Fact]
+        public void BurnFadesTheBodyOutOnItsOwnMaterial()
+        {
+            WorldData.Start();
+            Zealot hero = LoadedHero();
+            Renderer body = BodyOf(hero);
+            Material shared = body.sharedMaterial;
+            hero.SetBurn(0, 1, 0);
+            EngineLoop.Step(0.1f);
+            Assert.NotSame(shared, body.sharedMaterial);
+            Assert.Equal(0.5f, body.sharedMaterial.GetVector(DisappearPro.colorName).w);
+            TestEnv.Until(() => body.transform.parent.GetComponent<DisappearPro>() == null);
+            Assert.Equal(0f, body.sharedMaterial.GetVector(DisappearPro.colorName).w);
+        }
+
+        [Fact]
+        public void AnimatorStatesFollowTriggerIdsAndReturnToStand()
+        {
+            WorldData.Start();
+            using LuaEnv lua = new LuaEnv();
+            LuaTable ids = States(lua);
+            int run = ids.Get<int>("run");
+            Assert.Equal(Animator.StringToHash("Base Layer.run"), run);
+            Assert.Equal(run, ids.Get<int, int>(2));
+            Assert.Equal(2, StateFlagUtil.Hash2ID(run));
+            Assert.Equal(run, StateFlagUtil.ID2Hash(2));
+            Assert.Equal(0, StateFlagUtil.Hash2ID(12345));
+            Zealot hero = LoadedHero();
+            Animator anim = BodyOf(hero).transform.parent.GetComponent<Animator>();
+            hero.Update(0.1f);
+            Assert.True(hero.canChangeState);
+            hero.SetAnim(run);
+            Assert.Equal(2, anim.GetInteger(SCDefine.TriggerStr));
+            EngineLoop.Step();
+            hero.Update(0.1f);
+            Assert.Equal(run, anim.GetCurrentAnimatorStateInfo(0).fullPathHash);
+            Assert.Equal(-1, anim.GetInteger(SCDefine.TriggerStr));
+            Assert.False(hero.canChangeState);
+            hero.QuitAnim(run);
+            hero.SetMixValue(1, 0.5f);
+            hero.Update(0.25f);
+            Assert.Equal(0.5f, anim.GetFloat(SCDefine.SpeedStr), 3);
+            hero.Update(0.25f);
+            Assert.Equal(1f, anim.GetFloat(SCDefine.SpeedStr));
+            Assert.False(hero.canPlayHit);
+        }
+
+        [Fact]
+        public void AMissingMountCrashesTheUnitAfterItsCallback()
+        {
+            WorldData.Start();
+            OB ob = Hero(null);
+            ob.modelPath = WorldData.Asset("MMO/Role/bare", ".prefab", "{\"name\":\"bare\",\"children\":[" + Body + "]}");
+            Zealot hero = LoadedHero(ob);
+            Assert.Equal(0, hero.gameObject.transform.childCount);
+            Assert.Equal(2f, hero.height);
+            Assert.Equal(1f, hero.radius);
+        }
+
+        [Fact]
+        public void WarningAreasGrowTheirIndicatorOverTime()
+        {
+            WorldData.Start();
+            GameObject go = new GameObject("warn");
+            Transform area = new GameObject("area").transform, fill = new GameObject("fill").transform;
+            area.SetParent(go.transform);
+            new GameObject("edge").transform.SetParent(area);
+            fill.SetParent(area);
+            WarningPro warn = go.AddComponent<WarningPro>();
+            warn.CircleWarning(1, 6, 2);
+            Assert.Equal(Vector3.one * 3, area.localScale);
+            EngineLoop.Step(0.5f);
+            Near(Vector3.one * 0.5f, fill.localScale);
+            EngineLoop.Step(0.6f);
+            Assert.Equal(Vector3.one, fill.localScale);
+            warn.RectWarning(1, 8, 2, 4);
+            Assert.Equal(new Vector3(0.5f, 0, 2), area.localScale);
+            Assert.Equal(new Vector3(0, 0, 4), area.localPosition);
+            EngineLoop.Step(0.5f);
+            Near(new Vector3(1, 1, 0.5f), fill.localScale);
+            Near(new Vector3(0, 0, -1), fill.localPosition);
+        }
+
         private static void Near(Vector3 expected, Vector3 actual)
         {
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+        }
+
+        private const string Body = "{\"name\":\"body\",\"components\":[{\"type\":\"SkinnedMeshRenderer\",\"fields\":{\"localBounds\":"
+            + "{\"m_Extents\":{\"x\":0.5,\"y\":1,\"z\":0.3}}}}]}";
+
+        // The state ids as Lua registers them (stand 1, run 2, ride 3), the hashes Lua keeps for stand and ride.
+        private static LuaTable States(LuaEnv lua)
+        {
+            LuaTable t = (LuaTable)lua.DoString("local t = CS.MMO.SC.Flag.StateFlagUtil.Init({stand = 1, run = 2, ride = 3}) "
+                + "CS.MMO.SC.Flag.StateFlagUtil.StandID = t.stand CS.MMO.SC.Flag.StateFlagUtil.RideID = t.ride return t")[0];
+            return t;
+        }
+
+        // A hero as Lua describes it in an OB: a model (body bounds 1 x 2 x 0.6, mounts for a weapon and a wing), a
+        // material on the shader "X7/Role", an animator controller, a sword, a wing and a horse whose back point is 1.5 up.
+        private static OB Hero(Action done)
+        {
+            int mat = WorldData.Asset("MMO/Role/mat", ".mat", "{\"shader\":\"@asset:role\",\"properties\":{\"_Flag\":3}}", ("role.shader", "X7/Role\n_Flag"));
+            int anim = WorldData.Asset("MMO/Role/anim", ".controller", "{\"default\":\"stand\",\"states\":[{\"name\":\"stand\",\"loop\":true},"
+                + "{\"name\":\"run\",\"loop\":true,\"when\":{\"trigger\":2}},{\"name\":\"ride\",\"loop\":true}]}");
+            OB ob = SCVMgr.Instance.GenOB();
+            ob.modelPath = WorldData.Asset("MMO/Role/hero", ".prefab", "{\"name\":\"hero\",\"components\":[{\"type\":\"Animator\"}],\"children\":["
+                + Body + ",{\"name\":\"Bip001 Prop1\"},{\"name\":\"back\"}]}");
+            ob.oneWeaponPath = WorldData.Asset("MMO/Role/sword", ".prefab", "{\"name\":\"sword\",\"components\":[{\"type\":\"MeshRenderer\"}]}");
+            ob.wingPath = WorldData.Asset("MMO/Role/wing", ".prefab", "{\"name\":\"wing\",\"components\":[{\"type\":\"Animator\"}],\"children\":[" + Body + "]}");
+            ob.ridePath = WorldData.Asset("MMO/Role/horse", ".prefab", "{\"name\":\"horse\",\"components\":[{\"type\":\"Animator\"}],\"children\":["
+                + Body + ",{\"name\":\"back_\",\"components\":[{\"type\":\"Transform\",\"fields\":{\"localPosition\":{\"x\":0,\"y\":1.5,\"z\":0}}}]}]}");
+            ob.matPath = ob.oneWeaponMatPath = ob.wingMatPath = ob.rideMatPath = mat;
+            ob.animPath = ob.wingAnimPath = ob.rideAnimPath = anim;
+            ob.callback = done;
+            return ob;
+        }
+
+        [Fact]
+        public void ZealotAssemblesModelPartsMaterialAndAnimator()
+        {
+            WorldData.Start();
+            int calls = 0;
+            Zealot hero = (Zealot)SCVMgr.Instance.GenSCV(SCDefine.ZealotType);
+            hero.ReadyToWork(Hero(() => calls++));
+            TestEnv.Until(() => calls > 0);
+            Transform model = hero.gameObject.transform.Find("hero" + WorldData.N + "(Clone)");
+            Assert.Equal("X7/Role", model.Find("body").GetComponent<Renderer>().sharedMaterial.shader.name);
+            Assert.NotNull(model.GetComponent<Animator>().runtimeAnimatorController);
+            Assert.Equal(1, hero.GetMount("Bip001 Prop1").childCount);
+            Assert.Equal(1, hero.GetMount("back").childCount);
+            Assert.NotNull(hero.gameObject.transform.Find("horse" + WorldData.N + "(Clone)"));
+            Assert.Equal(2f, hero.height, 3);
+            Assert.Equal(0.5f, hero.radius, 3);
+            hero.Del();
+            Assert.Equal(DuckLoadMgr.Instance.cachePool, model.parent);
+            Assert.Same(hero, SCVMgr.Instance.GenSCV(SCDefine.ZealotType));
         }
 
         [Fact]

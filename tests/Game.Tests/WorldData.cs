@@ -69,18 +69,18 @@ namespace Game.Tests
         {
             string file = Path.Combine(Application.streamingAssetsPath, path + ".assetbundle");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.Delete(file);
             using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
                 foreach (var (entry, content) in entries)
                     using (Stream w = zip.CreateEntry(entry).Open())
                         w.Write(content as byte[] ?? Encoding.UTF8.GetBytes((string)content));
         }
 
-        // A bundle at <path><N> whose main asset is the prefab (PrefabFormat JSON), its path registered as Lua does; gives the id.
-        public static int Prefab(string path, string json, params (string entry, object content)[] more)
+        // A bundle at <path><N> whose main asset (<name><N><ext>) holds content, its path registered as Lua does; gives the id.
+        public static int Asset(string path, string ext, string content, params (string entry, object content)[] more)
         {
             path += N;
-            string name = Path.GetFileName(path);
-            Bundle(path, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Prepend(more, (name + ".prefab", json))));
+            Bundle(path, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Prepend(more, (Path.GetFileName(path) + ext, content))));
             return Zero.TelnoLio.Utils.StrForCS.AddStr(path);
         }
 

@@ -319,24 +319,24 @@ namespace MMO.SC.Flag {
 			_radius = 0;
 			_shader = 0;
 			_shared = true;
+			// _Knock runs before the DuckResults are disposed, because it still reads
+			// _matDr.duckMat, and before the ints are dropped, because it puts them back.
+			_Knock();
 			if(_setShaderIntList != null) {
 				_setShaderIntList.Clear();
 				_setShaderIntList = null;
 			}
-			// _Knock runs before the DuckResults are disposed, because it still reads
-			// _matDr.duckMat.
-			_Knock();
 			_modelDr.Dispose();
 			_matDr.Dispose();
 		}
 
 		public void Del() {
+			_Knock();
 			if(_setShaderIntList != null) {
 				_setShaderIntList.Clear();
 				_setShaderIntList = null;
 			}
 			_iLoad = null;
-			_Knock();
 			_modelDr.Del();
 			_modelDr = null;
 			_matDr.Del();
