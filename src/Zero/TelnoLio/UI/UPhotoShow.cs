@@ -173,7 +173,6 @@ namespace Zero.TelnoLio.UI
             Vector2 pos;
             if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(selfTran, eventData.position, uiCamera, out pos))
                 return Vector2.zero;
-            pos = Vector2.zero;
             return pos;
         }
 
