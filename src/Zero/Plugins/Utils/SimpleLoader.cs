@@ -1,9 +1,10 @@
-// The maker's one-file loader: a file of the resource root, of StreamingAssets or at a URL, read through WWW.
+// The maker's one-file loader: a file of the update server, the resource root, StreamingAssets or at a URL, read through WWW.
 using System;
 using System.Collections;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using Zero.Plugins.Common;
 
 namespace Zero.Plugins.Utils
 {
@@ -12,10 +13,20 @@ namespace Zero.Plugins.Utils
         /// <summary>
         /// Loads path (a URL, or a path relative to the resource root / StreamingAssets) and hands onLoaded
         /// the bundle's main asset for a ".assetbundle" file, else the bytes; null on failure, after onFailed(error).
-        /// With findInResRoot an updated copy under the resource root comes first.
+        /// With findInResRoot an updated copy comes first: the update server's when updates are checked, then the
+        /// one under the resource root.
         /// </summary>
         public static IEnumerator Load(string path, Action<object> onLoaded, Action<string> onFailed, bool findInResRoot)
         {
+            object fromServer = null;
+            if (findInResRoot && DriverConfig.isCheckUpdate && !path.Contains("://"))
+                yield return Load(DriverConfig.urlList.updateUrl + "/" + path, o => fromServer = o, null, false);
+            if (fromServer != null)
+            {
+                if (onLoaded != null)
+                    onLoaded(fromServer);
+                yield break;
+            }
             string url;
             if (path.Contains("://"))
                 url = path;
