@@ -181,8 +181,8 @@ namespace Zero.TelnoLio.Game
             // loader, so it is only released, not destroyed.
             for (int i = (_matList.Count - 1); i > 0; i--)
             {
-                _matList[i].Dispose();
                 GameObject.DestroyImmediate(_matList[i].baseMat);
+                _matList[i].Dispose();
             }
             _matList[0].Dispose();
             _matList.Clear();
