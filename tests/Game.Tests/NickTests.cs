@@ -107,18 +107,29 @@ namespace Game.Tests
             return scv;
         }
 
+        // Lua's plate settings: the plate prefab of a type, its background from the numbers atlas.
+        private static void Plates(int type, string textType)
+        {
+            WorldData.Start();
+            NickDefine.bgAtlas = Atlas();
+            NickDefine.bgName = "crit";
+            NickDefine.resPath[type] = Plate(textType);
+        }
+
+        // The loaded plate of the first pad, once its background sprite is set (no load left running).
         private static Transform PlateOf(SCV scv)
         {
             Transform layer = GameObject.Find("URoot/Canvas/NickLayer/HeadPadLayer").transform;
             TestEnv.Until(() => layer.childCount > 0 && layer.GetChild(0).childCount > 0);
+            Image bg = layer.GetChild(0).GetChild(0).GetChild(NickDefine.idxName).GetChild(0).GetChild(0).GetComponent<Image>();
+            TestEnv.Until(() => bg.sprite != null);
             return layer.GetChild(0).GetChild(0);
         }
 
         [Fact]
         public void NickPadTakesValuesSetBeforeAndAfterItsPlateLoads()
         {
-            WorldData.Start();
-            NickDefine.resPath[0] = Plate("UnityEngine.UI.Text");
+            Plates(0, "UnityEngine.UI.Text");
             SCV scv = Hero();
             NickPad pad = (NickPad)NickMgr.Instance.BindHeadPad(scv, 0);
             pad.SetText("Hero");
@@ -147,8 +158,7 @@ namespace Game.Tests
         [Fact]
         public void PlatesFollowTheUnitsHeadAndItsVisibility()
         {
-            WorldData.Start();
-            NickDefine.resPath[1] = Plate("TMPro.TextMeshProUGUI");
+            Plates(1, "TMPro.TextMeshProUGUI");
             SCV scv = Hero();
             NickPad1 pad = (NickPad1)NickMgr.Instance.BindHeadPad(scv, 1);
             Transform plate = PlateOf(scv);
