@@ -163,6 +163,12 @@ namespace Game.Tests
             Assert.Equal(Animator.StringToHash("show"), anim.GetCurrentAnimatorStateInfo(0).shortNameHash);
             Assert.Equal(3f, MapUtil.GetGoAnimLen(anim.gameObject));
             Assert.Equal(2f, MapUtil.GetAnimatorClipLen(name, "Stage", "show"));
+            anim.Play(Animator.StringToHash("idle"), 0, 0);
+            MapUtil.ClickAnim(name);
+            EngineLoop.Step();
+            Assert.Equal(Animator.StringToHash("show"), anim.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            MapUtil.ResetCamera(anim.gameObject);
+            Assert.Equal(1 | 1 << LayerType.Layer_Map_L | 1 << LayerType.Layer_T4M_L, anim.GetComponent<Camera>().cullingMask);
             MapUtil.SetWalls(new List<string> { "w2" });
             Assert.False(MapUtil.GetGoActiveState("Obstacles/w1"));
             Assert.True(MapUtil.GetGoActiveState("Obstacles/w2"));

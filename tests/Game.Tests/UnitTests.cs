@@ -275,7 +275,9 @@ namespace Game.Tests
             WorldData.Start();
             int calls = 0;
             Zealot hero = (Zealot)SCVMgr.Instance.GenSCV(SCDefine.ZealotType);
-            hero.ReadyToWork(Hero(() => calls++));
+            OB ob = Hero(() => calls++);
+            hero.ReadyToWork(ob);
+            Assert.Same(ob, SCVMgr.Instance.GenOB());
             TestEnv.Until(() => calls > 0);
             Transform model = hero.gameObject.transform.Find("hero" + WorldData.N + "(Clone)");
             Assert.Equal("X7/Role", model.Find("body").GetComponent<Renderer>().sharedMaterial.shader.name);
