@@ -233,31 +233,8 @@ namespace UnityEngine
         }
     }
 
-    public class AssetBundleRequest : AsyncOperation
+    public class AssetBundleRequest : ResourceRequest
     {
-        readonly Func<Object> m_Load;
-        Object m_Asset;
-
-        internal AssetBundleRequest(Func<Object> load) { m_Load = load; }
-
-        // Loads at the next frame, or at once when the asset is asked for before that.
-        internal bool Finish()
-        {
-            if (!m_IsDone)
-            {
-                m_Asset = m_Load();
-                Complete();
-            }
-            return true;
-        }
-
-        public Object asset
-        {
-            get
-            {
-                Finish();
-                return m_Asset;
-            }
-        }
+        internal AssetBundleRequest(Func<Object> load) : base(load) { }
     }
 }

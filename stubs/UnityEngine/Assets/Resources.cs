@@ -61,6 +61,7 @@ namespace UnityEngine
 
         internal ResourceRequest(Func<Object> load) { m_Load = load; }
 
+        // Loads at the next frame, or at once when the asset is asked for before that.
         internal bool Finish()
         {
             if (!m_IsDone)
