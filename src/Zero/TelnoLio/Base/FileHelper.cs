@@ -1,6 +1,5 @@
-// The game's file helpers for the disk caches.
-using System;
-using System.IO;
+// The game's file helpers for the disk caches, on the framework's FileUtils.
+using Zero.Plugins.Utils;
 
 namespace Zero.TelnoLio.Base
 {
@@ -8,7 +7,7 @@ namespace Zero.TelnoLio.Base
     {
         public static void CreateDir(string dir)
         {
-            Directory.CreateDirectory(dir);
+            FileUtils.MakeSureDirExists(dir);
         }
 
         /// <summary>
@@ -16,30 +15,12 @@ namespace Zero.TelnoLio.Base
         /// </summary>
         public static byte[] ReadBinFile(string path)
         {
-            try
-            {
-                return File.ReadAllBytes(path);
-            }
-            catch (Exception e)
-            {
-                ZLogger.Error("ReadBinFile {0} failed ({1})", path, e.Message);
-                return null;
-            }
+            return FileUtils.ReadBinFromFile(path);
         }
 
         public static bool WriteBinFile(string path, byte[] content)
         {
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllBytes(path, content);
-                return true;
-            }
-            catch (Exception e)
-            {
-                ZLogger.Error("WriteBinFile {0} failed ({1})", path, e.Message);
-                return false;
-            }
+            return FileUtils.CreateBinFile(path, content);
         }
     }
 }
