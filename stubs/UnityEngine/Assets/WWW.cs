@@ -22,6 +22,7 @@ namespace UnityEngine
         long m_Length = -1;
         AssetBundle m_Bundle;
         bool m_BundleRead;
+        readonly int m_Frame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -89,7 +90,8 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return m_Task.IsCompleted; } }
+        // As in Unity, never done in the frame that made it, however fast the read.
+        public bool isDone { get { return m_Task.IsCompleted && Time.frameCount > m_Frame; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         // Null while running or on success.
