@@ -111,7 +111,8 @@ namespace XLua
 
         /// <summary>
         /// Calls the first candidate whose parameters take the Lua arguments from slot first on
-        /// (trailing optional parameters may be left out); pushes its result.
+        /// (out parameters take none, a params array takes the rest, trailing optional parameters
+        /// may be left out); pushes its result, then each out and ref value.
         /// </summary>
         int Call(IntPtr L, MethodBase[] candidates, int first, object target, string name)
         {
@@ -119,16 +120,9 @@ namespace XLua
             foreach (var m in candidates)
             {
                 var ps = m.GetParameters();
-                if (ps.Length < n || (ps.Length > n && !ps[n].IsOptional))
+                var args = Args(L, ps, first, first + n);
+                if (args == null)
                     continue;
-                bool fits = true;
-                for (int i = 0; i < n && fits; i++)
-                    fits = Assignable(L, first + i, ps[i].ParameterType);
-                if (!fits)
-                    continue;
-                var args = new object[ps.Length];
-                for (int i = 0; i < ps.Length; i++)
-                    args[i] = i < n ? GetObject(L, first + i, ps[i].ParameterType) : ps[i].DefaultValue;
                 object ret;
                 try
                 {
@@ -138,10 +132,21 @@ namespace XLua
                 {
                     return LuaAPI.luaL_error(L, "c# exception:" + e.InnerException);
                 }
-                if (m is MethodInfo mi && mi.ReturnType == typeof(void))
-                    return 0;
-                Push(L, ret);
-                return 1;
+                int pushed = 0;
+                if (!(m is MethodInfo mi && mi.ReturnType == typeof(void)))
+                {
+                    Push(L, ret);
+                    pushed++;
+                }
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    if (ps[i].ParameterType.IsByRef)
+                    {
+                        Push(L, args[i]);
+                        pushed++;
+                    }
+                }
+                return pushed;
             }
             var type = first == 2 && target == null ? (Type)FastGetCSObj(L, 1) : null;
             if (n == 0 && type != null && type.IsValueType)
@@ -150,6 +155,40 @@ namespace XLua
                 return 1;
             }
             return LuaAPI.luaL_error(L, "invalid arguments to " + name);
+        }
+
+        /// <summary>The arguments for ps from the Lua values in slots first to end - 1, or null when they do not fit.</summary>
+        object[] Args(IntPtr L, ParameterInfo[] ps, int first, int end)
+        {
+            var args = new object[ps.Length];
+            int k = first;
+            for (int i = 0; i < ps.Length; i++)
+            {
+                Type pt = ps[i].ParameterType;
+                if (pt.IsByRef && ps[i].IsOut)
+                    continue;
+                if (pt.IsByRef)
+                    pt = pt.GetElementType();
+                if (i == ps.Length - 1 && pt.IsArray && ps[i].IsDefined(typeof(ParamArrayAttribute)))
+                {
+                    Type e = pt.GetElementType();
+                    var rest = Array.CreateInstance(e, end - k);
+                    for (int j = 0; j < rest.Length; j++, k++)
+                    {
+                        if (!Assignable(L, k, e))
+                            return null;
+                        rest.SetValue(GetObject(L, k, e), j);
+                    }
+                    args[i] = rest;
+                }
+                else if (k < end && Assignable(L, k, pt))
+                    args[i] = GetObject(L, k++, pt);
+                else if (k >= end && ps[i].IsOptional)
+                    args[i] = ps[i].DefaultValue;
+                else
+                    return null;
+            }
+            return k == end ? args : null;
         }
     }
 }
