@@ -282,7 +282,7 @@ namespace XLua
                 case LuaTypes.LUA_TBOOLEAN:
                     return any || t == typeof(bool);
                 case LuaTypes.LUA_TTABLE:
-                    return any || t == typeof(LuaTable) || t.IsArray || (t.IsValueType && !t.IsPrimitive && !t.IsEnum);
+                    return any || t == typeof(LuaTable) || t.IsArray || IsList(t) || (t.IsValueType && !t.IsPrimitive && !t.IsEnum);
                 case LuaTypes.LUA_TFUNCTION:
                     return any || t == typeof(LuaFunction) || typeof(Delegate).IsAssignableFrom(t);
                 case LuaTypes.LUA_TUSERDATA:
@@ -293,7 +293,7 @@ namespace XLua
 
         /// <summary>
         /// The value at idx as type: numbers (truncated for integer types), enums from numbers or
-        /// names, tables as LuaTable, arrays or structs filled by field name, functions as LuaFunction
+        /// names, tables as LuaTable, arrays, lists or structs filled by field name, functions as LuaFunction
         /// or delegates through DelegateBridge, pushed objects as themselves; nil gives null.
         /// </summary>
         public object GetObject(IntPtr L, int idx, Type type)
@@ -349,9 +349,9 @@ namespace XLua
 
         object FromTable(IntPtr L, int idx, Type t)
         {
-            if (t.IsArray)
+            if (t.IsArray || IsList(t))
             {
-                Type e = t.GetElementType();
+                Type e = ElementOf(t);
                 var array = Array.CreateInstance(e, (int)LuaAPI.lua_rawlen(L, idx));
                 for (int i = 0; i < array.Length; i++)
                 {
@@ -361,7 +361,7 @@ namespace XLua
                         array.SetValue(v, i);
                     LuaAPI.lua_settop(L, -2);
                 }
-                return array;
+                return t.IsArray ? array : Activator.CreateInstance(t, array);
             }
             if (t.IsValueType && !t.IsPrimitive && !t.IsEnum)
             {
@@ -380,6 +380,17 @@ namespace XLua
                 return o;
             }
             return new LuaTable(Ref(L, idx), env);
+        }
+
+        static bool IsList(Type t)
+        {
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        }
+
+        /// <summary>The element type of an array or generic list; object for other lists.</summary>
+        static Type ElementOf(Type t)
+        {
+            return t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
         }
 
         /// <summary>A Lua function as a delegate of type t, made by the game's DelegateBridge.</summary>

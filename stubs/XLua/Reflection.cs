@@ -73,12 +73,11 @@ namespace XLua
                 LuaAPI.lua_pushboolean(L, true);
                 return 2;
             }
-            PropertyInfo p = t.GetProperties(flags).FirstOrDefault(x => x.Name == name && x.GetIndexParameters().Length == 0);
-            FieldInfo f = t.GetField(name, flags);
+            MemberInfo v = Own(t, name, flags, x => x is FieldInfo || ((PropertyInfo)x).GetIndexParameters().Length == 0);
             Type nested = o == null ? t.GetNestedType(name) : null;
-            if (p != null)
+            if (v is PropertyInfo p)
                 Push(L, p.GetValue(o));
-            else if (f != null)
+            else if (v is FieldInfo f)
                 Push(L, f.GetValue(o));
             else if (nested != null)
                 PushClass(L, nested);
@@ -90,16 +89,32 @@ namespace XLua
         int SetMember(IntPtr L, object o, BindingFlags flags)
         {
             Type t = o == null ? (Type)FastGetCSObj(L, 1) : o.GetType();
+            if (o is IList list && LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
+            {
+                list[LuaAPI.xlua_tointeger(L, 2)] = Arg(L, 3, ElementOf(t));
+                return 0;
+            }
             string name = LuaAPI.lua_tostring(L, 2);
-            PropertyInfo p = t.GetProperties(flags).FirstOrDefault(x => x.Name == name && x.CanWrite);
-            FieldInfo f = t.GetField(name, flags);
-            if (p != null)
+            MemberInfo v = Own(t, name, flags, x => x is PropertyInfo p ? p.CanWrite : !((FieldInfo)x).IsLiteral && !((FieldInfo)x).IsInitOnly);
+            if (v is PropertyInfo p)
                 p.SetValue(o, Arg(L, 3, p.PropertyType));
-            else if (f != null && !f.IsLiteral && !f.IsInitOnly)
+            else if (v is FieldInfo f)
                 f.SetValue(o, Arg(L, 3, f.FieldType));
             else
                 return LuaAPI.luaL_error(L, t.FullName + " has no writable member " + name);
             return 0;
+        }
+
+        /// <summary>The property or field named name that fits, declared nearest to t: t's own hides an inherited one.</summary>
+        static MemberInfo Own(Type t, string name, BindingFlags flags, Func<MemberInfo, bool> fits)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                var m = t.GetMember(name, MemberTypes.Property | MemberTypes.Field, flags | BindingFlags.DeclaredOnly).FirstOrDefault(fits);
+                if (m != null)
+                    return m;
+            }
+            return null;
         }
 
         object Arg(IntPtr L, int idx, Type t)
