@@ -32,6 +32,8 @@ local function ns(path)
     end})
 end
 CS = ns(nil)
+local types = {}
+function typeof(cls) return types[cls] end
 return {
     wrap = wrap,
     cache = setmetatable({}, {__mode = 'v'}),
@@ -55,6 +57,7 @@ return {
         meta.__gc, meta.__eq, meta.__tostring = f.gc, h.eq, h.tostring
     end,
     cls = function(cls, meta, getters, setters, T, new)
+        types[cls] = T
         meta.__index = function(t, k)
             local g = getters[k]
             if g ~= nil then return g() end
