@@ -34,6 +34,7 @@ namespace XLua
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "lua_toboolean")] static extern int lua_toboolean_(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] static extern byte* lua_tolstring(IntPtr L, int idx, out UIntPtr len);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_touserdata(IntPtr L, int idx);
+            [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_topointer(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern ulong lua_rawlen(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern void lua_pushnil(IntPtr L);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] public static extern void lua_pushnumber(IntPtr L, double n);

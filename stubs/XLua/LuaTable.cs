@@ -133,6 +133,15 @@ namespace XLua
             int errFunc = PCall(0, LuaAPI.LUA_MULTRET, args);
             return luaEnv.translator.PopValues(luaEnv.rawL, errFunc, errFunc - 1);
         }
+
+        /// <summary>Calls with args and gives the first result as type t (nothing for void), for a delegate made at run time.</summary>
+        internal object Invoke(Type t, object[] args)
+        {
+            int errFunc = PCall(0, 1, args);
+            object v = t == typeof(void) ? null : luaEnv.translator.GetObject(luaEnv.rawL, -1, t);
+            LuaAPI.lua_settop(luaEnv.rawL, errFunc - 1);
+            return v ?? (t.IsValueType && t != typeof(void) ? Activator.CreateInstance(t) : null);
+        }
     }
 
     /// <summary>The game's DelegateBridge derives from this; its invokers call the referenced Lua function.</summary>

@@ -1,6 +1,9 @@
 // Stands in for xLua's ObjectTranslator(Pool): C# objects as Lua userdata, and values converted both ways.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using LuaAPI = XLua.LuaDLL.Lua;
 
@@ -48,6 +51,9 @@ namespace XLua
         readonly Dictionary<Type, int> metaRefs = new Dictionary<Type, int>();
         readonly Dictionary<Type, int> classRefs = new Dictionary<Type, int>();
         readonly HashSet<Type> wrapperTried = new HashSet<Type>();
+        // One delegate per Lua function (by its address, fixed while the delegate keeps it alive) and type.
+        readonly Dictionary<(IntPtr, Type), WeakReference<Delegate>> delegates = new Dictionary<(IntPtr, Type), WeakReference<Delegate>>();
+        int pruneAt = 64;
         internal readonly Stack<LuaDLL.lua_CSFunction> creators = new Stack<LuaDLL.lua_CSFunction>();
 
         internal ObjectTranslator(LuaEnv env)
@@ -393,18 +399,40 @@ namespace XLua
             return t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
         }
 
-        /// <summary>A Lua function as a delegate of type t, made by the game's DelegateBridge.</summary>
+        /// <summary>
+        /// A Lua function as a delegate of type t: the one made before for the same function and type
+        /// while it lives, else one by the game's DelegateBridge, else one made here that calls the
+        /// function and converts its first result to t's return type.
+        /// </summary>
         Delegate ToDelegate(IntPtr L, int idx, Type t)
         {
+            var key = (LuaAPI.lua_topointer(L, idx), t);
+            if (delegates.TryGetValue(key, out var weak) && weak.TryGetTarget(out Delegate d))
+                return d;
             if (WrapRegistry.BridgeFactory == null)
                 throw new InvalidOperationException("no DelegateBridge was handed to WrapRegistry");
             var bridge = WrapRegistry.BridgeFactory(Ref(L, idx), env);
-            Delegate d = bridge.GetDelegateByType(t);
+            d = bridge.GetDelegateByType(t);
             if (d == null)
             {
                 bridge.Dispose();
-                throw new InvalidCastException("DelegateBridge has no invoker for " + t);
+                var invoke = t.GetMethod("Invoke");
+                var ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
+                var args = Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object))));
+                Expression call = Expression.Call(Expression.Constant(new LuaFunction(Ref(L, idx), env)),
+                    typeof(LuaFunction).GetMethod(nameof(LuaFunction.Invoke), BindingFlags.NonPublic | BindingFlags.Instance),
+                    Expression.Constant(invoke.ReturnType), args);
+                if (invoke.ReturnType != typeof(void))
+                    call = Expression.Convert(call, invoke.ReturnType);
+                d = Expression.Lambda(t, call, ps).Compile();
             }
+            if (delegates.Count >= pruneAt)
+            {
+                foreach (var dead in delegates.Where(e => !e.Value.TryGetTarget(out _)).Select(e => e.Key).ToList())
+                    delegates.Remove(dead);
+                pruneAt = Math.Max(64, delegates.Count * 2);
+            }
+            delegates[key] = new WeakReference<Delegate>(d);
             return d;
         }
     }
