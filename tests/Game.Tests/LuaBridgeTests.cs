@@ -1,10 +1,14 @@
+using System.Collections.Generic;
 using MMO;
+using MMO.Game.PathFinder;
+using MMO.NickUI;
 using MMO.SC.Flag;
 using UnityEngine;
 using XLua;
 using Xunit;
 using Zero.TelnoLio.Base;
 using Zero.TelnoLio.Game;
+using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
@@ -69,6 +73,53 @@ namespace Game.Tests
             Assert.Equal(5, g.Get<int>("after"));
             module.Destroy();
             Assert.Null(LuaModule.CurEnvGlobal());
+        }
+
+        // Issue 17: out values after the result, params, List<T> from a table, element assignment, typeof,
+        // a Lua function as a delegate the bridge has no invoker for, one delegate per function (so removal works),
+        // and a member of the object's own type (UButton.onClick) before the inherited one (Button.onClick).
+        [Fact]
+        public void LuaCallsPassOutParamsListsAndHandlersAsInXLua()
+        {
+            LuaModule module = Start(@"
+                function StartGame()
+                    local UE, UI = CS.UnityEngine, CS.Zero.TelnoLio.UI
+                    found, near = CS.MMO.Game.PathFinder.PathFinder.Instance:GetNearestPos(UE.Vector3(-1, 0, 3))
+                    CS.Zero.TelnoLio.Base.ZLogger.Error('no args')
+                    CS.Zero.TelnoLio.Base.ZLogger.Error('{0}+{1}', 'a', 2)
+                    CS.Zero.TelnoLio.Base.ResManager.Instance:LoadRes('r17/text', function(r) loaded = r.item.res.text end)
+                    local walls = UE.GameObject('Obstacles')
+                    for _, name in ipairs({ 'gate', 'pillar', 'door' }) do
+                        UE.GameObject(name, typeof(UE.AI.NavMeshObstacle)).transform:SetParent(walls.transform)
+                    end
+                    CS.Zero.TelnoLio.Game.MapUtil.SetWalls({ 'gate', 'pillar' })
+                    CS.MMO.NickUI.NickDefine.resPath[1] = 17
+                    button = UE.GameObject('b', typeof(UI.UButton)):GetComponent(typeof(UI.UButton))
+                    local f = function(go) end
+                    button.onClick = f
+                    had = button.onClick ~= nil
+                    button:RemoveListener(f)
+                end");
+            PathFinder.Instance.SetGraphData(WorldData.NavData());
+            TestEnv.Modules();
+            TestEnv.Bundle(Application.streamingAssetsPath + "/r17/text.assetbundle", ("text.txt", "hp"));
+            var logs = new List<string>();
+            Application.logMessageReceived += (m, s, t) => logs.Add(m);
+            module.StartGame();
+            LuaTable g = LuaModule.CurEnvGlobal();
+            Assert.True(g.Get<bool>("found"));
+            Assert.Equal(new Vector3(-2, 0, 3), g.Get<Vector3>("near"));
+            Assert.Equal(new[] { "no args", "a+2" }, logs);
+            TestEnv.Until(() => g.Get<string>("loaded") == "hp");
+            Assert.True(MapUtil.GetGoActiveState("Obstacles/pillar"));
+            Assert.False(MapUtil.GetGoActiveState("Obstacles/door"));
+            Assert.Equal(17, NickDefine.resPath[1]);
+            NickDefine.resPath[1] = 0;
+            UButton button = g.Get<UButton>("button");
+            Assert.True(g.Get<bool>("had"));
+            Assert.Null(button.onClick);
+            Assert.NotNull(((UnityEngine.UI.Button)button).onClick);
+            module.Destroy();
         }
 
         [Fact]
