@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.Equal(run, ids.Get<int, int>(2));
             Assert.Equal(2, StateFlagUtil.Hash2ID(run));
             Assert.Equal(run, StateFlagUtil.ID2Hash(2));
-            Assert.Equal(0, StateFlagUtil.Hash2ID(12345));
+            Assert.Equal(-1, StateFlagUtil.Hash2ID(12345));
             Zealot hero = LoadedHero();
             Animator anim = BodyOf(hero).transform.parent.GetComponent<Animator>();
             hero.Update(0.1f);

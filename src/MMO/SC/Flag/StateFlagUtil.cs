@@ -13,18 +13,17 @@ namespace MMO.SC.Flag
         #region 状态类型
 
         /// <summary>
-        /// Returns -1 for an unknown hash, because TryGetValue writes 0 on a miss...
+        /// Returns -1 for an unknown hash.
         /// </summary>
         public static int Hash2ID(int hash) {
-            int id = -1;
-            // On a miss TryGetValue sets id to 0, not -1, so an unknown hash maps to 0.
-            HashToStateID.TryGetValue(hash, out id);
+            int id;
+            if(!HashToStateID.TryGetValue(hash, out id)) id = -1;
             return id;
         }
         
         public static int ID2Hash(int id) {
-            int hash = -1;
-            StateIDToHash.TryGetValue(id, out hash);
+            int hash;
+            if(!StateIDToHash.TryGetValue(id, out hash)) hash = -1;
             return hash;
         }
         
