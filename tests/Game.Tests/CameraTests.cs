@@ -67,6 +67,9 @@ namespace Game.Tests
             gcm.SetCameraState(CameraState.锁定模式);
             Steps(Frame);
             Near((foe.position - gcm.transform.position).normalized, gcm.transform.forward);
+            gcm.LookAt(Vector3.zero);
+            Steps(Frame);
+            Near(-gcm.transform.position.normalized, gcm.transform.forward);
         }
 
         [Fact]

@@ -439,6 +439,7 @@ namespace Zero.TelnoLio.Game
 
             SetCameraState(CameraState.默认, false);
             transform.LookAt(pos);
+            dir = transform.rotation;
         }
 
         //移动(不改变相机方向)
