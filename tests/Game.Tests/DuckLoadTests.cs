@@ -184,6 +184,7 @@ namespace Game.Tests
             Assert.Same(own, dm.GetBaseMaterial(false));
             Assert.Equal(2f, dm.GetFlash().GetFloat(DuckDefine.FlashName));
             Assert.Equal(0.5f, shared.GetFloat(DuckDefine.FlashName));
+            Assert.NotSame(dm.GetShaderMaterial("X7/Ghost", false), dm.GetShaderMaterial("X7/Ghost"));
             Material ghost = dm.GetShaderMaterial("X7/Ghost");
             Assert.Equal("X7/Ghost", ghost.shader.name);
             Assert.Same(ghost, dm.GetShaderMaterial("X7/Ghost"));

@@ -148,12 +148,10 @@ namespace Zero.TelnoLio.Game
 
             if (sd != null)
             {
-                // A newly created variant is returned as the shared base even when an unshared
-                // copy was asked for.
                 Material newMat = new Material(_matList[0].baseMat);
                 newMat.shader = sd;
                 _matList.Add(new MatItem(newMat));
-                return newMat;
+                return shared ? newMat : _matList[count].GetSingleMat();
             }
             else return GetBaseMaterial(shared);
         }
