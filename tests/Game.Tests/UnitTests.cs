@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using MMO.SC;
 using MMO.SC.Flag;
 using UnityEngine;
@@ -55,7 +56,12 @@ namespace Game.Tests
             Assert.Equal(2.7f, hero.height, 3);
             EngineLoop.Step();
             Assert.Equal(ids.Get<int>("ride"), model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
+            int ticks = 0;
+            IEnumerator Tick() { for (; ; ticks++) yield return null; }
+            model.GetComponent<AvatarInfo>().StartCoroutine(Tick());
             hero.Ride(false);
+            EngineLoop.Step();
+            Assert.Equal(1, ticks);
             Assert.Same(hero.gameObject.transform, model.parent);
             Assert.False(horse.gameObject.activeSelf);
             Assert.Equal(2f, hero.height, 3);

@@ -211,10 +211,10 @@ namespace MMO.SC
                     }
                     else
                     {
-                        _rideGo.SetActive(false);
                         // Moves the model back under the root before the mount is hidden, so it
                         // stays visible.
                         _model.transform.SetParent(gameObject.transform, false);
+                        _rideGo.SetActive(false);
                         if (setStand)
                             _anim.PlayAnim(StateFlagUtil.StandID, 0f, 1f);
                         height = _s_height;
