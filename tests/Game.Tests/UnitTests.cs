@@ -342,7 +342,7 @@ namespace Game.Tests
             Assert.True(SCVUtil.InRect(s, Vector3.zero, Vector3.forward, 5.5f, 1, 1, 0.5f));
             Assert.False(SCVUtil.InRect(s, Vector3.zero, Vector3.back, 5, 1, 1, 0.5f));
             Assert.False(SCVUtil.InRect(s, new Vector3(3, 0, 0), Vector3.forward, 8, 1, 1, 0.5f));
-            Assert.True(SCVUtil.InSector(s, Vector3.zero, Vector3.forward, 5, 10, 1, 0.5f));
+            Assert.False(SCVUtil.InSector(s, Vector3.zero, Vector3.forward, 5, 10, 1, 0.5f));
             Assert.True(SCVUtil.InSector(s, new Vector3(0.8f, 0, 1), Vector3.forward, 5, 10, 1, 0.5f));
             Assert.False(SCVUtil.InSector(s, new Vector3(3, 0, 0), Vector3.forward, 8, 10, 1, 0.5f));
             Assert.True(SCVUtil.InSector(s, s.pos, Vector3.back, 0, 0, 0, 0));

@@ -219,6 +219,8 @@ namespace MMO.SC
         {
             //在XZ面上取投影来计算
             dir.y = 0;
+            Vector3 fwd = dir.normalized;
+            center -= fwd * radius * 0.5f;
             Vector3 pos = scv.pos - center;
             pos.y = 0;
 
@@ -226,9 +228,6 @@ namespace MMO.SC
             // A unit exactly at the center is always a hit, and the check also avoids dividing by
             // zero in Acos below.
             if (mag == 0) return true;
-
-            Vector3 fwd = dir.normalized;
-            center -= fwd * radius * 0.5f;
 
             float dis = Vector3.Dot(pos, fwd);
             if (dis < 0) return false;
