@@ -94,9 +94,9 @@ namespace Zero.TelnoLio.Game
         {
             get
             {
-                // True when a loaded prefab has fewer waiting plus held items than the prefetch
-                // count, so spare instances may be built ahead of demand.
-                return _done && _isGo && (_waitCount + _doneCount + _waitCount < prepareNum);
+                // True when a loaded prefab has fewer waiting, held and spare items than the
+                // prefetch count, so spare instances may be built ahead of demand up to that count.
+                return _done && _isGo && (_waitCount + _doneCount + _cacheCount < prepareNum);
             }
         }
 
