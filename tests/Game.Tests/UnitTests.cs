@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using MMO.SC;
 using MMO.SC.Flag;
 using UnityEngine;
@@ -55,7 +56,12 @@ namespace Game.Tests
             Assert.Equal(2.7f, hero.height, 3);
             EngineLoop.Step();
             Assert.Equal(ids.Get<int>("ride"), model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
+            int ticks = 0;
+            IEnumerator Tick() { for (; ; ticks++) yield return null; }
+            model.GetComponent<AvatarInfo>().StartCoroutine(Tick());
             hero.Ride(false);
+            EngineLoop.Step();
+            Assert.Equal(1, ticks);
             Assert.Same(hero.gameObject.transform, model.parent);
             Assert.False(horse.gameObject.activeSelf);
             Assert.Equal(2f, hero.height, 3);
@@ -176,7 +182,7 @@ namespace Game.Tests
             Assert.Equal(run, ids.Get<int, int>(2));
             Assert.Equal(2, StateFlagUtil.Hash2ID(run));
             Assert.Equal(run, StateFlagUtil.ID2Hash(2));
-            Assert.Equal(0, StateFlagUtil.Hash2ID(12345));
+            Assert.Equal(-1, StateFlagUtil.Hash2ID(12345));
             Zealot hero = LoadedHero();
             Animator anim = BodyOf(hero).transform.parent.GetComponent<Animator>();
             hero.Update(0.1f);
@@ -336,7 +342,7 @@ namespace Game.Tests
             Assert.True(SCVUtil.InRect(s, Vector3.zero, Vector3.forward, 5.5f, 1, 1, 0.5f));
             Assert.False(SCVUtil.InRect(s, Vector3.zero, Vector3.back, 5, 1, 1, 0.5f));
             Assert.False(SCVUtil.InRect(s, new Vector3(3, 0, 0), Vector3.forward, 8, 1, 1, 0.5f));
-            Assert.True(SCVUtil.InSector(s, Vector3.zero, Vector3.forward, 5, 10, 1, 0.5f));
+            Assert.False(SCVUtil.InSector(s, Vector3.zero, Vector3.forward, 5, 10, 1, 0.5f));
             Assert.True(SCVUtil.InSector(s, new Vector3(0.8f, 0, 1), Vector3.forward, 5, 10, 1, 0.5f));
             Assert.False(SCVUtil.InSector(s, new Vector3(3, 0, 0), Vector3.forward, 8, 10, 1, 0.5f));
             Assert.True(SCVUtil.InSector(s, s.pos, Vector3.back, 0, 0, 0, 0));
