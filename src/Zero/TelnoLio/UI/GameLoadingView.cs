@@ -356,7 +356,9 @@ namespace Zero.TelnoLio.UI
             // Rotation stops once the notice is hidden or the view is marked inactive.
             while (IsShowNotice() && _isActive)
             {
-                SetNotice(noticeList[UnityEngine.Random.Range(0, noticeList.Length)]);
+                // Not through SetNotice, which would stop this coroutine.
+                _noticeContent = noticeList[UnityEngine.Random.Range(0, noticeList.Length)];
+                if (null != _noticeText) _noticeText.text = _noticeContent;
                 yield return new WaitForSeconds(delayTime);
             }
             yield return true;
