@@ -86,6 +86,11 @@ namespace Game.Tests
                 Assert.Equal(16, c.customHead.texture.width);
                 Assert.Equal(1, server.Requests);
                 Assert.True(File.Exists(LoadHeadMgr.GetHeadCacheDir() + "info/info.dat"));
+                Texture first = a.customHead.texture, second = c.customHead.texture;
+                foreach (HeadTexture h in new[] { a, b, c })
+                    h.SetHead("Head_m_2");
+                LoadHeadMgr.Instance.ClearCache(); // forced: every unreferenced texture goes
+                Assert.True(first == null && second == null);
             }
         }
 

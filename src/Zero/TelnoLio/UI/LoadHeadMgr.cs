@@ -188,22 +188,22 @@ namespace Zero.TelnoLio.UI
         }
 
         /// <summary>
-        /// Removes at most one unreferenced entry per call, even when force is set.
+        /// Removes one unreferenced entry per call, or every one when force is set.
         /// </summary>
         private void ReleaseCache(bool force = false)
         {
             if (force||_cache.Count() > MAX_CACHE_TEXTURE_NUM)
             {
-                var iter = _cache.GetEnumerator();
+                var iter = _cache.ToList().GetEnumerator();
                 while (iter.MoveNext())
                 {
                     if (iter.Current.Value.refCount <= 0)
                     {
                         iter.Current.Value.Dispose();
-                        // The loop breaks right after Remove, so the enumerator is not advanced
-                        // after the dictionary changes.
+                        // The loop runs over a copy, so removing from the dictionary is safe.
                         _cache.Remove(iter.Current.Key);
-                        break;
+                        if (!force)
+                            break;
                     }
                 }
 
