@@ -134,6 +134,14 @@ namespace Game.Tests
                 int requests = server.Files.Requests;
                 Start(persistent, Started);
                 Assert.Equal(requests + 2, server.Files.Requests);
+
+                // A package whose file cannot be written (a folder in its place) fails and marks nothing.
+                File.Delete(Path.Combine(persistent, "Zero/Upd/p.txt"));
+                Directory.CreateDirectory(Path.Combine(persistent, "Zero/Upd/p.txt"));
+                bool done = false;
+                CoroutineHelper.Instance.StartCoroutine(GameUpdater.DownloadPkgAndUpdate("updatePackage_1_0_a.zip", f => done = true, () => done = true, null));
+                TestEnv.Until(() => done);
+                Assert.DoesNotContain("#updatePackage", File.ReadAllText(Path.Combine(persistent, "ZeroThemePark/mmo/GameVersion_local.txt")));
             }
         }
 

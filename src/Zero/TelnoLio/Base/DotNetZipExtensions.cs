@@ -66,6 +66,7 @@ namespace Zero.TelnoLio.Base
             catch (Exception e)
             {
                 ZLogger.Error(string.Format("解压zip出现异常，message: {0}", e.Message));
+                throw;
             }
         }
 
