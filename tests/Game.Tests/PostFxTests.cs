@@ -63,6 +63,7 @@ namespace Game.Tests
             Assert.Equal("X7/Post/MobileBloom", Fx().shader.name);
             Assert.Equal(new Vector4(0.0625f, 1f, 0f, 0.5f), Fx().GetVector("_Parameter"));
             Assert.Equal(Screen.width / 4, Fx().GetTexture("_Bloom").width);
+            Assert.Equal(0, ((RenderTexture)Fx().GetTexture("_Bloom")).depth);
             EngineLoop.Step(10f);
             PostFXUtils.SetTwistState(new Vector4(0.5f, 0.5f, 0.2f, 0), 2f, 1f);
             Assert.Equal(Time.timeSinceLevelLoad + 1f, Fx().GetFloat("_TimeOffset"));

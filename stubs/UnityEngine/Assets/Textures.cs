@@ -142,9 +142,9 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format = RenderTextureFormat.Default)
         {
-            return new RenderTexture(width, height, depthBuffer, RenderTextureFormat.Default) { name = "TempBuffer" };
+            return new RenderTexture(width, height, depthBuffer, format) { name = "TempBuffer" };
         }
 
         public static void ReleaseTemporary(RenderTexture temp)

@@ -400,11 +400,11 @@ namespace Zero.TelnoLio.Game
           RenderTexture r0 = RenderTexture.GetTemporary(
                       source.width / Mathf.Max(_bloom_downScale,1),
                       source.height/ Mathf.Max(_bloom_downScale,1),
-                      (int) _rtFormat );
+                      0, _rtFormat );
           RenderTexture r1 = RenderTexture.GetTemporary(
                       source.width / Mathf.Max(_bloom_downScale,1),
                       source.height/ Mathf.Max(_bloom_downScale,1),
-                      (int) _rtFormat );
+                      0, _rtFormat );
 
           _material.SetColor( "_ColorMix", _bloom_colorMix );
           // With blend 0.25, intensity 0.5 and tint 0, this gives x = 0.0625 and w = 0.5.
