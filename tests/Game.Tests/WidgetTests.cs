@@ -161,6 +161,7 @@ namespace Game.Tests
             Image frame = frames.GetComponent<Image>();
             Tick(() => USpriteMgr.Instance.GetSprite("Bag", "sword") != null);
             frames.SetSpritesInfo("Bag", new[] { "sword", "shield" }, 0.1f, false);
+            new GameObject("Slow").AddComponent<UIImageAnimation>().SetSpritesInfo("Bag", new[] { "sword" }, 1000f, true); // its own interval only
             Tick(() => frame.enabled && frame.sprite.name == "shield");
 
             GameObject fx = new GameObject("Fx");

@@ -6,10 +6,7 @@ namespace Zero.TelnoLio.UI
 {
     public class UIImageAnimation : MonoBehaviour
     {
-        /// <summary>
-        /// Static, so the interval set by any instance applies to every instance.
-        /// </summary>
-        private static float _intervalTime = 0.25f;
+        private float _intervalTime = 0.25f;
         public bool loop = true;
         private int curIndex = 0;
 
