@@ -176,6 +176,7 @@ namespace Game.Tests
             spin.onClick.AddListener(() => clicks++);
             EngineLoop.Step();
             PointerInput.Click(At);
+            PointerInput.Drag(At, At - new Vector2(5, 0), 1); // a small move left: no drag, no click
             PointerInput.Drag(At, At + new Vector2(40, 0), 4);
             Assert.Equal(1, clicks);
             Assert.Equal(340f, model.localEulerAngles.y, 3);

@@ -50,13 +50,13 @@ namespace Zero.TelnoLio.UI
         }
 
         /// <summary>
-        /// Only positive movement on each axis counts. For example, with threshold 3, moving from
-        /// x=10 to x=14 counts as a drag.
+        /// Movement either way on each axis counts. For example, with threshold 3, moving from
+        /// x=10 to x=14 or to x=6 counts as a drag.
         /// </summary>
         public bool IgnoreClick(Vector2 position,Vector3 pressPosition)
         {
-            return position.x - pressPosition.x > clickIgnore_x ||
-                position.y - pressPosition.y > clickIgnore_y;
+            return Mathf.Abs(position.x - pressPosition.x) > clickIgnore_x ||
+                Mathf.Abs(position.y - pressPosition.y) > clickIgnore_y;
         }
 
         public override void OnPointerClick(PointerEventData eventData)
