@@ -161,25 +161,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WwwItemsAnswerNullWhenMissingAndDisposeLocalTextures()
+        public void WwwItemsAnswerNullWhenMissingAndDisposeTheirTextures()
         {
             string root = TestEnv.Fresh();
             File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "pic.png"), "not an image");
+            File.Copy(Path.Combine(Application.streamingAssetsPath, "pic.png"), Path.Combine(TestEnv.Dir(root, "web"), "pic.png"));
             using (TestEnv.FileServer server = new TestEnv.FileServer(TestEnv.Dir(root, "web")))
             {
                 int done = 0;
                 LoadWWWDataItem gone = new LoadWWWDataItem("gone.txt", LoadWWWDataItem.LWD_TEXT, () => done++);
                 LoadWWWDataItem offline = new LoadWWWDataItem(server.Url + "gone.txt", LoadWWWDataItem.LWD_ONLINE_TEXT, () => done++);
                 LoadWWWDataItem pic = new LoadWWWDataItem("pic.png", LoadWWWDataItem.LWD_TEXTURE, () => done++);
-                foreach (LoadWWWDataItem item in new[] { gone, offline, pic })
+                LoadWWWDataItem online = new LoadWWWDataItem(server.Url + "pic.png", LoadWWWDataItem.LWD_ONLINE_TEXTURE, () => done++);
+                foreach (LoadWWWDataItem item in new[] { gone, offline, pic, online })
                     item.StartLoad();
-                TestEnv.Until(() => done == 3);
+                TestEnv.Until(() => done == 4);
                 Assert.Null(gone.GetText());
                 Assert.Null(offline.GetText());
-                Texture2D tex = pic.GetTexture2D();
-                Assert.Equal(8, tex.width);
+                Texture2D tex = pic.GetTexture2D(), fetched = online.GetTexture2D();
+                Assert.Equal(new[] { 8, 8 }, new[] { tex.width, fetched.width });
                 pic.Dispose();
-                Assert.True(tex == null);
+                online.Dispose();
+                Assert.True(tex == null && fetched == null);
                 Assert.Null(pic.GetTexture2D());
             }
         }

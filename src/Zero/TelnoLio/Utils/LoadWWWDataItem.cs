@@ -91,8 +91,7 @@ namespace Zero.TelnoLio.Utils
         {
             if (_isDispose) return;
 
-            // Only local textures are destroyed. A texture from LWD_ONLINE_TEXTURE goes to the
-            // default case and is only dereferenced.
+            // Textures, local or downloaded, are destroyed; text and bytes are only dereferenced.
             switch (_lwdType)
             {
                 case LWD_TEXT:
@@ -100,6 +99,7 @@ namespace Zero.TelnoLio.Utils
                 case LWD_BYTES:
                     break;
                 case LWD_TEXTURE:
+                case LWD_ONLINE_TEXTURE:
                     if (_tex2d != null)
                     {
                         GameObject.DestroyImmediate(_tex2d, true);
