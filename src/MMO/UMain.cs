@@ -412,6 +412,7 @@ namespace MMO
                 float curPkgProg = pkgUpdatedProg;
                 yield return StartCoroutine(GameUpdater.DownloadPkgAndUpdate(pkgEntry.filePath, delegate (string pkgFilePath)
                 {
+                    pkgDownloadedSize += pkgEntry.byteSize;
                     updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor((float)(pkgDownloadedSize / 1024)), (int)Mathf.Ceil((float)(pkgTotalSize / 1024)));
                     // On completion this package's full share, byteSize / pkgTotalSize, is added
                     // to the starting point.

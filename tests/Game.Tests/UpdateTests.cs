@@ -104,6 +104,9 @@ namespace Game.Tests
                 // An update package for major version 1: a file and the package's own version list, zipped by ZipHelper.
                 string pkgDir = TestEnv.Dir(root, "pkgsrc", "Zero", "Upd");
                 File.WriteAllText(Path.Combine(pkgDir, "p.txt"), "from the package");
+                byte[] noise = new byte[3000]; // takes the package past 3 KB for its "x / y KB" tip
+                new System.Random(1).NextBytes(noise);
+                File.WriteAllBytes(Path.Combine(pkgDir, "noise.bin"), noise);
                 string inPkg = Line(Path.Combine(pkgDir, "p.txt"), "Zero/Upd/p.txt");
                 File.WriteAllText(Path.Combine(root, "pkgsrc", "updatePackage_1_0_a.txt"), inPkg);
                 string zip = Path.Combine(TestEnv.Dir(server.Root, "pkg"), "updatePackage_1_0_a.zip");
@@ -129,6 +132,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("#updatePackage", local); // the package names the old major version: dropped with it
                 Assert.Contains(texts, t => t.StartsWith("Updating resources ") && t != "Updating resources 100%");
                 Assert.Contains("Update done 100%", texts);
+                Assert.Equal("3 / 3KB 80%", texts.FindLast(t => t.Contains("KB"))); // the done package counted, not back to 0
 
                 // The second start asks only for the i18n text (absent from this server) and the version list.
                 int requests = server.Files.Requests;
