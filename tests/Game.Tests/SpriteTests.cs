@@ -100,6 +100,10 @@ namespace Game.Tests
             Application.logMessageReceived -= log;
             Assert.Equal("town", img.sprite.name);
             Assert.Contains(errors, e => e.Contains("TP/|Map图集里none(Sprite type)不存在"));
+            mgr.SetAtlasBasePath("TP/Zero/UI/Atlas/"); // a plain name loads under the set base path too
+            mgr.SetImageSprite("Map", "town", img = NewImage(), "Common", "def");
+            mgr.SetAtlasBasePath("Zero/UI/Atlas/");
+            TestEnv.Until(() => img.sprite != null && img.sprite.name == "town");
         }
 
         [Fact]

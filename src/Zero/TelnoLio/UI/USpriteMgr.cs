@@ -40,12 +40,12 @@ namespace Zero.TelnoLio.UI {
 
         /// <summary>
         /// basePath must end with '/' because paths are built by plain concatenation. The map base
-        /// path is rebuilt from a fixed prefix, not from basePath.
+        /// path is basePath mapped through the theme-park content map.
         /// </summary>
         public void SetAtlasBasePath(string basePath) {
             ZLogger.Assert(basePath.EndsWith("/"));
             _atlasBasePath = basePath;
-            _atlasThemeParkMapBasePath = GameTPHelper.GetTPMapPath("Zero/UI/Atlas/");
+            _atlasThemeParkMapBasePath = GameTPHelper.GetTPMapPath(basePath);
         }
 
         /// <summary>
