@@ -161,6 +161,7 @@ namespace Game.Tests
             Image frame = frames.GetComponent<Image>();
             Tick(() => USpriteMgr.Instance.GetSprite("Bag", "sword") != null);
             frames.SetSpritesInfo("Bag", new[] { "sword", "shield" }, 0.1f, false);
+            new GameObject("Slow").AddComponent<UIImageAnimation>().SetSpritesInfo("Bag", new[] { "sword" }, 1000f, true); // its own interval only
             Tick(() => frame.enabled && frame.sprite.name == "shield");
 
             GameObject fx = new GameObject("Fx");
@@ -175,6 +176,7 @@ namespace Game.Tests
             spin.onClick.AddListener(() => clicks++);
             EngineLoop.Step();
             PointerInput.Click(At);
+            PointerInput.Drag(At, At - new Vector2(5, 0), 1); // a small move left: no drag, no click
             PointerInput.Drag(At, At + new Vector2(40, 0), 4);
             Assert.Equal(1, clicks);
             Assert.Equal(340f, model.localEulerAngles.y, 3);
