@@ -79,6 +79,13 @@ namespace Game.Tests
             Assert.Equal("Starting 100%", ViewText("SldLoading/Text"));
             Assert.Equal("Loading the game", ViewText("NoticePanel/Text"));
             Assert.Equal("2.3.4.0", ViewText("TextVersion"));
+            GameLoadingView view = GameLoadingView.Instance; // a delayed hide: the coroutine stops itself as it ends
+            view.delayDisapperTime = 0.1f;
+            view.SetActive(true);
+            view.SetActive(false);
+            TestEnv.Until(() => !view.gameObject.activeSelf);
+            view.delayDisapperTime = 0f;
+            Assert.DoesNotContain(Logs, l => l.StartsWith("ERROR "));
         }
 
         [Fact]

@@ -137,7 +137,7 @@ namespace UnityEngine
                 {
                     if (!e.MoveNext())
                     {
-                        c.m_Stack.Pop();
+                        c.m_Stack.TryPop(out _); // empty when the coroutine stopped itself in this step
                         continue;
                     }
                     y = e.Current;
