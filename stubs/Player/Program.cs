@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -34,9 +35,21 @@ namespace Player
             return 0;
         }
 
+        // The Unity project's settings: its layers 8-18 (tag manager) and navigation areas 3-4, named before the game reads them.
+        static readonly string[] Layers = { "Map", "AdditiveScene", "UIModel", "Role", "Walkable", "Not Walkable", "Flyable", "Ex1", "Ex2", "NoCamera", "T4M" };
+
+        public static void NameLayersAndAreas()
+        {
+            for (int i = 0; i < Layers.Length; i++)
+                LayerMask.SetLayerName(8 + i, Layers[i]);
+            NavMesh.SetAreaName(3, "Safe");
+            NavMesh.SetAreaName(4, "Flyable");
+        }
+
         // The scene UMain and its modules find by name and tag; the UMain object comes last (its Awake runs here).
         public static MMO.UMain BuildScene()
         {
+            NameLayersAndAreas();
             Transform root = new GameObject("URoot").transform;
             GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
             canvas.transform.SetParent(root, false);

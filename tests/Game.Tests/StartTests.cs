@@ -55,6 +55,7 @@ namespace Game.Tests
             Assert.Equal("#version,1,0,0\n", File.ReadAllText(FileUtils.resRoot + "/ZeroThemePark/mmo/GameVersion_local.txt"));
             Assert.NotNull(UIResLoadMgr.Instance.font);
             Assert.Same(GameObject.Find("URoot/Canvas/TopLayer").transform, GameLoadingView.Instance.viewTransform.parent);
+            Assert.Equal((10, 4), (LayerMask.NameToLayer("UIModel"), UnityEngine.AI.NavMesh.GetAreaFromName("Flyable")));
             Assert.Equal(new[] { "Zero/Font/FZY4JW" }, ResManager.Instance.resDepender.GetResDepList("Zero/UI/Module/FirstLoad/UFirstLoadView"));
             Assert.Equal("X1/Diffuse", ShaderManager.Instance.FindShader("X1/Diffuse").name);
             Assert.NotNull(UIResLoadMgr.Instance.GetAtlasRes("Zero/UI/Atlas/Icon_PreSprite"));

@@ -20,27 +20,16 @@ namespace Game.Tests
         // Each Start gives a new number: resource paths of a test end with it (ResManager's pool outlives the engine reset).
         public static int N;
 
-        static readonly string[] Layers = { "Map", "AdditiveScene", "UIModel", "Role", "Walkable", "Not Walkable", "Flyable", "Ex1", "Ex2", "NoCamera", "T4M" };
-
         // The game reads layer and area numbers once (LayerType, AreaType): name them before any test runs. String id 0
         // means "nothing" to Duck loading: Lua's first registered string is a placeholder.
         [ModuleInitializer]
         internal static void Names()
         {
-            NameLayers();
-            NavMesh.SetAreaName(3, "Safe");
-            NavMesh.SetAreaName(4, "Flyable");
+            Player.Program.NameLayersAndAreas();
             RuntimeHelpers.RunClassConstructor(typeof(LayerType).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(AreaType).TypeHandle);
             if (Zero.TelnoLio.Utils.StrForCS.GetAllStr().Length == 0)
                 Zero.TelnoLio.Utils.StrForCS.AddStr("");
-        }
-
-        // EngineLoop.Reset forgets the layer names: the tag manager's names again, Map = 8 ... T4M = 18.
-        public static void NameLayers()
-        {
-            for (int i = 0; i < Layers.Length; i++)
-                LayerMask.SetLayerName(8 + i, Layers[i]);
         }
 
         // A fresh engine with empty version lists (every bundle read from StreamingAssets), the main camera,
@@ -48,7 +37,7 @@ namespace Game.Tests
         public static WorldHost Start()
         {
             TestEnv.Fresh();
-            NameLayers();
+            Player.Program.NameLayersAndAreas(); // EngineLoop.Reset forgets them
             N++;
             PathFinder.Instance.ClearGraphData();
             GameVersionMgr.Release();
@@ -99,7 +88,7 @@ namespace Game.Tests
         public static NavMeshData NavData()
         {
             string root = TestEnv.Fresh();
-            NameLayers();
+            Player.Program.NameLayersAndAreas();
             PathFinder.Instance.ClearGraphData();
             string file = TestEnv.Bundle(Path.Combine(root, "nav.assetbundle"), ("nav.navmesh", NavMeshJson));
             return AssetBundle.LoadFromFile(file).LoadAsset<NavMeshData>("nav");

@@ -62,7 +62,7 @@ namespace UnityEngine
         }
 
         // Destroys every scene object (DontDestroyOnLoad ones too) and resets Time, Input, Screen,
-        // Application and layer names, so that a test starts clean.
+        // Application and layer and navigation-area names, so that a test starts clean.
         public static void Reset()
         {
             DestroyAll();

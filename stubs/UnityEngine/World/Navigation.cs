@@ -193,15 +193,19 @@ namespace UnityEngine.AI
         internal static readonly Dictionary<int, (NavMeshLinkData, Vector3, Quaternion)> s_Links = new Dictionary<int, (NavMeshLinkData, Vector3, Quaternion)>();
         static int s_NextId;
 
+        // EngineLoop.Reset forgets the named areas, as it forgets the layer names.
         static NavMesh()
         {
-            for (int i = 0; i < s_AreaNames.Length; i++)
-                s_Names[i] = s_AreaNames[i];
-            EngineLoop.Resetting += () =>
+            Action reset = () =>
             {
                 s_Data.Clear();
                 s_Links.Clear();
+                s_Names.Clear();
+                for (int i = 0; i < s_AreaNames.Length; i++)
+                    s_Names[i] = s_AreaNames[i];
             };
+            reset();
+            EngineLoop.Resetting += reset;
         }
 
         // Stand-in setter: names an area (3-31), as the project's navigation settings would.
