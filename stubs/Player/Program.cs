@@ -57,6 +57,7 @@ namespace Player
             new GameObject("NickLayer", typeof(RectTransform)).transform.SetParent(canvas.transform, false);
             GameObject uiCamera = new GameObject("UICamera", typeof(Camera));
             uiCamera.transform.SetParent(root, false);
+            canvas.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
             canvas.GetComponent<Canvas>().worldCamera = uiCamera.GetComponent<Camera>();
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
             new GameObject("EventSystem", typeof(EventSystem));

@@ -56,6 +56,8 @@ namespace Game.Tests
             Assert.NotNull(UIResLoadMgr.Instance.font);
             Assert.Same(GameObject.Find("URoot/Canvas/TopLayer").transform, GameLoadingView.Instance.viewTransform.parent);
             Assert.Equal((10, 4), (LayerMask.NameToLayer("UIModel"), UnityEngine.AI.NavMesh.GetAreaFromName("Flyable")));
+            Canvas canvas = GameObject.Find("URoot/Canvas").GetComponent<Canvas>();
+            Assert.Equal((RenderMode.ScreenSpaceCamera, GameObject.Find("URoot/UICamera").GetComponent<Camera>()), (canvas.renderMode, canvas.worldCamera));
             Assert.Equal(new[] { "Zero/Font/FZY4JW" }, ResManager.Instance.resDepender.GetResDepList("Zero/UI/Module/FirstLoad/UFirstLoadView"));
             Assert.Equal("X1/Diffuse", ShaderManager.Instance.FindShader("X1/Diffuse").name);
             Assert.NotNull(UIResLoadMgr.Instance.GetAtlasRes("Zero/UI/Atlas/Icon_PreSprite"));
