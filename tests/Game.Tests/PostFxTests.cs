@@ -10,22 +10,10 @@ namespace Game.Tests
     // Job 27: post effects on the main camera as Lua sets them, with shaders from ShaderManager (J10).
     public class PostFxTests : IDisposable
     {
-        // The start chain's shader step: the AllShader bundle (variants) and the shader list.
         public PostFxTests()
         {
             WorldData.Start();
-            string dir = Application.streamingAssetsPath + "/Zero/Shader/";
-            TestEnv.Bundle(dir + "AllShader.assetbundle", ("CurShaderVariants.shadervariants", ""));
-            string list = "";
-            foreach (string s in new[] { "PostGray", "RadialBlur", "MobileBloom", "Twist", "Diffuse" })
-                list += (list == "" ? "" : ",") + "\"@asset:" + s + "\"";
-            TestEnv.Bundle(dir + "ShaderList.assetbundle",
-                ("ShaderList.prefab", "{\"name\":\"ShaderList\",\"components\":[{\"type\":\"AssetList\",\"fields\":{\"list\":[" + list + "]}}]}"),
-                ("PostGray.shader", "X7/Post/PostGray"), ("RadialBlur.shader", "X7/Post/RadialBlur"),
-                ("MobileBloom.shader", "X7/Post/MobileBloom"), ("Twist.shader", "X7/Post/Twist"), ("Diffuse.shader", "X1/Diffuse"));
-            bool loaded = false;
-            ShaderManager.Instance.Init(() => loaded = true);
-            TestEnv.Until(() => loaded);
+            TestEnv.BuiltInShaders();
         }
 
         public void Dispose()
@@ -78,7 +66,12 @@ namespace Game.Tests
         {
             string warned = "";
             Application.logMessageReceived += (m, s, t) => warned += m;
-            Assert.Equal("X7/Post/Twist", ShaderManager.Instance.FindShader("X7/Post/Twist").name);
+            foreach (var (name, property) in new[] { ("Post/PostGray", "_GrayTimes"), ("Post/RadialBlur", "_CenterPos"), ("Post/MobileBloom", "_Bloom"),
+                ("Post/Twist", "_CenterRadius"), ("UI/UIImageETC", "_ETCTex"), ("Character/Monster/MonsterSelfLightingVertex", "_SpecIntensity") })
+            {
+                Shader shader = ShaderManager.Instance.FindShader("X7/" + name); // the built-in list's, under its own name
+                Assert.True(shader.name == "X7/" + name && new Material(shader).HasProperty(property), name);
+            }
             Assert.Equal("", warned);
             string other = TestEnv.Bundle(Application.streamingAssetsPath + "/other.assetbundle", ("Outline.shader", "X7/Outline"));
             AssetBundle.LoadFromFile(other).LoadAsset<Shader>("Outline.shader");

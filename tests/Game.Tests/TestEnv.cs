@@ -49,6 +49,17 @@ namespace Game.Tests
             new GameObject("modules").AddComponent<ModuleApp>();
         }
 
+        // The start chain's shader step (the AllShader bundle's variants, then the shader list) on the built-in shader bundles.
+        public static void BuiltInShaders()
+        {
+            string dir = Application.streamingAssetsPath;
+            Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+            bool loaded = false;
+            Zero.TelnoLio.Game.ShaderManager.Instance.Init(() => loaded = true);
+            Until(() => loaded);
+            Application.SetStreamingAssetsPath(dir);
+        }
+
         internal sealed class ModuleApp : Zero.Plugins.Base.AppBase
         {
             protected override void AwakeProc()

@@ -9,12 +9,11 @@ namespace Game.Tests
     // Job 28: a 3D model shown in the UI through its own camera and render texture, as Lua makes and drives UIModel.
     public class UIModelTests
     {
-        // The alpha-pattern shader is loaded (from a bundle, as the shader list would hold it) before the model is made.
+        // The built-in shader list (with the alpha-pattern shader) is loaded before the model is made.
         private static UIModel Make(RenderTextureFormat format)
         {
             WorldData.Start();
-            string shaders = TestEnv.Bundle(Application.streamingAssetsPath + "/shaders.assetbundle", ("Pattern.shader", "X7/UI/TransparentAlphaPattern\n_BGColor"));
-            AssetBundle.LoadFromFile(shaders).LoadAsset<Shader>("Pattern.shader");
+            TestEnv.BuiltInShaders();
             return new UIModel(3, new GameObject("UIModels"), 0, 0, 256, 128, format);
         }
 

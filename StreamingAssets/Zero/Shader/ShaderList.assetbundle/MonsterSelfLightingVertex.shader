@@ -1,0 +1,2 @@
+X7/Character/Monster/MonsterSelfLightingVertex
+_SpecIntensity

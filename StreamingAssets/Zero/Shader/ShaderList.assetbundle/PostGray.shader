@@ -1,0 +1,3 @@
+X7/Post/PostGray
+_Amount
+_GrayTimes

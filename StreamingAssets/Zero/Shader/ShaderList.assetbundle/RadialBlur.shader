@@ -1,0 +1,4 @@
+X7/Post/RadialBlur
+_MainTex
+_CenterPos
+_Amount

@@ -1,0 +1,3 @@
+X7/UI/TransparentAlphaPattern
+_BGDiff
+_BGColor

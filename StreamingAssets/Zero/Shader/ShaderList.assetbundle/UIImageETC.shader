@@ -1,0 +1,2 @@
+X7/UI/UIImageETC
+_ETCTex
