@@ -55,6 +55,9 @@ namespace Game.Tests
             Assert.Equal("#version,1,0,0\n", File.ReadAllText(FileUtils.resRoot + "/ZeroThemePark/mmo/GameVersion_local.txt"));
             Assert.NotNull(UIResLoadMgr.Instance.font);
             Assert.Same(GameObject.Find("URoot/Canvas/TopLayer").transform, GameLoadingView.Instance.viewTransform.parent);
+            Assert.Equal((10, 4), (LayerMask.NameToLayer("UIModel"), UnityEngine.AI.NavMesh.GetAreaFromName("Flyable")));
+            Canvas canvas = GameObject.Find("URoot/Canvas").GetComponent<Canvas>();
+            Assert.Equal((RenderMode.ScreenSpaceCamera, GameObject.Find("URoot/UICamera").GetComponent<Camera>()), (canvas.renderMode, canvas.worldCamera));
             Assert.Equal(new[] { "Zero/Font/FZY4JW" }, ResManager.Instance.resDepender.GetResDepList("Zero/UI/Module/FirstLoad/UFirstLoadView"));
             Assert.Equal("X1/Diffuse", ShaderManager.Instance.FindShader("X1/Diffuse").name);
             Assert.NotNull(UIResLoadMgr.Instance.GetAtlasRes("Zero/UI/Atlas/Icon_PreSprite"));
@@ -84,6 +87,13 @@ namespace Game.Tests
             GameLoadingView.Instance.DelayTimeChangeNotice(new[] { "tip" }, 1f); // the tip comes back after every delay
             for (int i = 0; i < 3; i++) { notice.text = ""; EngineLoop.Step(1.1f); }
             Assert.Equal("tip", notice.text);
+            GameLoadingView view = GameLoadingView.Instance; // a delayed hide: the coroutine stops itself as it ends
+            view.delayDisapperTime = 0.1f;
+            view.SetActive(true);
+            view.SetActive(false);
+            TestEnv.Until(() => !view.gameObject.activeSelf);
+            view.delayDisapperTime = 0f;
+            Assert.DoesNotContain(Logs, l => l.StartsWith("ERROR "));
         }
 
         [Fact]

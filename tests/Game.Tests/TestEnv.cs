@@ -11,9 +11,10 @@ namespace Game.Tests
     // Shared by the tests: a clean engine with its own folders, bundles made on the fly, a loopback file server.
     internal static class TestEnv
     {
-        // Resets the engine and points StreamingAssets, persistent data and the cache at new folders under one root.
+        // Resets the engine (and the shader list a test loaded) and points StreamingAssets, persistent data and the cache at new folders under one root.
         public static string Fresh()
         {
+            Zero.TelnoLio.Game.ShaderManager.Instance.Destroy();
             EngineLoop.Reset();
             string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Application.SetStreamingAssetsPath(Dir(root, "StreamingAssets"));
@@ -47,6 +48,17 @@ namespace Game.Tests
             Zero.TelnoLio.Base.GameVersionMgr.Release();
             Zero.TelnoLio.Base.GameVersionMgr.Instance.Init();
             new GameObject("modules").AddComponent<ModuleApp>();
+        }
+
+        // The start chain's shader step (the AllShader bundle's variants, then the shader list) on the built-in shader bundles.
+        public static void BuiltInShaders()
+        {
+            string dir = Application.streamingAssetsPath;
+            Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+            bool loaded = false;
+            Zero.TelnoLio.Game.ShaderManager.Instance.Init(() => loaded = true);
+            Until(() => loaded);
+            Application.SetStreamingAssetsPath(dir);
         }
 
         internal sealed class ModuleApp : Zero.Plugins.Base.AppBase
