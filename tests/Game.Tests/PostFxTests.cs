@@ -19,7 +19,6 @@ namespace Game.Tests
         public void Dispose()
         {
             PostFXUtils.DestroyInstance();
-            ShaderManager.Instance.Destroy();
         }
 
         private static Material Fx()

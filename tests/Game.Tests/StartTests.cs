@@ -82,12 +82,13 @@ namespace Game.Tests
             Assert.Equal("Starting 100%", ViewText("SldLoading/Text"));
             Assert.Equal("Loading the game", ViewText("NoticePanel/Text"));
             Assert.Equal("2.3.4.0", ViewText("TextVersion"));
-            Text notice = GameLoadingView.Instance.viewTransform.Find("NoticePanel/Text").GetComponent<Text>();
-            GameLoadingView.Instance.SetActive(true, true);
-            GameLoadingView.Instance.DelayTimeChangeNotice(new[] { "tip" }, 1f); // the tip comes back after every delay
+            GameLoadingView view = GameLoadingView.Instance;
+            Text notice = view.viewTransform.Find("NoticePanel/Text").GetComponent<Text>();
+            view.SetActive(true, true);
+            view.DelayTimeChangeNotice(new[] { "tip" }, 1f); // the tip comes back after every delay
             for (int i = 0; i < 3; i++) { notice.text = ""; EngineLoop.Step(1.1f); }
             Assert.Equal("tip", notice.text);
-            GameLoadingView view = GameLoadingView.Instance; // a delayed hide: the coroutine stops itself as it ends
+            // a delayed hide: the coroutine stops itself as it ends
             view.delayDisapperTime = 0.1f;
             view.SetActive(true);
             view.SetActive(false);
