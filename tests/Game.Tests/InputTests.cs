@@ -22,6 +22,9 @@ namespace Game.Tests
             _touch = f => _log.Add("touch " + S(f.deltaPosition));
             _end = f => _log.Add("end " + S(f.nowPosition));
             WorldData.Start();
+            Canvas canvas = GameObject.Find("URoot/Canvas").GetComponent<Canvas>(); // as the Player sets its own
+            canvas.renderMode = RenderMode.ScreenSpaceCamera;
+            canvas.worldCamera = GameObject.Find("URoot/UICamera").GetComponent<Camera>();
             EasyDuck.Instance.AddOnStart(_start);
             EasyDuck.Instance.AddOnTouch(_touch);
             EasyDuck.Instance.AddOnEnd(_end);
@@ -38,7 +41,7 @@ namespace Game.Tests
 
         private static string S(Vector2 v)
         {
-            return FormattableString.Invariant($"{v.x:0.##} {v.y:0.##}");
+            return FormattableString.Invariant($"{v.x:0.##;-0.##;0} {v.y:0.##;-0.##;0}"); // a value that rounds to zero reads 0, not -0
         }
 
         private static void Frame(params (float x, float y, TouchPhase phase)[] touches)
@@ -117,7 +120,7 @@ namespace Game.Tests
             Assert.Null(go);
             Frame((650, 370, TouchPhase.Began));
             go = GameObject.Find("URoot/Canvas/Hock/DuckStick");
-            Assert.Equal(new Vector2(10, 10), ((RectTransform)go.transform.Find("duckStick")).anchoredPosition);
+            Assert.Equal("10 10", S(((RectTransform)go.transform.Find("duckStick")).anchoredPosition));
             Frame((650, 410, TouchPhase.Moved));
             Frame();
             Assert.False(go.activeSelf);

@@ -32,15 +32,15 @@ namespace UnityEngine
         string m_SortingLayerName = "Default";
         float m_ScaleFactor = 1f;
 
-        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-        public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
+        // A nested canvas takes its root's render mode and camera, as it does its scale factor.
+        public RenderMode renderMode { get { return isRootCanvas ? m_RenderMode : rootCanvas.m_RenderMode; } set { m_RenderMode = value; } }
+        public Camera worldCamera { get { return isRootCanvas ? m_Camera : rootCanvas.m_Camera; } set { m_Camera = value; } }
         public float planeDistance { get { return m_PlaneDistance; } set { m_PlaneDistance = value; } }
         public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public int sortingLayerID { get { return m_SortingLayerID; } set { m_SortingLayerID = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
-        // A nested canvas takes its root's scale factor.
         public float scaleFactor
         {
             get { return isRootCanvas ? m_ScaleFactor : rootCanvas.scaleFactor; }
