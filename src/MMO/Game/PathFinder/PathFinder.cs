@@ -411,9 +411,8 @@ namespace MMO.Game.PathFinder
                         {
                             Vector3 beginj = Vector3.Lerp(begin, end, (1f * j) / (segment));
                             Vector3 posOnNav = beginj;
-                            // If snapping fails, posOnNav keeps either the interpolated point or
-                            // the value the call wrote to it.
-                            GetOnNavmeshPosByXZ(beginj, out posOnNav);
+                            // If snapping fails, posOnNav keeps the interpolated point.
+                            if (!GetOnNavmeshPosByXZ(beginj, out posOnNav)) posOnNav = beginj;
                             // The leg's end point is always kept; the points between are kept only
                             // where the height changes by at least HighSameIgnore from the last
                             // kept point, so flat stretches add no extra corners.
