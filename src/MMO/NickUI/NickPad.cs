@@ -153,6 +153,9 @@ namespace MMO.NickUI
 				_iconIndex1 = 0;
 				_atlasIndex1 = 0;
 				_cloudTxt = "";
+				_effectIndex = 0;
+				_bloodIndex = 0;
+				_rate = 1.0f;
 			}
 
 			return this;
@@ -269,7 +272,7 @@ namespace MMO.NickUI
 						_realm.gameObject.SetActive(true);
 						_realmRect.sizeDelta = new Vector2(_realm.preferredWidth * _realmScale, _realm.preferredHeight * _realmScale);
 						ReRealm();
-						RePos();
+						RePos(true);
 					}
 				);
 			}
@@ -491,10 +494,11 @@ namespace MMO.NickUI
 							_height[NickDefine.idxTitleIcon] = _image.preferredHeight * scale;
 							_imageRect.sizeDelta = new Vector2(_image.preferredWidth * scale, _image.preferredHeight * scale);
 							_ready[NickDefine.idxTitleIcon] = true;
-							RePos();
+							RePos(true);
 						}
 					);
 				}
+				else RePos();
 			}
 			else
             {
@@ -509,16 +513,21 @@ namespace MMO.NickUI
             {
 
 				_ready[NickDefine.idxTeamIcon] = false;
-				USpriteMgr.Instance.SetImageSprite(StrForCS.GetStr(atlasIndex), StrForCS.GetStr(iconIndex), _image1, NickDefine.prepareAtlas, NickDefine.prepareName,
-					() =>
-					{
-						_image1.gameObject.SetActive(true);
-						_height[NickDefine.idxTeamIcon] = _image1.preferredHeight * scale;
-						_imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * scale, _image1.preferredHeight * scale);
-						_ready[NickDefine.idxTeamIcon] = true;
-						RePos();
-					}
-				);
+				_image1.gameObject.SetActive(false);
+				if (atlasIndex != 0)
+				{
+					USpriteMgr.Instance.SetImageSprite(StrForCS.GetStr(atlasIndex), StrForCS.GetStr(iconIndex), _image1, NickDefine.prepareAtlas, NickDefine.prepareName,
+						() =>
+						{
+							_image1.gameObject.SetActive(true);
+							_height[NickDefine.idxTeamIcon] = _image1.preferredHeight * scale;
+							_imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * scale, _image1.preferredHeight * scale);
+							_ready[NickDefine.idxTeamIcon] = true;
+							RePos(true);
+						}
+					);
+				}
+				else RePos();
             }
             else
             {
@@ -534,6 +543,7 @@ namespace MMO.NickUI
 				_ready[NickDefine.idxEffect] = false;
 				// Disposes the previous loader before starting a new one.
 				if (_effectItem != null) _effectItem.Dispose();
+				if (_effect != null) { GameObject.DestroyImmediate(_effect); _effect = null; }
 				_effectItem = new LoadGoItem(StrForCS.GetStr(effectIndex), EffectOK);
 				_effectItem.StartLoad();
 			}
@@ -571,7 +581,7 @@ namespace MMO.NickUI
 				_height[NickDefine.idxCloud] = _cloudText.preferredHeight + 55.0f;
 				_cloudRect.sizeDelta = new Vector2(Mathf.Max(115.0f, _cloudText.preferredWidth + 30.0f), _height[NickDefine.idxCloud]);
 				_cloudBg.SetActive(_cloudShow);
-				RePos();
+				RePos(true);
 			}
 			else
             {
