@@ -149,6 +149,9 @@ namespace MMO.NickUI {
                 _iconIndex1 = 0;
                 _atlasIndex1 = 0;
                 _cloudTxt = "";
+                _effectIndex = 0;
+                _bloodIndex = 0;
+                _rate = 1f;
             }
             return this;
         }
@@ -293,7 +296,7 @@ namespace MMO.NickUI {
                             _realm.gameObject.SetActive(true);
                             _realmRect.sizeDelta = new Vector2(_realm.preferredWidth * _realmScale, _realm.preferredHeight * _realmScale);
                             ReRealm();
-                            RePos();
+                            RePos(true);
                         }
                         );
                 
@@ -524,9 +527,10 @@ namespace MMO.NickUI {
                                 _height[3] = _image.preferredHeight * scale;
                                 _imageRect.sizeDelta = new Vector2(_image.preferredWidth * scale, _image.preferredHeight * scale);
                                 _ready[3] = true;
-                                RePos();
+                                RePos(true);
                             }
                             );
+                else RePos();
             } else {
                 _atlasIndex = atlasIndex;
                 _iconIndex = iconIndex;
@@ -534,27 +538,26 @@ namespace MMO.NickUI {
             }
         }
 
-        /// <summary>
-        /// Unlike SetIcon, this does not hide the old sprite or check for atlas 0 first; the row
-        /// only returns once the new sprite loads.
-        /// </summary>
         public void SetIcon1(int atlasIndex, int iconIndex, float scale) {
             if (_done) {
                 _ready[5] = false;
-                USpriteMgr.Instance.SetImageSprite(
-                        atlasIndex.GetStr(),
-                        iconIndex.GetStr(),
-                        _image1,
-                        NickDefine.prepareAtlas,
-                        NickDefine.prepareName,
-                        delegate () {
-                            _image1.gameObject.SetActive(true);
-                            _height[5] = _image1.preferredHeight * scale;
-                            _imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * scale, _image1.preferredHeight * scale);
-                            _ready[5] = true;
-                            RePos();
-                        }
-                        );
+                _image1.gameObject.SetActive(false);
+                if (atlasIndex != 0)
+                    USpriteMgr.Instance.SetImageSprite(
+                            atlasIndex.GetStr(),
+                            iconIndex.GetStr(),
+                            _image1,
+                            NickDefine.prepareAtlas,
+                            NickDefine.prepareName,
+                            delegate () {
+                                _image1.gameObject.SetActive(true);
+                                _height[5] = _image1.preferredHeight * scale;
+                                _imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * scale, _image1.preferredHeight * scale);
+                                _ready[5] = true;
+                                RePos(true);
+                            }
+                            );
+                else RePos();
             } else {
                 _atlasIndex1 = atlasIndex;
                 _iconIndex1 = iconIndex;
@@ -578,6 +581,7 @@ namespace MMO.NickUI {
         }
 
         void EffectOK(UnityEngine.Object go) {
+            if (_effect != null) UnityEngine.Object.DestroyImmediate(_effect);
             _effect = go as GameObject;
             if (_effect != null) {
                 _ready[4] = true;
@@ -600,7 +604,7 @@ namespace MMO.NickUI {
                 _cloudRect.sizeDelta = new Vector2(Mathf.Max(115, _cloudText.preferredWidth + 30),
                     _height[6]);
                 _cloudBg.SetActive(_cloudShow);
-                RePos();
+                RePos(true);
             } else {
                 _cloudTxt = txt;
             }
