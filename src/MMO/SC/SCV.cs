@@ -105,6 +105,7 @@ namespace MMO.SC
             // Any collider has already been destroyed in Del, so BindCollider will create a new
             // head object the next time it is called.
             _collider = null;
+            _myPad = null;
             instance = NickMgr.Instance;
             return this;
         }
