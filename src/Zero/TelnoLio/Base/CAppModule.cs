@@ -73,8 +73,7 @@ namespace MMO
         }
 
         /// <summary>
-        /// Passing null clears the scaler but does not remove a callback registered by an earlier
-        /// call.
+        /// Passing null clears the scaler and removes a callback registered by an earlier call.
         /// </summary>
         public void SetCanvasScale(CanvasScaler cs)
         {
@@ -86,6 +85,10 @@ namespace MMO
                 // waiting for a resize.
                 UpdateCanvasScale();
                 Zero.Plugins.Utils.ScreenResizeHelper.AddCallback(this.UpdateCanvasScale);
+            }
+            else
+            {
+                Zero.Plugins.Utils.ScreenResizeHelper.RemoveCallback(this.UpdateCanvasScale);
             }
         }
 
