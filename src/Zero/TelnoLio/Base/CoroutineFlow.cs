@@ -127,16 +127,17 @@ namespace Zero.TelnoLio.Base
 
 		private void Finished()                                         //完成当前任务，传入到这一步时传下去的_finished会被执行
 		{
-			if (_finished != null)
-			{
-				_finished();
-			}
+			FlowFinishDelegate finished = _finished;
 			if (_tasks != null)
 				_tasks.Clear();
 			_tasks			= null;
 			_flow			= null;
 			// Clearing the delegate makes it fire once per Start.
 			_finished		= null;
+			if (finished != null)
+			{
+				finished();
+			}
 		}
 
 		private void RunSeqTask()                                                //开始
