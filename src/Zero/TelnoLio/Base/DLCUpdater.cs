@@ -138,7 +138,7 @@ namespace Zero.TelnoLio.Base {
                     int count = 0;
                     GameVersionMgr.Instance.InitLoadVersion(serverVersionContent);
                     List<GameResVerEntry> resEntrys;
-                    GameVersionMgr.Instance.CollectNeedToUpdateGameReses(out resEntrys, out size, 0, false);
+                    GameVersionMgr.Instance.CollectNeedToUpdateGameReses(out resEntrys, out size, dlc, false);
                     // Kept so a repeat DownloadDLC for this pack can replay the size.
                     _loadSize = size;
                     if (_onSize != null) {
