@@ -206,6 +206,8 @@ namespace Zero.TelnoLio.Base
         public bool IsTheSameVersionWithLoad(string filePath, object fileVersion)
         {
             GameVersionEntry e = this.GetLoadVersionEntry(filePath);
+            if (null == e)
+                return false;
             return e.IsTheSameVersion(fileVersion);
         }
 
