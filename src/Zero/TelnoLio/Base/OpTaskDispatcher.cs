@@ -347,6 +347,7 @@ namespace Zero.TelnoLio.Base
                             {
                                 upData.dependResItems[j].ReleaseRef();
                             }
+                            upData.curDependResCount = 0;
                             //未就绪反馈给请求者
                             if (upData.upResLoadParam.onLoaded != null)
                             {
