@@ -362,7 +362,7 @@ namespace Zero.TelnoLio.Base
         public void Close(bool notify)
         {
             // Clear the output
-            SNBuffer.Recycle(this.mOut);
+            lock (this.mOut) { SNBuffer.Recycle(this.mOut); }
 
             mStage = Stage.NotConnected;
 
