@@ -39,7 +39,7 @@ namespace Zero.TelnoLio.Base
     	{
             for(int i=0; i<input.Length; i++)
             {
-                if (IsChinese(input, i))
+                if (!Char.IsLowSurrogate(input[i]) && IsChinese(input, i))
                 { 
                     return true;
                 }
