@@ -170,6 +170,7 @@ namespace Zero.TelnoLio.Base
             }
             
             int i = ExtractZipFile(dirPath, fs, password, extractProgress);
+            fs.Dispose();
             if (i != 0)
             {
                 ZLogger.Error("ExtractZipFile Error ({0})", zipFileName);
