@@ -202,6 +202,7 @@ namespace Zero.TelnoLio.Game
 
         //震动
         private Vector3 shakeVec = Vector3.zero;
+        private Vector3 appliedShakeVec = Vector3.zero;
 
         //相机的状态
         private CameraState state = CameraState.默认;
@@ -565,6 +566,7 @@ namespace Zero.TelnoLio.Game
         {
             //停止镜头动作
             StopGameCameraAction();
+            gca = null;
 
             cat = new CameraAction();
             cat.toCs = CameraState.默认;
@@ -591,6 +593,7 @@ namespace Zero.TelnoLio.Game
         {
             //停止镜头动作
             StopGameCameraAction();
+            gca = null;
 
             cat = new CameraAction();
             cat.toCs = CameraState.默认;
@@ -1089,6 +1092,9 @@ namespace Zero.TelnoLio.Game
         //---外部 刷新相机数据
         public void GCMUpdate()
         {
+            // The shake offset applied last update is taken off so the pose math starts clean.
+            pos -= appliedShakeVec;
+            appliedShakeVec = Vector3.zero;
             // Followers are advanced first so the state math below reads this frame's smoothed
             // caster and target positions.
             cameraCaster.Update();
@@ -1167,6 +1173,7 @@ namespace Zero.TelnoLio.Game
             // Shake is added last, on top of the finished pose, so it never feeds into the angle
             // or offset math above.
             this.pos += shakeVec;
+            appliedShakeVec = shakeVec;
 
         }
     }
