@@ -37,6 +37,7 @@ namespace Zero.TelnoLio.Game
             List<int> idList = new List<int>();
             List<Vector4> list = new List<Vector4>();
             List<string> relativePathList = new List<string>();
+            string rootPath = GetFullPath(sceneRoot.transform);
             foreach (var r in renderInfo)
             {
                 // Renderers with no baked lightmap (index -1) are not recorded, so on restore they
@@ -48,7 +49,7 @@ namespace Zero.TelnoLio.Game
                 list.Add(r.lightmapScaleOffset);
                 // The key is the chain of sibling indices below the root, e.g. "/0/3/1". The root
                 // itself adds nothing, so reordering or inserting siblings changes the keys.
-                relativePathList.Add(GetFullPath(r.transform));
+                relativePathList.Add(GetFullPath(r.transform).Substring(rootPath.Length));
 
             }
             length = idList.Count;
@@ -103,9 +104,9 @@ namespace Zero.TelnoLio.Game
 
            foreach (Transform c in root)
             {
-                // Short-circuit: once result is true, the remaining children are not visited. In
-                // init mode they then never get an entry in isSaveTarget.
-                result = result || DFS(c);
+                // Every child is visited in the same mode, so in init mode each gets an entry in
+                // isSaveTarget.
+                result = DFS(c, isInit) || result;
             }
 
             if (isInit)
