@@ -97,8 +97,8 @@ namespace Zero.TelnoLio.Game
             if ( _instance == null )
             {
               _instance = _curCamera.gameObject.AddComponent<PostFXUtils>() ;
-              _instance.Init();
             }
+            _instance.Init();
           }
         }
         return _instance ;
@@ -366,6 +366,7 @@ namespace Zero.TelnoLio.Game
       switch ( _postType )
       {
         case POST_FX_TYPE.PFT_OFF :
+          Graphics.Blit( source, destination );
           break ;
 
         case POST_FX_TYPE.PFT_GRAY :
@@ -411,7 +412,7 @@ namespace Zero.TelnoLio.Game
           _material.SetVector( "_Parameter", new Vector4( _bloom_colorMixBlend * 0.25f, _bloom_amount, 0.0f, 1.0f - _bloom_intensity - _bloom_agonyTint ) );
           _material.SetVector( "_MainTex_TexelSize", new Vector4( 1.0f/r0.width, 1.0f/r0.height,0,0 ));
           // Pass 5 is used while the tint is at or above 0.5, otherwise pass 1.
-          Graphics.Blit( null, r0, _material, (_bloom_agonyTint < 0.5f) ? 1 : 5 );
+          Graphics.Blit( source, r0, _material, (_bloom_agonyTint < 0.5f) ? 1 : 5 );
 
           // Two passes ping-pong the result back into r0, while the single-pass path leaves it in
           // r1.
