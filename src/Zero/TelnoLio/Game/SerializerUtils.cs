@@ -48,7 +48,7 @@ namespace Zero.TelnoLio.Game
                 MemoryStream memStream = new MemoryStream();
                 BinaryFormatter binFormatter = new BinaryFormatter();
                 binFormatter.Serialize(memStream, obj);
-                fileBytes = memStream.GetBuffer();
+                fileBytes = memStream.ToArray();
                 memStream.Close();
                 memStream.Dispose();
                 ZLogger.Info("序列化对象成功");
