@@ -53,6 +53,7 @@ namespace Zero.TelnoLio.UI
 		    sortingLayerName = layerName;
 		    order = orderInLayer;
             this.isUI = isUI;
+            _order = int.MinValue;
             if(gameObject.activeInHierarchy)
                 UpdateDepth();
 		}
