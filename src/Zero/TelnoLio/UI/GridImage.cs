@@ -128,13 +128,13 @@ namespace Zero.TelnoLio.UI
             Vector2 _v0 = new Vector2(col * _colOffset + (0- _colOffset)+ offset, raw * _rawOffset + (0 - _rawOffset) + offset);
             _uvList.Add(_v0);
 
-            Vector2 _v1 = new Vector2(col * _colOffset - offset, raw * _rawOffset + (0 - _rawOffset) + offset);
+            Vector2 _v1 = new Vector2(col * _colOffset + (0 - _colOffset)+ offset, raw * _rawOffset - offset);
             _uvList.Add(_v1);
 
             Vector2 _v2 = new Vector2(col * _colOffset - offset, raw * _rawOffset - offset);
             _uvList.Add(_v2);
 
-            Vector2 _v3 = new Vector2(col * _colOffset + (0 - _colOffset)+ offset, raw * _rawOffset - offset);
+            Vector2 _v3 = new Vector2(col * _colOffset - offset, raw * _rawOffset + (0 - _rawOffset) + offset);
             _uvList.Add(_v3);
 
             return _uvList;
