@@ -49,7 +49,7 @@ namespace Zero.TelnoLio.UI
                 if (fileName.Contains(LoadHeadMgr.UPLOAD_IMAGE_URL_HEAD) && fileName.Length >= headLen + LoadHeadMgr.UPLOAD_IMAGE_URL_UNI_LEN)
                     _url = _url.Substring(headLen);
                 else
-                    _url = LoadHeadMgr.UPLOAD_IMAGE_EXFILENAME_JPG;
+                    _url = fileName + LoadHeadMgr.UPLOAD_IMAGE_EXFILENAME_JPG;
 
                 LoadHeadMgr.netHelper.GetFileContent(_url, NetOnLoaded);
             }
