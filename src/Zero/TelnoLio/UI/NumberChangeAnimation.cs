@@ -35,6 +35,8 @@ namespace Zero.TelnoLio.UI
             // maxSize equals minSize until SetTimeAndBigFont is called.
             minSize = numTxt.fontSize;
             maxSize = minSize;
+            toBigTime = onceTime * bigTimePercent;
+            toSmallTime = onceTime - toBigTime;
         }
 
         /// <summary>
@@ -57,7 +59,7 @@ namespace Zero.TelnoLio.UI
             if(lastNum == newNum)
                 return;
             this.newNum = newNum;
-            this.isAnim = isAnim;
+            this.isAnim = isAnim && lastNum != int.MinValue;
             animTime = 0;
             // Units per second. For example, going from 10 to 60 over 0.5 s gives 100 per second.
             deltaNum = (this.newNum - lastNum) / onceTime;
