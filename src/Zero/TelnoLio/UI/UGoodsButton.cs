@@ -56,6 +56,11 @@ namespace Zero.TelnoLio.UI
             if (null != onEndDrag) onEndDrag(eventData.position);
         }
 
+        private void OnDisable()
+        {
+            intClickCount = 0;
+        }
+
         public void OnPointerClick(PointerEventData eventData)
         {
             // Only the first click starts the timer coroutine; later clicks just raise the count
