@@ -475,8 +475,9 @@ namespace Zero.TelnoLio.UI
         private void _invokeNextPageDelegate(int nextPage)
         {
             // A page already cached is not filled again, so SetNextPage runs at most once per page
-            // until it is dropped from the cache.
-            if(!_cachePage.Contains(nextPage))
+            // until it is dropped from the cache. With two pages the previous and next page share a
+            // number but not a slot, so the page is always filled.
+            if(!_cachePage.Contains(nextPage) || _pageNum == 2)
             {
                 if(_cachePage.Count >= _cacheNum)//去除无效值
                 {
