@@ -45,7 +45,10 @@ namespace Zero.TelnoLio.UI
                     t++;
                 }
             }
-            curImg.sprite = spriteList[0];
+            if (spriteList.Count > 0)
+            {
+                curImg.sprite = spriteList[0];
+            }
             curImg.material = USpriteMgr.Instance.GetMat(faceAtlasName);
 
             // t ends one past the frame count, so playback starts whenever at least one frame was
