@@ -538,7 +538,7 @@ namespace Zero.TelnoLio.UI
                         
             if (Regex.Match(item.value, "#[0-9]{1,3}#n").Success)
             {                
-                string appendStr = GetImageWidth(item.key, UMultContentType.Image);
+                string appendStr = imageKeyValue.ContainsKey(item.key) ? GetImageWidth(item.key, UMultContentType.Image) : string.Empty;
                 if (appendStr == string.Empty)
                     GeneratorShowContent(item.value, UMultContentType.Normal);
                 else
@@ -665,7 +665,11 @@ namespace Zero.TelnoLio.UI
                     if (subitem.itemType == UMultContentType.Color)
                         GeneratorShowContent(COLOR_END, UMultContentType.Color);
                     else if (subitem.itemType == UMultContentType.LinkBegin)
+                    {
                         GeneratorShowContent(COLOR_END, UMultContentType.LinkEnd);
+                        if (analyzeStack.Count > 0)
+                            GeneratorShowContent(analyzeStack.Peek().value, UMultContentType.Color);
+                    }
                 }
             }
         }
@@ -683,7 +687,7 @@ namespace Zero.TelnoLio.UI
             // When the last emitted piece is the opening colour or link tag, the span was empty;
             // the opener is removed instead of writing an empty tag pair.
             SubContentItem lastItem = subStringList[subStringList.Count - 1];
-            if (lastItem.itemType == UMultContentType.Color|| lastItem.itemType == UMultContentType.LinkBegin)
+            if ((lastItem.itemType == UMultContentType.Color && lastItem.value != COLOR_END) || lastItem.itemType == UMultContentType.LinkBegin)
             {
                 subStringList.RemoveAt(subStringList.Count - 1);
                 return;
@@ -695,6 +699,8 @@ namespace Zero.TelnoLio.UI
             {
                 GeneratorShowContent("]", UMultContentType.Normal);
                 GeneratorShowContent(COLOR_END, UMultContentType.LinkEnd);
+                if (analyzeStack.Count > 0)
+                    GeneratorShowContent(analyzeStack.Peek().value, UMultContentType.Color);
 
             }
         }
@@ -713,7 +719,7 @@ namespace Zero.TelnoLio.UI
                 {
                     // When the face did not fit under the line limit, the transparent colour
                     // opener written just before it is removed so no unclosed tag is left.
-                    subStringList.RemoveAt(subStringList.Count - 2);
+                    subStringList.RemoveAt(subStringList[subStringList.Count - 1].value == COLOR_ALPHA ? subStringList.Count - 1 : subStringList.Count - 2);
                 }
                 else
                     GeneratorShowContent(COLOR_END, UMultContentType.Color);
@@ -734,7 +740,7 @@ namespace Zero.TelnoLio.UI
                     GeneratorShowContent(COLOR_ALPHA, UMultContentType.Color);
                     SubContentItem sitem = GeneratorShowContent(appendStr, UMultContentType.Image, item.key);
                     if (string.IsNullOrEmpty(sitem.value))
-                        subStringList.RemoveAt(subStringList.Count - 2);
+                        subStringList.RemoveAt(subStringList[subStringList.Count - 1].value == COLOR_ALPHA ? subStringList.Count - 1 : subStringList.Count - 2);
                     else
                         GeneratorShowContent(COLOR_END, UMultContentType.Color);
                 }
@@ -1027,7 +1033,10 @@ namespace Zero.TelnoLio.UI
             {
                 subStringList.RemoveAt(lastIndex + 1);
                 subStringList.RemoveAt(lastIndex);
-                subStringList.RemoveAt(lastIndex - 1);
+                if (subStringList[lastIndex - 1].itemType == UMultContentType.NewLine)
+                    subStringList.RemoveAt(lastIndex - 2);
+                else
+                    subStringList.RemoveAt(lastIndex - 1);
                 item.itemType = UMultContentType.Normal;
                 item.value = "...";
                 subStringList.Add(item);
