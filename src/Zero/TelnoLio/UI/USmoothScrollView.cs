@@ -147,7 +147,7 @@ namespace Zero.TelnoLio.UI
         private void StartScroll(float startPos, float rate)
         {
             // Slow flings inside ±5 do not start a scroll; fast ones are capped at ±30.
-            if(rate > -5f && rate < 5f) return;
+            if(rate > -5f && rate < 5f) { mFinished = true; return; }
             if (rate > 30f) rate = 30f;
             else if (rate < -30f) rate = -30f;
             movingDirection = rate >= 0f; //判断移动方向
@@ -179,8 +179,8 @@ namespace Zero.TelnoLio.UI
                 mFinalPos = startPos + mDeltaPos;
                 // The upper limit is the content height minus the view height, measured from the
                 // start position.
-                if (mFinalPos > content.sizeDelta.y + contentInitPos - (transform as RectTransform).sizeDelta.y) //不能超出content.sizeDelta.y
-                    mFinalPos = content.sizeDelta.y + contentInitPos - (transform as RectTransform).sizeDelta.y;
+                if (mFinalPos > (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x) + contentInitPos) //不能超出content.sizeDelta.y
+                    mFinalPos = (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x) + contentInitPos;
             }
             else //向下移动
             {
@@ -228,10 +228,10 @@ namespace Zero.TelnoLio.UI
                     mCurPos = contentInitPos;
                     mDuration = currentTime;
                 }
-                else if (mCurPos > content.sizeDelta.y - (transform as RectTransform).sizeDelta.y)
+                else if (mCurPos > (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x))
                 {
                     //到头
-                    mCurPos = content.sizeDelta.y - (transform as RectTransform).sizeDelta.y;
+                    mCurPos = vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x;
                     mDuration = currentTime;
                 }
             }
