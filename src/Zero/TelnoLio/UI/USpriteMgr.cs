@@ -335,7 +335,7 @@ namespace Zero.TelnoLio.UI {
         private void OnLoadUIAtlasComplete(bool result, object param) {
             var atlasInfo = param as AtlasInfo;
             ImageCachedInfoList cachedInfoList = null;
-            if(_imageInfoListDict.TryGetValue(atlasInfo.atlasName, out cachedInfoList)) {
+            if(_imageInfoListDict.TryGetValue(atlasInfo.atlasName, out cachedInfoList) && cachedInfoList.alDict == atlasInfo.alDict) {
                 ZLogger.Assert(atlasInfo.alDict == cachedInfoList.alDict);
                 ZLogger.Assert(!_atlasDict.ContainsKey(atlasInfo.atlasName));
                 _atlasDict.Add(atlasInfo.atlasName, cachedInfoList.alDict);
