@@ -125,6 +125,7 @@ namespace Zero.TelnoLio.Utils
         }
         public void ClearAxis()
         {
+            if (_axis) simcDir = Vector2.zero;
             _axis = false;
         }
         /// <summary>
