@@ -195,11 +195,12 @@ namespace Zero.TelnoLio.Utils
 
                 // Releases the reference taken by this load. The bundle is destroyed only when it
                 // is not cached.
-                lr.item.ReleaseRef();
+                if (lr.item != null)
+                    lr.item.ReleaseRef();
                 if (_useCacheMode == true)
                 {
                 }
-                else
+                else if (lr.item != null)
                 {
                     lr.item.Destroy();
                 }
