@@ -118,7 +118,8 @@ namespace Game.Tests
                     yield return null;
                 log.Add(name + "-");
             }
-            new CoroutineFlow().Start(new[]
+            CoroutineFlow flow = new CoroutineFlow();
+            flow.Start(new[]
             {
                 new CoroutineFlow.CoroutineDelegate[] { () => Frames("a", 3), () => Frames("b", 0) },
                 new CoroutineFlow.CoroutineDelegate[] { () => Frames("c", 1) },
@@ -127,6 +128,11 @@ namespace Game.Tests
             EngineLoop.Step();
             Assert.Equal("a+ b+ b- a- c+ c-", string.Join(" ", log));
             Assert.Equal(1, finished);
+            // A finish delegate may start the next flow on the same instance.
+            flow.Start(new[] { new CoroutineFlow.CoroutineDelegate[] { () => Frames("d", 0) } },
+                () => flow.Start(new[] { new CoroutineFlow.CoroutineDelegate[] { () => Frames("e", 1) } }, () => finished++));
+            TestEnv.Until(() => finished > 1);
+            Assert.EndsWith("d+ d- e+ e-", string.Join(" ", log));
         }
 
         private static void ClickGui(float x, float y)

@@ -119,6 +119,7 @@ namespace Game.Tests
             Assert.Equal("<color='#FF0000'>a</color>", ColorConst.FormateColor("a", ColorConst.COLOR_START_PRE + ColorConst.RED + ColorConst.COLOR_START_END + "{0}" + ColorConst.COLOR_END));
             Assert.Equal("\n", ColorConst.FaceKeyValue["#r"]);
             Assert.True(StringUtil.IsChinese("中文") && StringUtil.IsStringHasChinese("a中") && !StringUtil.IsChinese("a中"));
+            Assert.True(StringUtil.IsStringHasChinese("\U0001F600中") && !StringUtil.IsStringHasChinese("\U0001F600"));
             Assert.True(StringUtil.IsEnglish("abC") && !StringUtil.IsEnglish("ab1"));
         }
     }
