@@ -92,7 +92,7 @@ namespace Game.Tests
             {
                 string a = server.Put("dlc/a.txt", "aaaa"), gone = server.Put("dlc/gone.txt", "x");
                 File.Delete(Path.Combine(server.Root, "res", "dlc/gone.txt"));
-                server.VersionList("GameVersion_1.assetbundle", a, "#version,1,0,0");
+                server.VersionList("GameVersion_1.assetbundle", a + ",13", "#version,1,0,0"); // tagged for level 1
                 int size = -1, result = -1;
                 string last = null;
                 DLCUpdater.DownloadDLC(1, n => size = n, r => result = r, (text, p) => last = text);
