@@ -68,6 +68,13 @@ namespace Game.Tests
             PointerInput.Drag(At, At + new Vector2(200, 0), 4);
             Tick(() => log.Count == 5);
             Assert.Equal(new[] { "page 1/5", "fill 1 in 1", "fill 2 in 2", "page 2/5", "page 1/5" }, log);
+            log.Clear();
+            pager.ResetPage(1, 2);
+            pager.NextScreen();
+            Tick(() => log.Count == 4);
+            pager.NextScreen(); // looping over two pages: page 1 comes round again into the spare slot
+            Tick(() => log.Count == 6);
+            Assert.Equal("fill 1 in " + pager.GetCurPageTrans().GetSiblingIndex(), log[4]);
 
             USmoothScrollView list = Widget<USmoothScrollView>(canvas, 100, 300, typeof(Image), typeof(USmoothScrollView));
             RectTransform items = Widget<RectTransform>(list.transform, 100, 2000);
