@@ -141,6 +141,12 @@ namespace Game.Tests
             Slider blood = plate.GetChild(NickDefine.idxName).GetChild(0).GetComponent<Slider>();
             Assert.Equal(0.5f, blood.value);
             Assert.Equal("hi", plate.GetChild(NickDefine.idxCloud).GetComponentInChildren<TextMeshProUGUI>().text);
+            // A taller bubble on the shown cloud row moves the row's centre up by half the growth.
+            RectTransform bubble = (RectTransform)plate.GetChild(NickDefine.idxCloud).GetChild(0);
+            float cloudY = plate.GetChild(NickDefine.idxCloud).localPosition.y, cloudH = bubble.sizeDelta.y;
+            pad.SetCloud("hi\nthere", 1);
+            Assert.True(bubble.sizeDelta.y > cloudH);
+            Assert.Equal(cloudY + (bubble.sizeDelta.y - cloudH) / 2, plate.GetChild(NickDefine.idxCloud).localPosition.y, 3);
             Assert.Equal(7.5f, plate.GetChild(NickDefine.idxName).localPosition.y);
             Assert.True(plate.GetChild(NickDefine.idxTitle).gameObject.activeSelf);
             pad.SetText2("Lord");
