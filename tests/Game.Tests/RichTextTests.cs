@@ -96,6 +96,9 @@ namespace Game.Tests
             msg.setMsg(words);
             Assert.Equal("one two three four f\nive six seven eig...", text.text);
             Assert.Equal(2, msg.lineCount);
+            msg.setDefindLineCount(1);
+            msg.setMsg("Hello brave world!#5#n"); // the image does not fit: the text is cut, not dropped
+            Assert.Equal("Hello brave wor...", text.text);
             msg.resetDefindLineCount();
             msg.setMsg("a##b#rc #Qd \\<a=t>go</a>");
             Assert.Equal("a#b\nc #Qd <color='#00FF00'>[go]</color>", text.text);
