@@ -115,6 +115,13 @@ namespace Game.Tests
             gcm.EndShake();
             Steps(Frame);
             Near(rest, gcm.transform.position);
+            // The default state keeps its pose, so a finished shake leaves it where it was.
+            gcm.SetCameraState(CameraState.默认);
+            Steps(Frame);
+            rest = gcm.transform.position;
+            gcm.StartShake(GameCameraManager.VShake * 10f, 0f, 0.5f);
+            Steps(0.6f);
+            Near(rest, gcm.transform.position);
         }
 
         [Fact]
