@@ -75,6 +75,9 @@ namespace Game.Tests
             Vector3[] got = null;
             pf.CalculatePath(new Vector3(-9, 0, 0), new Vector3(0, 0, 9), (p, c, i) => got = c ? null : p, 2);
             Assert.Equal(new[] { new Vector3(-9, 0, 0) }, got);
+            // A resampled point over the gap (no ground, no mesh near) keeps its place, not the origin.
+            Vector3[] leg = { new Vector3(-6, 1, 3), new Vector3(6, 1, 3) };
+            Assert.Equal(leg, pf.GetFullPath(leg));
         }
 
         [Fact]
