@@ -209,6 +209,7 @@ namespace Game.Tests
             Rm.resDepender.SetDependInfo(new Dictionary<string, List<string>>
             {
                 { "d6/broken", new List<string> { "d6/gone" } },
+                { "d6/pair", new List<string> { "d6/d6kept", "d6/gone" } },
             });
             LoadResult broken = null;
             Rm.LoadRes("d6/broken", r => broken = r, "p");
@@ -216,6 +217,13 @@ namespace Game.Tests
             Assert.Null(broken.item);
             Assert.Equal("p", broken.param);
             Assert.Equal(new[] { "d6/gone" }, started);
+            // A held dependency keeps just its holder's reference after its sibling fails.
+            Bundle("d6/d6kept", ("d6kept.txt", "k"));
+            Bundle("d6/pair", ("pair.txt", "p"));
+            ResItem kept = Load(new LoadParam("d6/d6kept", null));
+            Assert.Null(Load(new LoadParam("d6/pair", null)));
+            Assert.Equal(1, kept.refCount);
+            Rm.DelRes(kept);
         }
 
         [Fact]
