@@ -81,6 +81,10 @@ namespace Game.Tests
             Assert.Equal(0.25f, TimeHelper.curDeltaTime);
             EngineLoop.Step(0.5f);
             Assert.Equal(0.25f, TimeHelper.curDeltaTime);
+            module.SetCanvasScale(new GameObject("scaler", typeof(UnityEngine.UI.CanvasScaler)).GetComponent<UnityEngine.UI.CanvasScaler>());
+            module.SetCanvasScale(null); // a cleared scaler is not called on the next resize
+            Screen.SetResolution(Screen.width + 1, Screen.height, false);
+            module.Update();
 
             Vector3 v = new Vector3(1, 0, 2);
             Assert.Equal(new Vector3(-1, 0, -2), TransformUtil.rotateByDir(v, Vector3.back));
