@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // Jobs 9 and 10: named-asset tables and single-object loaders over ResManager; WWW fetches of text, bytes, textures.
+    // Named-asset tables and single-object loaders over ResManager; WWW fetches of text, bytes, textures.
     public class AssetLoaderTests
     {
         private const string ListPrefab = "{\"name\":\"list\",\"components\":[{\"type\":\"Zero.Plugins.Components.AssetList\",\"fields\":{\"list\":[\"@asset:hello\",\"@asset:gone\"]}}]}";

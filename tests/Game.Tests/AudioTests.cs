@@ -6,7 +6,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Job 26: music and sound-effect channels, as Lua drives AudioItem; clips load through ResManager (BaseModule's tick).
+    // Music and sound-effect channels, as Lua drives AudioItem; clips load through ResManager (BaseModule's tick).
     public class AudioTests
     {
         private static AudioItem Channel(int type, string clipPath)

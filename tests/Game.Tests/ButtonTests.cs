@@ -7,7 +7,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 33: buttons and pointer components driven by pointer events as the event system sends them.
+    // Buttons and pointer components driven by pointer events as the event system sends them.
     public class ButtonTests
     {
         private static readonly Vector2 At = new Vector2(400, 300);

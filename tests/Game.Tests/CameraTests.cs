@@ -4,7 +4,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Job 23: the camera rig, added by CameraModule and ticked each frame.
+    // The camera rig, added by CameraModule and ticked each frame.
     public class CameraTests
     {
         private const float Frame = 0.05f;

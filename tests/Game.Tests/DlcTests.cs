@@ -6,7 +6,7 @@ using Zero.TelnoLio.Base;
 
 namespace Game.Tests
 {
-    // Job 3: a DLC level's version list and files from a loopback update server, by the current and the older updater.
+    // A DLC level's version list and files from a loopback update server, by the current and the older updater.
     public class DlcTests
     {
         // Versions as the start leaves them (major 1, no DLC yet, levels up to 2) and an update server.
@@ -26,7 +26,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job3_DownloadDLCFetchesTheLevelsFilesWithProgressStopsBetweenFilesAndRecordsTheLevel()
+        public void DownloadDLCFetchesTheLevelsFilesWithProgressStopsBetweenFilesAndRecordsTheLevel()
         {
             using (UpdateTests.Server server = Serve())
             {
@@ -86,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job3_TheOlderUpdaterDownloadsThePackWithItsOwnCodes()
+        public void TheOlderUpdaterDownloadsThePackWithItsOwnCodes()
         {
             using (UpdateTests.Server server = Serve())
             {

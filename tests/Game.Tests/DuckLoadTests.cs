@@ -5,7 +5,7 @@ using Zero.TelnoLio.Utils;
 
 namespace Game.Tests
 {
-    // Job 24: Duck loading as Lua and the units call it, ticked by DuckModule, on prefab bundles the test writes.
+    // Duck loading as Lua and the units call it, ticked by DuckModule, on prefab bundles the test writes.
     public class DuckLoadTests
     {
         // A user of a result slot standing at a point; counts its OK and Crash calls.

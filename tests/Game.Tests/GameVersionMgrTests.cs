@@ -6,7 +6,7 @@ using Zero.TelnoLio.Base;
 
 namespace Game.Tests
 {
-    // Job 13: version lists parsed, local compared with the server's, the local list kept on disk.
+    // Version lists parsed, local compared with the server's, the local list kept on disk.
     public class GameVersionMgrTests
     {
         private const string Local = "a.ab,m1,10,1\nc.ab,m4,7,1\n#version,3,0,0\n";

@@ -9,7 +9,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Jobs 11 and 31: head pictures from the head atlas or downloaded from the avatar server, cached in memory and on disk.
+    // Head pictures from the head atlas or downloaded from the avatar server, cached in memory and on disk.
     public class HeadTextureTests
     {
         private const string Prefab = "{\"name\":\"Head\",\"components\":[{\"type\":\"HeadTexture\",\"fields\":{\"icon\":\"@path:Icon\",\"customHead\":\"@path:Custom\"}}],"

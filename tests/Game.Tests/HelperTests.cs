@@ -14,7 +14,7 @@ using Zero.TelnoLio.Utils;
 
 namespace Game.Tests
 {
-    // Job 35: the helpers Lua and C# call, one test per family.
+    // The helpers Lua and C# call, one test per family.
     public class HelperTests
     {
         public class Sample

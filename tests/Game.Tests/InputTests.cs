@@ -8,7 +8,7 @@ using Zero.TelnoLio.Utils;
 
 namespace Game.Tests
 {
-    // Job 25: DuckModule's tick turns the host's touches into finger callbacks; a touch on a stick goes to the stick.
+    // DuckModule's tick turns the host's touches into finger callbacks; a touch on a stick goes to the stick.
     public class InputTests : IDisposable
     {
         private readonly List<string> _log = new List<string>();

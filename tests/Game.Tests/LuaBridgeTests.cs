@@ -12,7 +12,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 16: the Lua bridge, through LuaModule's own LuaEnv started from a Lua bundle (Zero/Lua/lua) as LuaFileManager loads it.
+    // The Lua bridge, through LuaModule's own LuaEnv started from a Lua bundle (Zero/Lua/lua) as LuaFileManager loads it.
     public class LuaBridgeTests
     {
         // A fresh StreamingAssets holding the Lua bundle with x.LuaStart and the modules given; LuaModule started on it.
@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.Null(LuaModule.CurEnvGlobal());
         }
 
-        // Issue 17: out values after the result, params, List<T> from a table, element assignment, typeof,
+        // Out values after the result, params, List<T> from a table, element assignment, typeof,
         // a Lua function as a delegate the bridge has no invoker for, one delegate per function (so removal works),
         // and a member of the object's own type (UButton.onClick) before the inherited one (Button.onClick).
         [Fact]

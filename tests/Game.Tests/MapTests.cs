@@ -7,7 +7,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Job 19: MapItem as Lua drives a map switch, on map bundles the test writes (WorldData.Map), resources ticked by
+    // MapItem as Lua drives a map switch, on map bundles the test writes (WorldData.Map), resources ticked by
     // BaseModule; MapUtil's scene helpers; LightMapRenderInfo.
     public class MapTests
     {

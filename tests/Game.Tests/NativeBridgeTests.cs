@@ -14,7 +14,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 36: the phone SDK stand-in and the NativeProxy on the UMain object, as the start sets them up.
+    // The phone SDK stand-in and the NativeProxy on the UMain object, as the start sets them up.
     public class NativeBridgeTests
     {
         private static int NetworkType()

@@ -8,7 +8,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 20: combat numbers and head plates as Lua calls NickMgr, NickPad and NickPad1, ticked by DuckModule; the
+    // Combat numbers and head plates as Lua calls NickMgr, NickPad and NickPad1, ticked by DuckModule; the
     // plate prefab loads through Duck loading from NickDefine.resPath, which Lua fills with StrForCS ids.
     public class NickTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 18: PathFinder as Lua calls it, on a map of two walkable halves (x -10..-2 and 2..10) with a safe corner.
+    // PathFinder as Lua calls it, on a map of two walkable halves (x -10..-2 and 2..10) with a safe corner.
     public class PathFinderTests
     {
         private static PathFinder Map()

@@ -7,7 +7,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Job 27: post effects on the main camera as Lua sets them, with shaders from ShaderManager (J10).
+    // Post effects on the main camera as Lua sets them, with shaders from ShaderManager.
     public class PostFxTests : IDisposable
     {
         public PostFxTests()

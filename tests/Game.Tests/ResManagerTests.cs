@@ -9,7 +9,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Jobs 5, 6 and 8: managed loads through ResManager's queues, cache pool and dependency list; pass-through loads.
+    // Managed loads through ResManager's queues, cache pool and dependency list; pass-through loads.
     // ResManager is one instance for the whole run: each test uses its own resource paths.
     public class ResManagerTests
     {

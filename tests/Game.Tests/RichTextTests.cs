@@ -9,7 +9,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 32: rich text with emoji, colour codes and links laid out by UMultiImageBehavior; the colour helpers.
+    // Rich text with emoji, colour codes and links laid out by UMultiImageBehavior; the colour helpers.
     public class RichTextTests
     {
         // An 800x600 screen with an overlay canvas and an event system, as the Player builds them; returns the canvas.

@@ -7,7 +7,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 30: sprites from atlas bundles (an AssetList prefab naming the sprites and "<atlas>_mat").
+    // Sprites from atlas bundles (an AssetList prefab naming the sprites and "<atlas>_mat").
     public class SpriteTests
     {
         // A fresh engine with an empty version list, as the start chain leaves it.

@@ -14,7 +14,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Jobs 1, 4 and 29: the game's start as the Player runs it (its scene, the built StreamingAssets), stepped here.
+    // The game's start as the Player runs it (its scene, the built StreamingAssets), stepped here.
     public class StartTests
     {
         private static readonly List<string> Logs = new List<string>();
@@ -48,7 +48,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job1_TheChainRunsEveryStageToLuaStartGame()
+        public void TheChainRunsEveryStageToLuaStartGame()
         {
             StartGame();
             Assert.Equal("Loading the game", GameTPHelper.I18NGetContent("GameNotice"));
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job29_TheLoadingViewAdvancesThroughTheStageWeightsAndShowsTheVersion()
+        public void TheLoadingViewAdvancesThroughTheStageWeightsAndShowsTheVersion()
         {
             List<float> seen = new List<float>();
             StartGame(seen.Add);
@@ -98,7 +98,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job4_FramesDriveModulesAndLuaUntilEscapeEndsTheRun()
+        public void FramesDriveModulesAndLuaUntilEscapeEndsTheRun()
         {
             StartGame();
             int updates = LuaGame<int>("updates"), lateUpdates = LuaGame<int>("lateUpdates");

@@ -7,7 +7,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Job 15: SNTCPClient (as Lua polls it) against the game-server stand-in on loopback.
+    // SNTCPClient (as Lua polls it) against the game-server stand-in on loopback.
     public class TcpClientTests
     {
         private static T Wait<T>(Func<T> get, Func<T, bool> done)

@@ -6,7 +6,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 28: a 3D model shown in the UI through its own camera and render texture, as Lua makes and drives UIModel.
+    // A 3D model shown in the UI through its own camera and render texture, as Lua makes and drives UIModel.
     public class UIModelTests
     {
         // The built-in shader list (with the alpha-pattern shader) is loaded before the model is made.

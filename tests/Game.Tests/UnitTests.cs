@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // Jobs 21 and 22: units from SCVMgr's pools as Lua makes and drives them, their models loaded by Duck loading;
+    // Units from SCVMgr's pools as Lua makes and drives them, their models loaded by Duck loading;
     // SCVUtil's combat geometry and picking.
     public class UnitTests
     {

@@ -11,7 +11,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Jobs 2 and 7: the start's resource update from a loopback update server; a bundle the server list routes to a download.
+    // The start's resource update from a loopback update server; a bundle the server list routes to a download.
     public class UpdateTests
     {
         private static readonly List<string> Logs = new List<string>();
@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job2_TheStartUpdatesFontViewPackageAndFilesThenASecondStartFindsNothing()
+        public void TheStartUpdatesFontViewPackageAndFilesThenASecondStartFindsNothing()
         {
             string root = TestEnv.Fresh(), persistent = Application.persistentDataPath;
             string builtIn = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
@@ -150,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job2_AFailedFileAsksRetryOrExitThroughTheNativeDialog()
+        public void AFailedFileAsksRetryOrExitThroughTheNativeDialog()
         {
             string root = TestEnv.Fresh();
             using (Server server = new Server(TestEnv.Dir(root, "web")))
@@ -196,7 +196,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job7_ABundleTheServerListTypesForDownloadIsFetchedCheckedSavedAndLoaded()
+        public void ABundleTheServerListTypesForDownloadIsFetchedCheckedSavedAndLoaded()
         {
             string root = TestEnv.Fresh();
             TestEnv.Modules();

@@ -9,7 +9,7 @@ using Zero.TelnoLio.UI;
 
 namespace Game.Tests
 {
-    // Job 34: scroll and paging views, small UI animations, custom graphics and sorting, one test per family.
+    // Scroll and paging views, small UI animations, custom graphics and sorting, one test per family.
     public class WidgetTests
     {
         private static readonly Vector2 At = new Vector2(400, 300);

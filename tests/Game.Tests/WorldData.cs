@@ -13,7 +13,7 @@ using Zero.TelnoLio.Game;
 
 namespace Game.Tests
 {
-    // Test data for the world jobs (path finding, maps, plates, units, Duck loading): the project's layer and
+    // Test data for the world tests (path finding, maps, plates, units, Duck loading): the project's layer and
     // navigation-area names, the scene objects UMain's modules find and a host ticking them, bundles of maps and models.
     internal static class WorldData
     {

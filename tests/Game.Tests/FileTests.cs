@@ -11,8 +11,8 @@ using Zero.TelnoLio.Utils;
 
 namespace Game.Tests
 {
-    // Jobs 12, 14 and 17: the disk LRU cache, zip create/extract, Lua and PB tables, LuaFile reader/writer.
-    public class FileJobsTests
+    // The disk LRU cache, zip create/extract, Lua and PB tables, LuaFile reader/writer.
+    public class FileTests
     {
         private static string ListPrefab(string name, params string[] assets)
         {
