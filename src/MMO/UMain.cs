@@ -374,10 +374,10 @@ namespace MMO
                   singleFilesUpdateProgPercent =0f;
             //存放最必要的资源压缩包，这些压缩包不能因用户中断而中断，必须完整更新！
             List<GameUpdatePkgVerEntry> pkgEntries;
-            int pkgEntriesCount = 0;
-            GameVersionMgr.Instance.CollectUpdatePkgs(out pkgEntries, out pkgEntriesCount, out pkgTotalSize);
-            pkgDownloadedSize = pkgTotalSize - pkgEntriesCount;
-            if (pkgEntriesCount > 0)
+            int pkgToUpdateSize = 0;
+            GameVersionMgr.Instance.CollectUpdatePkgs(out pkgEntries, out pkgToUpdateSize, out pkgTotalSize);
+            pkgDownloadedSize = pkgTotalSize - pkgToUpdateSize;
+            if (pkgToUpdateSize > 0)
             {
                 pkgUpdateProgPercent = 0.8f;                        //压缩包在更新进度比例中占据 80%
                 singleFilesUpdateProgPercent = 0.2f;                //散文件在更新进度比例中占据 20%
