@@ -191,11 +191,7 @@ namespace MMO.SC
             return new JumpFlag().SetInfo(scv);
         }
 
-        /// <summary>
-        /// Despite the name, this overload returns JumpFlags to the jump pool, selected by the
-        /// argument type.
-        /// </summary>
-        public void RecycleMoveFlag(JumpFlag flag)
+        public void RecycleJumpFlag(JumpFlag flag)
         {
             _jumpCount++;
             _jumpList.Enqueue(flag);

@@ -115,7 +115,7 @@ namespace MMO.SC.Flag {
 		_jump = false;
 		_scv = null;
 		_callback = null;
-		SCVMgr.Instance.RecycleMoveFlag(this);
+		SCVMgr.Instance.RecycleJumpFlag(this);
 	}
     }
 }
