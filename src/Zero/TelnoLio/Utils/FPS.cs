@@ -42,9 +42,9 @@ namespace Zero.TelnoLio.Utils
             style.fontSize = fontSize;
 
             // Starting these timers now keeps the C#GC and LuaGC toggles hidden for the first
-            // second. t3 stays 0, so Unload can appear sooner.
-            t1 = Time.unscaledTime;
-            t2 = Time.unscaledTime;
+            // second. unloadTime stays 0, so Unload can appear sooner.
+            csGcTime = Time.unscaledTime;
+            luaGcTime = Time.unscaledTime;
         }
         void Start()
         {
@@ -52,13 +52,13 @@ namespace Zero.TelnoLio.Utils
         }
 
         GUIStyle style;
-        bool cgc = false;
-        bool lgc = false;
-        bool rgc = false;
+        bool csGcPressed = false;
+        bool luaGcPressed = false;
+        bool unloadPressed = false;
 
-        float t1 = 0;
-        float t2 = 0;
-        float t3 = 0;
+        float csGcTime = 0;
+        float luaGcTime = 0;
+        float unloadTime = 0;
         void OnDrawSystemState()
         {
             if (mShowSystemStateLevel > 0)
@@ -141,38 +141,38 @@ namespace Zero.TelnoLio.Utils
                 // A click only sets the flag, and the collection runs on a later OnGUI pass.
                 // Afterwards the toggle stays hidden for one second, so the several OnGUI events
                 // per frame cannot fire it back to back.
-                if (cgc)
+                if (csGcPressed)
                 {
-                    cgc = false;
+                    csGcPressed = false;
                     System.GC.Collect();
-                    t1 = t;
+                    csGcTime = t;
                 }
                 else
                 {
-                    if (t - t1 > 1.0f)
-                        cgc = GUI.Toggle(new Rect(200, 0, 50, 40), cgc, "C#GC", style);
+                    if (t - csGcTime > 1.0f)
+                        csGcPressed = GUI.Toggle(new Rect(200, 0, 50, 40), csGcPressed, "C#GC", style);
                 }
-                if (lgc)
+                if (luaGcPressed)
                 {
-                    lgc = false;
-                    t2 = t;
+                    luaGcPressed = false;
+                    luaGcTime = t;
                 }
                 else
                 {
-                    if (t - t2 > 1.0f)
-                        lgc = GUI.Toggle(new Rect(200, 50, 50, 40), lgc, "LuaGC", style);
+                    if (t - luaGcTime > 1.0f)
+                        luaGcPressed = GUI.Toggle(new Rect(200, 50, 50, 40), luaGcPressed, "LuaGC", style);
                 }
-                // Unload has the same one-second cooldown through t3.
-                if (rgc)
+                // Unload has the same one-second cooldown through unloadTime.
+                if (unloadPressed)
                 {
-                    rgc = false;
+                    unloadPressed = false;
                     Resources.UnloadUnusedAssets();
-                    t3 = t;
+                    unloadTime = t;
                 }
                 else
                 {
-                    if (t - t3 > 1.0f)
-                        rgc = GUI.Toggle(new Rect(350, 50, 50, 40), rgc, "Unload", style);
+                    if (t - unloadTime > 1.0f)
+                        unloadPressed = GUI.Toggle(new Rect(350, 50, 50, 40), unloadPressed, "Unload", style);
                 }
             }
         }
