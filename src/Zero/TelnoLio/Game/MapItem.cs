@@ -203,19 +203,19 @@ namespace Zero.TelnoLio.Game
             if (_loadAfterDisposed)
                 return;
 
-            var flag1 = _mapItem == null && _cacheMapItem == null;
+            var nothingLoaded = _mapItem == null && _cacheMapItem == null;
             var sameMapFlag = GetSameMapFlag();//跳转到相同地图时
             var FromCacheFlag = GetLoadFromCacheFlag();
-            var notCached = !GetNoCacheFlag() && _mapOK && _cacheMapItem == null;
-            var flag2 = !sameMapFlag && !FromCacheFlag;
+            var currentGoesToCache = !GetNoCacheFlag() && _mapOK && _cacheMapItem == null;
+            var replacesScene = !sameMapFlag && !FromCacheFlag;
             // Loading is deferred when scene unloads are pending, or when the current scene will
             // be disposed and replaced. It is not deferred when there is nothing loaded or the
             // current map moves into an empty cache slot.
-            _loadAfterDisposed = _unloadingScene || (flag2 && !notCached && !flag1);
+            _loadAfterDisposed = _unloadingScene || (replacesScene && !currentGoesToCache && !nothingLoaded);
 
             // The map is kept when reusing the same map or switching from cache, so only
             // navigation and minimap data are reset.
-            Dispose(flag2);
+            Dispose(replacesScene);
 
             if (!_loadAfterDisposed)
             {
