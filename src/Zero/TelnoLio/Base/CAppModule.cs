@@ -414,8 +414,8 @@ namespace MMO
         {
             try
             {
-                LuaFunction _luaExitGameGunc = _luaEnv.Global.Get<LuaFunction>("ExitGame");
-                _luaExitGameGunc.Call();
+                LuaFunction exitGameFunc = _luaEnv.Global.Get<LuaFunction>("ExitGame");
+                exitGameFunc.Call();
             }
             catch (Exception ex)
             {

@@ -232,8 +232,8 @@ namespace Zero.TelnoLio.Base
 
             if (_curTSI.reqs != null)
             {
-                int clcnt = _curTSI.reqs.Count;
-                for (int idx = 0; idx < clcnt; ++idx)
+                int reqCount = _curTSI.reqs.Count;
+                for (int idx = 0; idx < reqCount; ++idx)
                 {
                     if (_curTSI.reqs[idx].onLoaded != null)
                     {
@@ -258,7 +258,7 @@ namespace Zero.TelnoLio.Base
                 }
                 // A non-cached item that nobody asked for and that is not pooled is destroyed, so
                 // it does not leak.
-                if (!_curTSI.isNeedCache && clcnt == 0 && rsParam.resItem != null)
+                if (!_curTSI.isNeedCache && reqCount == 0 && rsParam.resItem != null)
                 {
                     if (rsParam.resItem.refCount == 0)
                     {

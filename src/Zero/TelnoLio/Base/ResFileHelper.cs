@@ -354,7 +354,7 @@ namespace Zero.TelnoLio.Base
         /// Sorts FileInfo objects by last access time, oldest first; any other type compares as
         /// equal.
         /// </summary>
-        private System.Collections.IComparer _tmpATC = new AccessTimeComparer();
+        private System.Collections.IComparer _accessTimeComparer = new AccessTimeComparer();
         /// <summary>
         /// 真实文件系统清理
         /// </summary>
@@ -400,7 +400,7 @@ namespace Zero.TelnoLio.Base
             if (nClearCnt > 0)
             {
                 //按照文件的访问时间排序
-                Array.Sort(fileInfos, _tmpATC);
+                Array.Sort(fileInfos, _accessTimeComparer);
 
                 //从当前目录中减去多余的部分
                 for (int i = 0; i < nClearCnt; i++)

@@ -65,7 +65,7 @@ namespace Zero.TelnoLio.Game
             _SetPos(pos, 0.0f);
         }
 
-        private void Awkae()
+        private void Awake()
         {
             if (_target)
             {

@@ -473,9 +473,9 @@ namespace Zero.TelnoLio.Game{
             //投影坐标转NDC坐标
             Vector3 p1 = p.MultiplyPoint(scenePos);
             //NDC坐标转屏幕坐标
-            float x_1 = (p1.x * 0.5f + 0.5f) * screenW;
+            float x1 = (p1.x * 0.5f + 0.5f) * screenW;
             float y1 = (p1.y * 0.5f + 0.5f) * screenH;
-            return new Vector2(x_1, y1);
+            return new Vector2(x1, y1);
         }
 
         public static Quaternion QuaternionFromMatrix(Matrix4x4 m)

@@ -69,7 +69,7 @@ namespace Zero.TelnoLio.UI
             camera.orthographicSize = defaultOrthographicSize;
         }
 
-        public void SetSizeAndPosition(float _size, Vector3 vtor3)
+        public void SetSizeAndPosition(float _size, Vector3 position)
         {
             if (_cameraObj == null || _cameraObj.GetComponent<Camera>() == null)
             {
@@ -77,7 +77,7 @@ namespace Zero.TelnoLio.UI
                     _cameraObj, _cameraObj.GetComponent<Camera>());
             }
             Camera camera = _cameraObj.GetComponent<Camera>();
-            camera.transform.localPosition = vtor3;
+            camera.transform.localPosition = position;
             camera.orthographicSize = _size;
         }
 
