@@ -78,14 +78,14 @@ namespace XLua.CSObjectWrap
 			
             try {
                 
-			    // Reads the id without a type check, so a non-number argument is converted by
+			    // Reads the type without a type check, so a non-number argument is converted by
 			    // xLua's integer rules instead of being rejected.
-			    int id = LuaAPI.xlua_tointeger(L, 1);
+			    int type = LuaAPI.xlua_tointeger(L, 1);
 				
                     
 					// Gen is declared to return BaseNickPad. PushAny pushes the object by its
 					// runtime type, so Lua can reach members of whatever subclass comes back.
-					MMO.NickUI.BaseNickPad __cl_gen_ret_ = MMO.NickUI.NickPad.Gen( id );
+					MMO.NickUI.BaseNickPad __cl_gen_ret_ = MMO.NickUI.NickPad.Gen( type );
                     translator.PushAny(L, __cl_gen_ret_);
                     
 			    
@@ -111,10 +111,10 @@ namespace XLua.CSObjectWrap
 				MMO.NickUI.NickPad __cl_gen_to_be_invoked = (MMO.NickUI.NickPad)translator.FastGetCSObj(L, 1);
 			    // The parent Transform is fetched through the translator with its expected type,
 			    // and the result is handed straight to SetInfo.
-			    UnityEngine.Transform father = (UnityEngine.Transform)translator.GetObject(L, 2, typeof(UnityEngine.Transform));
+			    UnityEngine.Transform tr = (UnityEngine.Transform)translator.GetObject(L, 2, typeof(UnityEngine.Transform));
 				
                     
-					MMO.NickUI.BaseNickPad __cl_gen_ret_ = __cl_gen_to_be_invoked.SetInfo( father );
+					MMO.NickUI.BaseNickPad __cl_gen_ret_ = __cl_gen_to_be_invoked.SetInfo( tr );
                     // Like Gen, the result is pushed with PushAny, so its runtime type is what Lua
                     // sees.
                     translator.PushAny(L, __cl_gen_ret_);
@@ -138,10 +138,10 @@ namespace XLua.CSObjectWrap
     			
     			
 				MMO.NickUI.NickPad __cl_gen_to_be_invoked = (MMO.NickUI.NickPad)translator.FastGetCSObj(L, 1);
-			    UnityEngine.Transform father = (UnityEngine.Transform)translator.GetObject(L, 2, typeof(UnityEngine.Transform));
+			    UnityEngine.Transform tr = (UnityEngine.Transform)translator.GetObject(L, 2, typeof(UnityEngine.Transform));
 				
                     
-					float __cl_gen_ret_ = __cl_gen_to_be_invoked.GetLen( father );
+					float __cl_gen_ret_ = __cl_gen_to_be_invoked.GetLen( tr );
                     // The float is widened to a Lua number, so Lua receives the length unchanged.
                     LuaAPI.lua_pushnumber(L, __cl_gen_ret_);
                     
@@ -195,17 +195,17 @@ namespace XLua.CSObjectWrap
                 
                 {
                     // The overload is chosen by argument count because Crash is reachable with or
-                    // without a sign. Slot 1 is the instance, so 1 means no sign and 2 means one
-                    // sign.
+                    // without a log. Slot 1 is the instance, so 1 means no log and 2 means one
+                    // log.
                     int __gen_param_count = LuaAPI.lua_gettop(L);
                 
                     // A nil second argument is accepted here and passed through as whatever
                     // lua_tostring yields for nil.
                     if(__gen_param_count == 2&& (LuaAPI.lua_isnil(L, 2) || LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                     {
-                        string sign = LuaAPI.lua_tostring(L, 2);
+                        string log = LuaAPI.lua_tostring(L, 2);
                         
-                        __cl_gen_to_be_invoked.Crash( sign );
+                        __cl_gen_to_be_invoked.Crash( log );
                         
                         
                         
@@ -214,7 +214,7 @@ namespace XLua.CSObjectWrap
                     if(__gen_param_count == 1)
                     {
                         
-                        // Calling with the instance alone passes an empty string as the sign.
+                        // Calling with the instance alone passes an empty string as the log.
                         __cl_gen_to_be_invoked.Crash( "" );
                         
                         
@@ -229,7 +229,7 @@ namespace XLua.CSObjectWrap
             }
             
             // Reached only when neither branch matched, for example three arguments or a number as
-            // the sign. No Crash call is made in that case.
+            // the log. No Crash call is made in that case.
             return LuaAPI.luaL_error(L, "invalid arguments to MMO.NickUI.NickPad.Crash!");
         }
         
@@ -326,10 +326,10 @@ namespace XLua.CSObjectWrap
                     // number in slot 3 does not count as a boolean and falls through to the error.
                     if(__gen_param_count == 3&& LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 2) && LuaTypes.LUA_TBOOLEAN == LuaAPI.lua_type(L, 3))
                     {
-                        int m = LuaAPI.xlua_tointeger(L, 2);
-                        bool value = LuaAPI.lua_toboolean(L, 3);
+                        int index = LuaAPI.xlua_tointeger(L, 2);
+                        bool show = LuaAPI.lua_toboolean(L, 3);
                         
-                        __cl_gen_to_be_invoked.SetShow( m, value );
+                        __cl_gen_to_be_invoked.SetShow( index, show );
                         
                         
                         
@@ -339,9 +339,9 @@ namespace XLua.CSObjectWrap
                     // become bool[], for example a table of booleans.
                     if(__gen_param_count == 2&& translator.Assignable<bool[]>(L, 2))
                     {
-                        bool[] ms = (bool[])translator.GetObject(L, 2, typeof(bool[]));
+                        bool[] show = (bool[])translator.GetObject(L, 2, typeof(bool[]));
                         
-                        __cl_gen_to_be_invoked.SetShow( ms );
+                        __cl_gen_to_be_invoked.SetShow( show );
                         
                         
                         
@@ -373,9 +373,9 @@ namespace XLua.CSObjectWrap
                     // This and the following methods read their arguments without type checks. A
                     // wrong-typed value is converted by the Lua and xLua rules instead of raising
                     // an error.
-                    int t = LuaAPI.xlua_tointeger(L, 2);
+                    int index = LuaAPI.xlua_tointeger(L, 2);
                     
-                    __cl_gen_to_be_invoked.BloodIndex( t );
+                    __cl_gen_to_be_invoked.BloodIndex( index );
                     
                     
                     
@@ -401,10 +401,10 @@ namespace XLua.CSObjectWrap
                 {
                     // Lua numbers are doubles, and the casts narrow them to float. For example
                     // 1e40 becomes float infinity.
-                    float curr = (float)LuaAPI.lua_tonumber(L, 2);
-                    float max = (float)LuaAPI.lua_tonumber(L, 3);
+                    float rate = (float)LuaAPI.lua_tonumber(L, 2);
+                    float time = (float)LuaAPI.lua_tonumber(L, 3);
                     
-                    __cl_gen_to_be_invoked.SetBlood( curr, max );
+                    __cl_gen_to_be_invoked.SetBlood( rate, time );
                     
                     
                     
@@ -428,9 +428,9 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    string str = LuaAPI.lua_tostring(L, 2);
+                    string text = LuaAPI.lua_tostring(L, 2);
                     
-                    __cl_gen_to_be_invoked.SetText( str );
+                    __cl_gen_to_be_invoked.SetText( text );
                     
                     
                     
@@ -454,9 +454,9 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    string str = LuaAPI.lua_tostring(L, 2);
+                    string text = LuaAPI.lua_tostring(L, 2);
                     
-                    __cl_gen_to_be_invoked.SetText2( str );
+                    __cl_gen_to_be_invoked.SetText2( text );
                     
                     
                     
@@ -480,13 +480,12 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    int cell = LuaAPI.xlua_tointeger(L, 2);
-                    int filed = LuaAPI.xlua_tointeger(L, 3);
-                    // The name filed is kept as it stands. The step is narrowed from double to
-                    // float like the other float parameters.
-                    float step = (float)LuaAPI.lua_tonumber(L, 4);
+                    int realmAtlas = LuaAPI.xlua_tointeger(L, 2);
+                    int realmIcon = LuaAPI.xlua_tointeger(L, 3);
+                    // The scale is narrowed from double to float like the other float parameters.
+                    float scale = (float)LuaAPI.lua_tonumber(L, 4);
                     
-                    __cl_gen_to_be_invoked.SetRealm( cell, filed, step );
+                    __cl_gen_to_be_invoked.SetRealm( realmAtlas, realmIcon, scale );
                     
                     
                     
@@ -510,13 +509,11 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    // SetIcon takes frank, then icon, then scale. SetIcon1 takes icon first, then
-                    // frame, so scripts must use each one's order.
-                    int frank = LuaAPI.xlua_tointeger(L, 2);
-                    int icon = LuaAPI.xlua_tointeger(L, 3);
+                    int atlasIndex = LuaAPI.xlua_tointeger(L, 2);
+                    int iconIndex = LuaAPI.xlua_tointeger(L, 3);
                     float scale = (float)LuaAPI.lua_tonumber(L, 4);
                     
-                    __cl_gen_to_be_invoked.SetIcon( frank, icon, scale );
+                    __cl_gen_to_be_invoked.SetIcon( atlasIndex, iconIndex, scale );
                     
                     
                     
@@ -540,11 +537,11 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    int icon = LuaAPI.xlua_tointeger(L, 2);
-                    int frame = LuaAPI.xlua_tointeger(L, 3);
+                    int atlasIndex = LuaAPI.xlua_tointeger(L, 2);
+                    int iconIndex = LuaAPI.xlua_tointeger(L, 3);
                     float scale = (float)LuaAPI.lua_tonumber(L, 4);
                     
-                    __cl_gen_to_be_invoked.SetIcon1( icon, frame, scale );
+                    __cl_gen_to_be_invoked.SetIcon1( atlasIndex, iconIndex, scale );
                     
                     
                     
@@ -568,9 +565,9 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    int idx = LuaAPI.xlua_tointeger(L, 2);
+                    int effectIndex = LuaAPI.xlua_tointeger(L, 2);
                     
-                    __cl_gen_to_be_invoked.SetEffect( idx );
+                    __cl_gen_to_be_invoked.SetEffect( effectIndex );
                     
                     
                     
@@ -594,10 +591,10 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    string str = LuaAPI.lua_tostring(L, 2);
-                    float length = (float)LuaAPI.lua_tonumber(L, 3);
+                    string txt = LuaAPI.lua_tostring(L, 2);
+                    float time = (float)LuaAPI.lua_tonumber(L, 3);
                     
-                    __cl_gen_to_be_invoked.SetCloud( str, length );
+                    __cl_gen_to_be_invoked.SetCloud( txt, time );
                     
                     
                     
@@ -621,13 +618,13 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    // The delta and both cameras are passed in from Lua each call. Camera slots
-                    // hold the world camera and the view camera in that order.
-                    float delta = (float)LuaAPI.lua_tonumber(L, 2);
-                    UnityEngine.Camera camera = (UnityEngine.Camera)translator.GetObject(L, 3, typeof(UnityEngine.Camera));
-                    UnityEngine.Camera cameraView = (UnityEngine.Camera)translator.GetObject(L, 4, typeof(UnityEngine.Camera));
+                    // The delta time and both cameras are passed in from Lua each call. Camera slots
+                    // hold the world camera and the UI camera in that order.
+                    float deltaTime = (float)LuaAPI.lua_tonumber(L, 2);
+                    UnityEngine.Camera main = (UnityEngine.Camera)translator.GetObject(L, 3, typeof(UnityEngine.Camera));
+                    UnityEngine.Camera ui = (UnityEngine.Camera)translator.GetObject(L, 4, typeof(UnityEngine.Camera));
                     
-                    __cl_gen_to_be_invoked.Update( delta, camera, cameraView );
+                    __cl_gen_to_be_invoked.Update( deltaTime, main, ui );
                     
                     
                     

@@ -86,12 +86,12 @@ namespace XLua.CSObjectWrap
                     // Argument 1 must be an SCV object or nil; GetObject does no range or type
                     // check beyond the cast, so a mismatched userdata surfaces as an
                     // InvalidCastException and then a Lua error.
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
                     // lua_tonumber yields 0 for a non-number argument instead of failing, so a
                     // missing length silently becomes 0.
-                    float _len = (float)LuaAPI.lua_tonumber(L, 2);
+                    float _delta = (float)LuaAPI.lua_tonumber(L, 2);
                     
-					MMO.SC.SCVUtil.TranslateDir( _targetBlock, _len );
+					MMO.SC.SCVUtil.TranslateDir( _self, _delta );
 					
 					
 					
@@ -114,15 +114,15 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
                     // A Vector3 can arrive as a table with x, y and z fields or as a packed value;
                     // the translator fills _pos either way.
                     UnityEngine.Vector3 _pos;translator.Get(L, 2, out _pos);
                     // Converted from Lua's double to float, so very large or very precise values
                     // lose precision, and a missing argument becomes 0.
-                    float _limit = (float)LuaAPI.lua_tonumber(L, 3);
+                    float _delta = (float)LuaAPI.lua_tonumber(L, 3);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.TranslatePos( _targetBlock, _pos, _limit );
+                    bool gen_ret = MMO.SC.SCVUtil.TranslatePos( _self, _pos, _delta );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -146,11 +146,11 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    MMO.SC.SCV _targetTarget = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
-                    float _limit = (float)LuaAPI.lua_tonumber(L, 3);
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _target = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
+                    float _delta = (float)LuaAPI.lua_tonumber(L, 3);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.TranslateSCV( _targetBlock, _targetTarget, _limit );
+                    bool gen_ret = MMO.SC.SCVUtil.TranslateSCV( _self, _target, _delta );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -173,11 +173,11 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    MMO.SC.SCV _targetTarget = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _reference = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
                     float _angle = (float)LuaAPI.lua_tonumber(L, 3);
                     
-					MMO.SC.SCVUtil.RotateByAngle( _targetBlock, _targetTarget, _angle );
+					MMO.SC.SCVUtil.RotateByAngle( _self, _reference, _angle );
 					
 					
 					
@@ -199,13 +199,11 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    MMO.SC.SCV _targetTarget = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
-                    // This argument is read as a Vector3 even though it is named _limit, and it is
-                    // passed through unchanged.
-                    UnityEngine.Vector3 _limit;translator.Get(L, 3, out _limit);
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _reference = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
                     
-					MMO.SC.SCVUtil.OffsetByRDir( _targetBlock, _targetTarget, _limit );
+					MMO.SC.SCVUtil.OffsetByRDir( _self, _reference, _offset );
 					
 					
 					
@@ -227,11 +225,11 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    MMO.SC.SCV _targetTarget = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _limit;translator.Get(L, 3, out _limit);
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _reference = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
                     
-					MMO.SC.SCVUtil.OffsetBySDir( _targetBlock, _targetTarget, _limit );
+					MMO.SC.SCVUtil.OffsetBySDir( _self, _reference, _offset );
 					
 					
 					
@@ -253,14 +251,14 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    MMO.SC.SCV _targetTarget = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
-                    // The offset and limit are both Vector3 arguments at positions 3 and 4;
+                    MMO.SC.SCV _self = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _reference = (MMO.SC.SCV)translator.GetObject(L, 2, typeof(MMO.SC.SCV));
+                    // The target position and offset are both Vector3 arguments at positions 3 and 4;
                     // swapping them in Lua is not detected here.
-                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
-                    UnityEngine.Vector3 _limit;translator.Get(L, 4, out _limit);
+                    UnityEngine.Vector3 _targetPos;translator.Get(L, 3, out _targetPos);
+                    UnityEngine.Vector3 _offset;translator.Get(L, 4, out _offset);
                     
-					MMO.SC.SCVUtil.OffsetByTarget( _targetBlock, _targetTarget, _offset, _limit );
+					MMO.SC.SCVUtil.OffsetByTarget( _self, _reference, _targetPos, _offset );
 					
 					
 					
@@ -283,22 +281,22 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    UnityEngine.Vector3 _src;translator.Get(L, 1, out _src);
-                    UnityEngine.Vector3 _src_off;translator.Get(L, 2, out _src_off);
-                    UnityEngine.Vector3 _dst;translator.Get(L, 3, out _dst);
-                    float _limit = (float)LuaAPI.lua_tonumber(L, 4);
+                    UnityEngine.Vector3 _site;translator.Get(L, 1, out _site);
+                    UnityEngine.Vector3 _forward;translator.Get(L, 2, out _forward);
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 4);
                     
 					// Out parameters are declared unassigned; OffsetByVec must assign both before
 					// returning.
-					UnityEngine.Vector3 _result;
-					UnityEngine.Vector3 _result_off;
-					MMO.SC.SCVUtil.OffsetByVec( _src, _src_off, _dst, _limit, out _result, out _result_off );
+					UnityEngine.Vector3 _pos;
+					UnityEngine.Vector3 _dir;
+					MMO.SC.SCVUtil.OffsetByVec( _site, _forward, _offset, _angle, out _pos, out _dir );
 					
                         // The two out values are pushed in declaration order, so Lua receives them
-                        // as two return values: result first, then result_off.
-                        translator.PushUnityEngineVector3(L, _result);
+                        // as two return values: pos first, then dir.
+                        translator.PushUnityEngineVector3(L, _pos);
                         
-                        translator.PushUnityEngineVector3(L, _result_off);
+                        translator.PushUnityEngineVector3(L, _dir);
                     
 					
                     // Returns 2 to match the two pushed vectors; this count must change together
@@ -320,19 +318,17 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    MMO.SC.SCV _target = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _dst;translator.Get(L, 2, out _dst);
-                    // A single float offset, unlike OffsetByVec, which takes a vector offset and a
-                    // separate float limit.
-                    float _offset = (float)LuaAPI.lua_tonumber(L, 3);
+                    MMO.SC.SCV _caster = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _offset;translator.Get(L, 2, out _offset);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 3);
                     
-					UnityEngine.Vector3 _result;
-					UnityEngine.Vector3 _result_off;
-					MMO.SC.SCVUtil.OffsetByVec_SCVPos_SCVDir( _target, _dst, _offset, out _result, out _result_off );
+					UnityEngine.Vector3 _pos;
+					UnityEngine.Vector3 _dir;
+					MMO.SC.SCVUtil.OffsetByVec_SCVPos_SCVDir( _caster, _offset, _angle, out _pos, out _dir );
 					
-                        translator.PushUnityEngineVector3(L, _result);
+                        translator.PushUnityEngineVector3(L, _pos);
                         
-                        translator.PushUnityEngineVector3(L, _result_off);
+                        translator.PushUnityEngineVector3(L, _dir);
                     
 					
                     return 2;
@@ -352,18 +348,18 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    MMO.SC.SCV _target = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _dst;translator.Get(L, 2, out _dst);
-                    UnityEngine.Vector3 _dir;translator.Get(L, 3, out _dir);
-                    float _offset = (float)LuaAPI.lua_tonumber(L, 4);
+                    MMO.SC.SCV _caster = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _forward;translator.Get(L, 2, out _forward);
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 4);
                     
-					UnityEngine.Vector3 _result;
-					UnityEngine.Vector3 _result_off;
-					MMO.SC.SCVUtil.OffsetByVec_SCVPos_Dir( _target, _dst, _dir, _offset, out _result, out _result_off );
+					UnityEngine.Vector3 _pos;
+					UnityEngine.Vector3 _dir;
+					MMO.SC.SCVUtil.OffsetByVec_SCVPos_Dir( _caster, _forward, _offset, _angle, out _pos, out _dir );
 					
-                        translator.PushUnityEngineVector3(L, _result);
+                        translator.PushUnityEngineVector3(L, _pos);
                         
-                        translator.PushUnityEngineVector3(L, _result_off);
+                        translator.PushUnityEngineVector3(L, _dir);
                     
 					
                     return 2;
@@ -385,18 +381,18 @@ namespace XLua.CSObjectWrap
                 {
                     // Argument order differs from the other OffsetByVec variants: the SCV comes
                     // first, followed by the source and destination positions.
-                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _src;translator.Get(L, 2, out _src);
-                    UnityEngine.Vector3 _dst;translator.Get(L, 3, out _dst);
-                    float _offset = (float)LuaAPI.lua_tonumber(L, 4);
+                    MMO.SC.SCV _caster = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _site;translator.Get(L, 2, out _site);
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 4);
                     
-					UnityEngine.Vector3 _result;
-					UnityEngine.Vector3 _result_off;
-					MMO.SC.SCVUtil.OffsetByVec_Pos_SCVDir( _scv, _src, _dst, _offset, out _result, out _result_off );
+					UnityEngine.Vector3 _pos;
+					UnityEngine.Vector3 _dir;
+					MMO.SC.SCVUtil.OffsetByVec_Pos_SCVDir( _caster, _site, _offset, _angle, out _pos, out _dir );
 					
-                        translator.PushUnityEngineVector3(L, _result);
+                        translator.PushUnityEngineVector3(L, _pos);
                         
-                        translator.PushUnityEngineVector3(L, _result_off);
+                        translator.PushUnityEngineVector3(L, _dir);
                     
 					
                     return 2;
@@ -416,18 +412,18 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    UnityEngine.Vector3 _src;translator.Get(L, 1, out _src);
-                    UnityEngine.Vector3 _dst;translator.Get(L, 2, out _dst);
-                    UnityEngine.Vector3 _dir;translator.Get(L, 3, out _dir);
-                    float _offset = (float)LuaAPI.lua_tonumber(L, 4);
+                    UnityEngine.Vector3 _site;translator.Get(L, 1, out _site);
+                    UnityEngine.Vector3 _forward;translator.Get(L, 2, out _forward);
+                    UnityEngine.Vector3 _offset;translator.Get(L, 3, out _offset);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 4);
                     
-					UnityEngine.Vector3 _result;
-					UnityEngine.Vector3 _result_off;
-					MMO.SC.SCVUtil.OffsetByVec_Pos_Dir( _src, _dst, _dir, _offset, out _result, out _result_off );
+					UnityEngine.Vector3 _pos;
+					UnityEngine.Vector3 _dir;
+					MMO.SC.SCVUtil.OffsetByVec_Pos_Dir( _site, _forward, _offset, _angle, out _pos, out _dir );
 					
-                        translator.PushUnityEngineVector3(L, _result);
+                        translator.PushUnityEngineVector3(L, _pos);
                         
-                        translator.PushUnityEngineVector3(L, _result_off);
+                        translator.PushUnityEngineVector3(L, _dir);
                     
 					
                     return 2;
@@ -448,17 +444,17 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
                     // The target is a world position, not an SCV, while the first argument is the
                     // SCV used as the reference.
-                    UnityEngine.Vector3 _targetTarget;translator.Get(L, 2, out _targetTarget);
+                    UnityEngine.Vector3 _center;translator.Get(L, 2, out _center);
                     // The distance bounds and angle are passed on as given; nothing here checks
                     // that min is at most max, so bound ordering is left to InRange.
-                    float _distMin = (float)LuaAPI.lua_tonumber(L, 3);
-                    float _distMax = (float)LuaAPI.lua_tonumber(L, 4);
-                    float _deg = (float)LuaAPI.lua_tonumber(L, 5);
+                    float _range = (float)LuaAPI.lua_tonumber(L, 3);
+                    float _bodyRange = (float)LuaAPI.lua_tonumber(L, 4);
+                    float _radius = (float)LuaAPI.lua_tonumber(L, 5);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.InRange( _targetBlock, _targetTarget, _distMin, _distMax, _deg );
+                    bool gen_ret = MMO.SC.SCVUtil.InRange( _scv, _center, _range, _bodyRange, _radius );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -481,16 +477,16 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _targetTarget;translator.Get(L, 2, out _targetTarget);
+                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _center;translator.Get(L, 2, out _center);
                     // Four separate bounds are read in order inner min, inner max, outer min,
                     // outer max from arguments 3 to 6.
-                    float _distInMin = (float)LuaAPI.lua_tonumber(L, 3);
-                    float _distInMax = (float)LuaAPI.lua_tonumber(L, 4);
-                    float _distOutMin = (float)LuaAPI.lua_tonumber(L, 5);
-                    float _distOutMax = (float)LuaAPI.lua_tonumber(L, 6);
+                    float _range1 = (float)LuaAPI.lua_tonumber(L, 3);
+                    float _range2 = (float)LuaAPI.lua_tonumber(L, 4);
+                    float _bodyRange = (float)LuaAPI.lua_tonumber(L, 5);
+                    float _radius = (float)LuaAPI.lua_tonumber(L, 6);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.InRing( _targetBlock, _targetTarget, _distInMin, _distInMax, _distOutMin, _distOutMax );
+                    bool gen_ret = MMO.SC.SCVUtil.InRing( _scv, _center, _range1, _range2, _bodyRange, _radius );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -513,18 +509,18 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _targetTarget;translator.Get(L, 2, out _targetTarget);
+                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _center;translator.Get(L, 2, out _center);
                     // InCross, InRect and InSector share the layout SCV, target point, direction,
                     // then a degree value and three floats; only the meaning of the last two
                     // floats differs.
                     UnityEngine.Vector3 _dir;translator.Get(L, 3, out _dir);
-                    float _deg = (float)LuaAPI.lua_tonumber(L, 4);
-                    float _height = (float)LuaAPI.lua_tonumber(L, 5);
-                    float _width = (float)LuaAPI.lua_tonumber(L, 6);
-                    float _length = (float)LuaAPI.lua_tonumber(L, 7);
+                    float _range = (float)LuaAPI.lua_tonumber(L, 4);
+                    float _width = (float)LuaAPI.lua_tonumber(L, 5);
+                    float _bodyRange = (float)LuaAPI.lua_tonumber(L, 6);
+                    float _radius = (float)LuaAPI.lua_tonumber(L, 7);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.InCross( _targetBlock, _targetTarget, _dir, _deg, _height, _width, _length );
+                    bool gen_ret = MMO.SC.SCVUtil.InCross( _scv, _center, _dir, _range, _width, _bodyRange, _radius );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -547,15 +543,15 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _targetTarget;translator.Get(L, 2, out _targetTarget);
+                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _center;translator.Get(L, 2, out _center);
                     UnityEngine.Vector3 _dir;translator.Get(L, 3, out _dir);
-                    float _deg = (float)LuaAPI.lua_tonumber(L, 4);
-                    float _height = (float)LuaAPI.lua_tonumber(L, 5);
-                    float _width = (float)LuaAPI.lua_tonumber(L, 6);
-                    float _length = (float)LuaAPI.lua_tonumber(L, 7);
+                    float _range = (float)LuaAPI.lua_tonumber(L, 4);
+                    float _width = (float)LuaAPI.lua_tonumber(L, 5);
+                    float _bodyRange = (float)LuaAPI.lua_tonumber(L, 6);
+                    float _radius = (float)LuaAPI.lua_tonumber(L, 7);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.InRect( _targetBlock, _targetTarget, _dir, _deg, _height, _width, _length );
+                    bool gen_ret = MMO.SC.SCVUtil.InRect( _scv, _center, _dir, _range, _width, _bodyRange, _radius );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -578,17 +574,17 @@ namespace XLua.CSObjectWrap
                 {
                     ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                     
-                    MMO.SC.SCV _targetBlock = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
-                    UnityEngine.Vector3 _targetTarget;translator.Get(L, 2, out _targetTarget);
+                    MMO.SC.SCV _scv = (MMO.SC.SCV)translator.GetObject(L, 1, typeof(MMO.SC.SCV));
+                    UnityEngine.Vector3 _center;translator.Get(L, 2, out _center);
                     UnityEngine.Vector3 _dir;translator.Get(L, 3, out _dir);
-                    float _deg = (float)LuaAPI.lua_tonumber(L, 4);
-                    float _height = (float)LuaAPI.lua_tonumber(L, 5);
+                    float _range = (float)LuaAPI.lua_tonumber(L, 4);
+                    float _angle = (float)LuaAPI.lua_tonumber(L, 5);
                     // For a sector the last two numbers are distance bounds, whereas for a cross
                     // or rectangle they are width and length.
-                    float _distMin = (float)LuaAPI.lua_tonumber(L, 6);
-                    float _distMax = (float)LuaAPI.lua_tonumber(L, 7);
+                    float _bodyRange = (float)LuaAPI.lua_tonumber(L, 6);
+                    float _radius = (float)LuaAPI.lua_tonumber(L, 7);
                     
-                    bool gen_ret = MMO.SC.SCVUtil.InSector( _targetBlock, _targetTarget, _dir, _deg, _height, _distMin, _distMax );
+                    bool gen_ret = MMO.SC.SCVUtil.InSector( _scv, _center, _dir, _range, _angle, _bodyRange, _radius );
                     LuaAPI.lua_pushboolean(L, gen_ret);
 					
 					
@@ -612,12 +608,12 @@ namespace XLua.CSObjectWrap
                 {
                     // The screen position is read as a Vector2; any z component a caller passes is
                     // not part of this argument.
-                    UnityEngine.Vector2 _screenPos;translator.Get(L, 1, out _screenPos);
+                    UnityEngine.Vector2 _mousePosition;translator.Get(L, 1, out _mousePosition);
                     
 					// The int array is pushed as one value; a null return reaches Lua as whatever
 					// Push produces for null, and otherwise the ids arrive as a single array
 					// object.
-					int[] gen_ret = MMO.SC.SCVUtil.RayCast( _screenPos );
+					int[] gen_ret = MMO.SC.SCVUtil.RayCast( _mousePosition );
 					translator.Push(L, gen_ret);
                     
 					
@@ -642,9 +638,9 @@ namespace XLua.CSObjectWrap
             
             
                 {
-                    UnityEngine.Vector3 _worldPos;translator.Get(L, 1, out _worldPos);
+                    UnityEngine.Vector3 _position;translator.Get(L, 1, out _position);
                     
-					int[] gen_ret = MMO.SC.SCVUtil.RayCastWorld( _worldPos );
+					int[] gen_ret = MMO.SC.SCVUtil.RayCastWorld( _position );
 					translator.Push(L, gen_ret);
                     
 					

@@ -104,14 +104,14 @@ namespace XLua.CSObjectWrap {
                 // overload.
                 if(gen_param_count == 5&& translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)&& translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3)&& LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 4)&& translator.Assignable<object>(L, 5)) 
                 {
-                    Zero.TelnoLio.Game.ILen _duckUI = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _returnItem = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
                     // A non-integral Lua number passes the LUA_TNUMBER check and is converted to
                     // int here. With 2.7, for example, the method sees an integer, not 2.7.
-                    int _num = LuaAPI.xlua_tointeger(L, 4);
-                    object _argument = translator.GetObject(L, 5, typeof(object));
+                    int _resType = LuaAPI.xlua_tointeger(L, 4);
+                    object _param = translator.GetObject(L, 5, typeof(object));
                     
-                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _duckUI, _returnItem, _num, _argument );
+                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _iLen, _iLoad, _resType, _param );
                     translator.Push(L, gen_ret);
                         
                     return 1;
@@ -120,11 +120,11 @@ namespace XLua.CSObjectWrap {
                 // parameter applies.
                 if(gen_param_count == 4&& translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)&& translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3)&& LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 4)) 
                 {
-                    Zero.TelnoLio.Game.ILen _duckUI = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _returnItem = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
-                    int _num = LuaAPI.xlua_tointeger(L, 4);
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    int _resType = LuaAPI.xlua_tointeger(L, 4);
                     
-                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _duckUI, _returnItem, _num );
+                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _iLen, _iLoad, _resType );
                     translator.Push(L, gen_ret);
                         
                     return 1;
@@ -133,10 +133,10 @@ namespace XLua.CSObjectWrap {
                 // C# defaults.
                 if(gen_param_count == 3&& translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)&& translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3)) 
                 {
-                    Zero.TelnoLio.Game.ILen _duckUI = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _returnItem = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
                     
-                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _duckUI, _returnItem );
+                    Zero.TelnoLio.Game.DuckResult gen_ret = gen_to_be_invoked.GenDuckResult( _iLen, _iLoad );
                     translator.Push(L, gen_ret);
                         
                     return 1;
@@ -173,9 +173,9 @@ namespace XLua.CSObjectWrap {
                     // call back into Lua after this call returns, so the Lua function must stay
                     // valid for that long.
                     System.Action<UnityEngine.Object> _cb = translator.GetDelegate<System.Action<UnityEngine.Object>>(L, 3);
-                    int _num = LuaAPI.xlua_tointeger(L, 4);
+                    int _resType = LuaAPI.xlua_tointeger(L, 4);
                     
-                    Zero.TelnoLio.Game.SmallDuck gen_ret = gen_to_be_invoked.SimpleLoad( transform, _cb, _num );
+                    Zero.TelnoLio.Game.SmallDuck gen_ret = gen_to_be_invoked.SimpleLoad( transform, _cb, _resType );
                     translator.Push(L, gen_ret);
                         
                     return 1;

@@ -89,14 +89,14 @@ namespace XLua.CSObjectWrap
                 // three types decide the match.
                 if(__gen_param_count == 5&& (translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)) && (translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3)) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 4)&& translator.Assignable<System.Object>(L, 5)) 
                 {
-                    Zero.TelnoLio.Game.ILen _pLo = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _pBack = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
                     // The fourth argument only has to be a Lua number, so a fractional value
                     // passes the type check and is converted to an int here, losing the fraction.
                     int _resType = LuaAPI.xlua_tointeger(L, 4);
                     System.Object _param = (System.Object)translator.GetObject(L, 5, typeof(System.Object));
                     
-                        var gen_ret = gen_to_be_invoked.SetInfo( _pLo, _pBack, _resType, _param );
+                        var gen_ret = gen_to_be_invoked.SetInfo( _iLen, _iLoad, _resType, _param );
                         translator.Push(L, gen_ret);
                     return 1;
                 }
@@ -104,11 +104,11 @@ namespace XLua.CSObjectWrap
                 // its own default for it.
                 if(__gen_param_count == 4&& (translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)) && (translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3)) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 4)) 
                 {
-                    Zero.TelnoLio.Game.ILen _pLo = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _pBack = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
                     int _resType = LuaAPI.xlua_tointeger(L, 4);
                     
-                        var gen_ret = gen_to_be_invoked.SetInfo( _pLo, _pBack, _resType );
+                        var gen_ret = gen_to_be_invoked.SetInfo( _iLen, _iLoad, _resType );
                         translator.Push(L, gen_ret);
                     return 1;
                 }
@@ -116,10 +116,10 @@ namespace XLua.CSObjectWrap
                 // values leaves both the type and the parameter argument to SetInfo's defaults.
                 if(__gen_param_count == 3&& (translator.Assignable<Zero.TelnoLio.Game.ILen>(L, 2)) && (translator.Assignable<Zero.TelnoLio.Game.ILoad>(L, 3))) 
                 {
-                    Zero.TelnoLio.Game.ILen _pLo = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
-                    Zero.TelnoLio.Game.ILoad _pBack = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
+                    Zero.TelnoLio.Game.ILen _iLen = (Zero.TelnoLio.Game.ILen)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.ILen));
+                    Zero.TelnoLio.Game.ILoad _iLoad = (Zero.TelnoLio.Game.ILoad)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.ILoad));
                     
-                        var gen_ret = gen_to_be_invoked.SetInfo( _pLo, _pBack );
+                        var gen_ret = gen_to_be_invoked.SetInfo( _iLen, _iLoad );
                         translator.Push(L, gen_ret);
                     return 1;
                 }
