@@ -207,10 +207,10 @@ namespace XLua.CSObjectWrap {
                 Zero.TelnoLio.Game.DuckLoadMgr gen_to_be_invoked = (Zero.TelnoLio.Game.DuckLoadMgr)translator.FastGetCSObj(L, 1);
                 // Unlike the overloaded methods, this wrapper does no type or count checks. A
                 // missing or non-number slot 2 is read as 0, and a missing slot 3 arrives as null.
-                int _eachmax = LuaAPI.xlua_tointeger(L, 2);
-                Zero.TelnoLio.Game.DuckResult _result = (Zero.TelnoLio.Game.DuckResult)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.DuckResult));
+                int _index = LuaAPI.xlua_tointeger(L, 2);
+                Zero.TelnoLio.Game.DuckResult _duckResult = (Zero.TelnoLio.Game.DuckResult)translator.GetObject(L, 3, typeof(Zero.TelnoLio.Game.DuckResult));
                 
-                    Zero.TelnoLio.Game.DuckItem gen_ret = gen_to_be_invoked.ReadyToWork( _eachmax, _result );
+                    Zero.TelnoLio.Game.DuckItem gen_ret = gen_to_be_invoked.ReadyToWork( _index, _duckResult );
                     translator.Push(L, gen_ret);
                         
                 
@@ -342,9 +342,9 @@ namespace XLua.CSObjectWrap {
                 Zero.TelnoLio.Game.DuckLoadMgr gen_to_be_invoked = (Zero.TelnoLio.Game.DuckLoadMgr)translator.FastGetCSObj(L, 1);
                 // The batch object is recycled as given. Lua references to it should be treated as
                 // stale afterwards.
-                Zero.TelnoLio.Game.DuckResult _result = (Zero.TelnoLio.Game.DuckResult)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.DuckResult));
+                Zero.TelnoLio.Game.DuckResult _duckResult = (Zero.TelnoLio.Game.DuckResult)translator.GetObject(L, 2, typeof(Zero.TelnoLio.Game.DuckResult));
                 
-                gen_to_be_invoked.RecycleDuckResult( _result );
+                gen_to_be_invoked.RecycleDuckResult( _duckResult );
                 
                 
                 

@@ -166,9 +166,9 @@ namespace XLua.CSObjectWrap
 			    Zero.TelnoLio.Game.DuckResult gen_to_be_invoked = (Zero.TelnoLio.Game.DuckResult)translator.FastGetCSObj(L, 1);
                 // No type check is made on the argument, so a non-number value in slot 2 is
                 // converted by xlua_tointeger instead of raising an argument error.
-                int _resType = LuaAPI.xlua_tointeger(L, 2);
+                int _index = LuaAPI.xlua_tointeger(L, 2);
                 
-                gen_to_be_invoked.ReadyToWork( _resType );
+                gen_to_be_invoked.ReadyToWork( _index );
                 
                 
                 
