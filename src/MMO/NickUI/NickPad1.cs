@@ -115,10 +115,10 @@ namespace MMO.NickUI {
             // A reused pad keeps its built rows, so only text, sizes and icons are cleared. Rows
             // 3, 4 and 5 stay not ready until a new icon or effect finishes loading.
             if (_done) {
-                _ready[0] = true;
-                _ready[1] = true;
-                _ready[2] = true;
-                _ready[6] = true;
+                _ready[NickDefine.idxName] = true;
+                _ready[NickDefine.idxRealm] = true;
+                _ready[NickDefine.idxTitle] = true;
+                _ready[NickDefine.idxCloud] = true;
                 _text.text = "";
                 _textRect.sizeDelta = Vector2.zero;
                 _text2.text = "";
@@ -252,13 +252,13 @@ namespace MMO.NickUI {
             _goList = new GameObject[_num];
             _activeList = new bool[_num];
 
-            _goList[0] = _pad.transform.GetChild(0).gameObject;
-            _activeList[0] = true;
-            _bloodSlider = _goList[0].transform.GetChild(0).GetComponent<Slider>();
+            _goList[NickDefine.idxName] = _pad.transform.GetChild(NickDefine.idxName).gameObject;
+            _activeList[NickDefine.idxName] = true;
+            _bloodSlider = _goList[NickDefine.idxName].transform.GetChild(0).GetComponent<Slider>();
             USpriteMgr.Instance.SetImageSprite(
                 NickDefine.bgAtlas,
                 NickDefine.bgName,
-                _goList[0].transform.GetChild(0).GetChild(0).GetComponent<Image>(),
+                _goList[NickDefine.idxName].transform.GetChild(0).GetChild(0).GetComponent<Image>(),
                 NickDefine.prepareAtlas,
                 NickDefine.prepareName
                 );
@@ -267,22 +267,22 @@ namespace MMO.NickUI {
                 USpriteMgr.Instance.SetImageSprite(
                     NickDefine.bloodAtlas,
                     _bloodIndex.GetStr(),
-                    _goList[0].transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Image>(),
+                    _goList[NickDefine.idxName].transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Image>(),
                     NickDefine.prepareAtlas,
                     NickDefine.prepareName
                     );
             _bloodSlider.value = _rate;
             // The health bar row has a fixed height of 15 units.
-            _height[0] = 15f;
-            _ready[0] = true;
+            _height[NickDefine.idxName] = 15f;
+            _ready[NickDefine.idxName] = true;
 
-            _goList[1] = _pad.transform.GetChild(1).gameObject;
-            _realm = _goList[1].transform.GetChild(1).GetComponent<Image>();
-            _realmRect = _goList[1].transform.GetChild(1).GetComponent<RectTransform>();
+            _goList[NickDefine.idxRealm] = _pad.transform.GetChild(NickDefine.idxRealm).gameObject;
+            _realm = _goList[NickDefine.idxRealm].transform.GetChild(1).GetComponent<Image>();
+            _realmRect = _goList[NickDefine.idxRealm].transform.GetChild(1).GetComponent<RectTransform>();
             _realm.gameObject.SetActive(false);
-            _activeList[1] = true;
-            _text = _goList[1].transform.GetChild(0).GetComponent<TextMeshProUGUI>();
-            _textRect = _goList[1].transform.GetChild(0).GetComponent<RectTransform>();
+            _activeList[NickDefine.idxRealm] = true;
+            _text = _goList[NickDefine.idxRealm].transform.GetChild(0).GetComponent<TextMeshProUGUI>();
+            _textRect = _goList[NickDefine.idxRealm].transform.GetChild(0).GetComponent<RectTransform>();
             _text.text = _txt;
             _textRect.sizeDelta = new Vector2(_text.preferredWidth, _text.preferredHeight);
             if (_realmIcon != 0) {
@@ -306,23 +306,23 @@ namespace MMO.NickUI {
             // Runs right away so row 1's height is valid before the first RePos, even while the
             // rank sprite is still loading.
             ReRealm();
-            _ready[1] = true;
+            _ready[NickDefine.idxRealm] = true;
 
-            _goList[2] = _pad.transform.GetChild(2).gameObject;
-            _activeList[2] = true;
-            _text2 = _goList[2].transform.GetChild(0).GetComponent<TextMeshProUGUI>();
-            _textRect2 = _goList[2].transform.GetChild(0).GetComponent<RectTransform>();
+            _goList[NickDefine.idxTitle] = _pad.transform.GetChild(NickDefine.idxTitle).gameObject;
+            _activeList[NickDefine.idxTitle] = true;
+            _text2 = _goList[NickDefine.idxTitle].transform.GetChild(0).GetComponent<TextMeshProUGUI>();
+            _textRect2 = _goList[NickDefine.idxTitle].transform.GetChild(0).GetComponent<RectTransform>();
             _text2.text = _txt2;
             _textRect2.sizeDelta = new Vector2(_text2.preferredWidth, _text2.preferredHeight);
-            _height[2] = _text2.preferredHeight;
-            _ready[2] = true;
+            _height[NickDefine.idxTitle] = _text2.preferredHeight;
+            _ready[NickDefine.idxTitle] = true;
 
-            _goList[3] = _pad.transform.GetChild(3).gameObject;
-            _activeList[3] = true;
-            _image = _goList[3].transform.GetChild(0).gameObject.GetComponent<Image>();
-            _imageRect = _goList[3].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
+            _goList[NickDefine.idxTitleIcon] = _pad.transform.GetChild(NickDefine.idxTitleIcon).gameObject;
+            _activeList[NickDefine.idxTitleIcon] = true;
+            _image = _goList[NickDefine.idxTitleIcon].transform.GetChild(0).gameObject.GetComponent<Image>();
+            _imageRect = _goList[NickDefine.idxTitleIcon].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
             // Not ready until its sprite loads, so RePos leaves no gap for an empty icon.
-            _ready[3] = false;
+            _ready[NickDefine.idxTitleIcon] = false;
             _image.gameObject.SetActive(false);
 
             if (_atlasIndex != 0) {
@@ -334,21 +334,21 @@ namespace MMO.NickUI {
                         NickDefine.prepareName,
                         delegate () {
                             _image.gameObject.SetActive(true);
-                            _height[3] = _image.preferredHeight * _scale;
+                            _height[NickDefine.idxTitleIcon] = _image.preferredHeight * _scale;
                             _imageRect.sizeDelta = new Vector2(_image.preferredWidth * _scale, _image.preferredHeight * _scale);
-                            _ready[3] = true;
+                            _ready[NickDefine.idxTitleIcon] = true;
                             RePos();
                         }
                         );
                 
             }
             else {
-                _height[3] = 0;
+                _height[NickDefine.idxTitleIcon] = 0;
             }
 
-            _goList[4] = _pad.transform.GetChild(4).gameObject;
-            _activeList[4] = true;
-            _ready[4] = false;
+            _goList[NickDefine.idxEffect] = _pad.transform.GetChild(NickDefine.idxEffect).gameObject;
+            _activeList[NickDefine.idxEffect] = true;
+            _ready[NickDefine.idxEffect] = false;
             // Index 0 means no effect; row 4 then stays not ready and takes no space.
             if (_effectIndex != 0) {
                 if (_effectItem != null) _effectItem.Dispose();
@@ -356,11 +356,11 @@ namespace MMO.NickUI {
                 _effectItem.StartLoad();
             }
 
-            _goList[5] = _pad.transform.GetChild(5).gameObject;
-            _activeList[5] = true;
-            _image1 = _goList[5].transform.GetChild(0).gameObject.GetComponent<Image>();
-            _imageRect1 = _goList[5].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
-            _ready[5] = false;
+            _goList[NickDefine.idxTeamIcon] = _pad.transform.GetChild(NickDefine.idxTeamIcon).gameObject;
+            _activeList[NickDefine.idxTeamIcon] = true;
+            _image1 = _goList[NickDefine.idxTeamIcon].transform.GetChild(0).gameObject.GetComponent<Image>();
+            _imageRect1 = _goList[NickDefine.idxTeamIcon].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
+            _ready[NickDefine.idxTeamIcon] = false;
             _image1.gameObject.SetActive(false);
             if (_atlasIndex1 != 0)
                 USpriteMgr.Instance.SetImageSprite(
@@ -371,27 +371,27 @@ namespace MMO.NickUI {
                         NickDefine.prepareName,
                         delegate () {
                             _image1.gameObject.SetActive(true);
-                            _height[5] = _image1.preferredHeight * _scale1;
+                            _height[NickDefine.idxTeamIcon] = _image1.preferredHeight * _scale1;
                             _imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * _scale1, _image1.preferredHeight * _scale1);
-                            _ready[5] = true;
+                            _ready[NickDefine.idxTeamIcon] = true;
                             RePos();
                         }
                         );
 
-            _goList[6] = _pad.transform.GetChild(6).gameObject;
+            _goList[NickDefine.idxCloud] = _pad.transform.GetChild(NickDefine.idxCloud).gameObject;
             // The bubble row is always ready; whether it shows depends on _cloudShow and the
-            // caller's _show[6].
-            _ready[6] = true;
-            _cloudBg = _goList[6].transform.GetChild(0).gameObject;
-            _cloudText = _goList[6].transform.GetChild(0).GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
-            _cloudRect = _goList[6].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
+            // caller's _show[NickDefine.idxCloud].
+            _ready[NickDefine.idxCloud] = true;
+            _cloudBg = _goList[NickDefine.idxCloud].transform.GetChild(0).gameObject;
+            _cloudText = _goList[NickDefine.idxCloud].transform.GetChild(0).GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
+            _cloudRect = _goList[NickDefine.idxCloud].transform.GetChild(0).gameObject.GetComponent<RectTransform>();
             _cloudBg.SetActive(_cloudShow);
             _cloudText.text = _cloudTxt;
             // The bubble is 55 units taller than its text and at least 115 wide with 30 of side
             // padding. Example: text 40 high and 60 wide gives a 115 × 95 bubble.
-            _height[6] = _cloudText.preferredHeight + 55;
+            _height[NickDefine.idxCloud] = _cloudText.preferredHeight + 55;
             _cloudRect.sizeDelta = new Vector2(Mathf.Max(115, _cloudText.preferredWidth + 30),
-                _height[6]);
+                _height[NickDefine.idxCloud]);
 
             RePos(true);
         }
@@ -433,7 +433,7 @@ namespace MMO.NickUI {
                 USpriteMgr.Instance.SetImageSprite(
                         NickDefine.bloodAtlas,
                         index.GetStr(),
-                        _goList[0].transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Image>(),
+                        _goList[NickDefine.idxName].transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Image>(),
                         NickDefine.prepareAtlas,
                         NickDefine.prepareName
                         );
@@ -474,7 +474,7 @@ namespace MMO.NickUI {
             if (_done) {
                 _text2.text = text;
                 _textRect2.sizeDelta = new Vector2(_text2.preferredWidth, _text2.preferredHeight);
-                _height[2] = _text2.preferredHeight;
+                _height[NickDefine.idxTitle] = _text2.preferredHeight;
                 RePos(true);
             } else
                 _txt2 = text;
@@ -512,7 +512,7 @@ namespace MMO.NickUI {
 
         public void SetIcon(int atlasIndex,int iconIndex,float scale) {
             if (_done) {
-                _ready[3] = false;
+                _ready[NickDefine.idxTitleIcon] = false;
                 _image.gameObject.SetActive(false);
                 // Atlas 0 leaves the icon hidden and the row not ready, so row 3 takes no space.
                 if (atlasIndex != 0)
@@ -524,9 +524,9 @@ namespace MMO.NickUI {
                             NickDefine.prepareName,
                             delegate () {
                                 _image.gameObject.SetActive(true);
-                                _height[3] = _image.preferredHeight * scale;
+                                _height[NickDefine.idxTitleIcon] = _image.preferredHeight * scale;
                                 _imageRect.sizeDelta = new Vector2(_image.preferredWidth * scale, _image.preferredHeight * scale);
-                                _ready[3] = true;
+                                _ready[NickDefine.idxTitleIcon] = true;
                                 RePos(true);
                             }
                             );
@@ -540,7 +540,7 @@ namespace MMO.NickUI {
 
         public void SetIcon1(int atlasIndex, int iconIndex, float scale) {
             if (_done) {
-                _ready[5] = false;
+                _ready[NickDefine.idxTeamIcon] = false;
                 _image1.gameObject.SetActive(false);
                 if (atlasIndex != 0)
                     USpriteMgr.Instance.SetImageSprite(
@@ -551,9 +551,9 @@ namespace MMO.NickUI {
                             NickDefine.prepareName,
                             delegate () {
                                 _image1.gameObject.SetActive(true);
-                                _height[5] = _image1.preferredHeight * scale;
+                                _height[NickDefine.idxTeamIcon] = _image1.preferredHeight * scale;
                                 _imageRect1.sizeDelta = new Vector2(_image1.preferredWidth * scale, _image1.preferredHeight * scale);
-                                _ready[5] = true;
+                                _ready[NickDefine.idxTeamIcon] = true;
                                 RePos(true);
                             }
                             );
@@ -567,7 +567,7 @@ namespace MMO.NickUI {
 
         public void SetEffect(int effectIndex) {
             if (_done) {
-                _ready[4] = false;
+                _ready[NickDefine.idxEffect] = false;
                 // A later request replaces the earlier one, so only the newest effect loads.
                 if (_effectItem != null) _effectItem.Dispose();
                 _effectItem = new LoadGoItem(
@@ -584,10 +584,10 @@ namespace MMO.NickUI {
             if (_effect != null) UnityEngine.Object.DestroyImmediate(_effect);
             _effect = go as GameObject;
             if (_effect != null) {
-                _ready[4] = true;
+                _ready[NickDefine.idxEffect] = true;
                 // The effect is placed under child 3, the icon row, and given the pad's layer so
                 // the UI camera draws it.
-                _effect.transform.SetParent(_pad.transform.GetChild(3));
+                _effect.transform.SetParent(_pad.transform.GetChild(NickDefine.idxTitleIcon));
                 _effect.transform.localScale = Vector3.one;
                 _effect.transform.localPosition = Vector3.zero;
                 DuckUtils.ApplyLayer(_effect.transform, _pad.layer);
@@ -600,9 +600,9 @@ namespace MMO.NickUI {
             _cloudTime = time;
             if (_done) {
                 _cloudText.text = txt;
-                _height[6] = _cloudText.preferredHeight + 55;
+                _height[NickDefine.idxCloud] = _cloudText.preferredHeight + 55;
                 _cloudRect.sizeDelta = new Vector2(Mathf.Max(115, _cloudText.preferredWidth + 30),
-                    _height[6]);
+                    _height[NickDefine.idxCloud]);
                 _cloudBg.SetActive(_cloudShow);
                 RePos(true);
             } else {
@@ -659,7 +659,7 @@ namespace MMO.NickUI {
         void ReRealm() {
             _textRect.anchoredPosition3D = new Vector3(_realmRect.sizeDelta.x / 2, 0, 0);
             _realmRect.anchoredPosition3D = new Vector3(-_text.preferredWidth / 2, 0, 0);
-            _height[1] = Mathf.Max(_text.preferredHeight,_realmRect.sizeDelta.y);
+            _height[NickDefine.idxRealm] = Mathf.Max(_text.preferredHeight,_realmRect.sizeDelta.y);
         }
 
         /// <summary>
