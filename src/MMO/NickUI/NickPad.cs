@@ -95,7 +95,7 @@ namespace MMO.NickUI
 			bot._root = NickMgr.Instance.GetRect();
 			bot._done = false;
 			bot._type = type;
-			bot._dr = DuckLoadMgr.Instance.GenDuckResult(bot, bot, 2);
+			bot._dr = DuckLoadMgr.Instance.GenDuckResult(bot, bot, DuckDefine.ResType_UI);
 			bot._dr.ReadyToWork(NickDefine.resPath[type]);
 			return bot;
 		}

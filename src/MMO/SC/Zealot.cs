@@ -531,7 +531,7 @@ namespace MMO.SC
 
         public override byte GetSCVType()
         {
-            return 1;
+            return SCDefine.ZealotType;
         }
     }
 } 

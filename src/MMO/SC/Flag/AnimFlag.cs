@@ -32,7 +32,7 @@ namespace MMO.SC.Flag
         public AnimFlag SetInfo(ILen iLen, ILoad iLoad)
         {
             _iLoad = iLoad;
-            _animDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, 1);
+            _animDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, DuckDefine.ResType_Normal);
             _num = 1;
             _mixValue = -1;
             _c_mixValue = 0;

@@ -41,8 +41,8 @@ namespace MMO.SC.Flag {
 		public AvatarFlag SetInfo(ILen iLen, ILoad iLoad) {
 			_iLoad = iLoad;
 
-			_modelDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, 1);
-			_matDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, 1);
+			_modelDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, DuckDefine.ResType_Normal);
+			_matDr = DuckLoadMgr.Instance.GenDuckResult(iLen, this, DuckDefine.ResType_Normal);
 			// Two callbacks are expected, one per DuckResult, so _Done fires when _count reaches
 			// 2.
 			_num = 2;

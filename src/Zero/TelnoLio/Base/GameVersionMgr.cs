@@ -484,12 +484,12 @@ namespace Zero.TelnoLio.Base
             {
                 // Setting resType to 1 lets later checks of this entry pass the next test, without
                 // needing DLC or the down flag.
-                loadVerEntry.resType = 1;
+                loadVerEntry.resType = GameResVerEntry.RT_NECESSARY;
                 return false;
             }
 
             // The entry was already selected by an earlier check.
-            if (loadVerEntry.resType == 1)
+            if (loadVerEntry.resType == GameResVerEntry.RT_NECESSARY)
             {
                 return true;
             }
@@ -498,14 +498,14 @@ namespace Zero.TelnoLio.Base
             // DLC tag.
             if (clientVerEntry != null)
             {
-                loadVerEntry.resType = 1;
+                loadVerEntry.resType = GameResVerEntry.RT_NECESSARY;
                 return true;
             }
 
             // 首次下载时，不管标记，进行下载
             if (down)
             {
-                loadVerEntry.resType = 1;
+                loadVerEntry.resType = GameResVerEntry.RT_NECESSARY;
                 return true;
             }
 
@@ -513,7 +513,7 @@ namespace Zero.TelnoLio.Base
             // downloads when dlc is 2 or more. Values below 10 other than 1 are never picked here.
             if (loadVerEntry.resType > 9 && loadVerEntry.resType / 10 <= dlc)
             {
-                loadVerEntry.resType = 1;
+                loadVerEntry.resType = GameResVerEntry.RT_NECESSARY;
                 return true;
             }
 

@@ -29,7 +29,7 @@ namespace Zero.TelnoLio.Base
         {
             bool ret = GameVersionMgr.Instance.GetServerResVT(filePath, out version, out type);
             // A server type of 1 is kept as it is, and the local version is never checked.
-            if (type == 1) // 兼容旧客户端或旧版本测试
+            if (type == GameResVerEntry.RT_NECESSARY) // 兼容旧客户端或旧版本测试
             {
             }
             else
@@ -42,7 +42,7 @@ namespace Zero.TelnoLio.Base
                     {
                         // When the local version matches, type becomes 1; otherwise only the last
                         // digit of the server type is kept, e.g. 12 becomes 2.
-                        type = 1;
+                        type = GameResVerEntry.RT_NECESSARY;
                     }
                 }
                 type = type % 10;
@@ -54,7 +54,7 @@ namespace Zero.TelnoLio.Base
         public bool GetResVVT(string filePath, out string version, out int ver, out int type)
         {
             bool ret = GameVersionMgr.Instance.GetServerResVVT(filePath, out version, out ver, out type);
-            if (type == 1) // 兼容旧客户端或旧版本测试
+            if (type == GameResVerEntry.RT_NECESSARY) // 兼容旧客户端或旧版本测试
             {
             }
             else
@@ -66,7 +66,7 @@ namespace Zero.TelnoLio.Base
                     // 有本地资源, 判断本地资源与服务器资源版本号
                     if (ver == lver && lv == version) // 本地资源和服务器资源均比对
                     {
-                        type = 1;
+                        type = GameResVerEntry.RT_NECESSARY;
                     }
                 }
                 type = type % 10;

@@ -58,7 +58,7 @@ namespace Zero.TelnoLio.Game
         public static DuckLoadMgr Instance { get { return _instance; } }
         public static void Init() { _instance = new DuckLoadMgr(); }
         public Transform cachePool { get { return _cachePool; } }
-        public DuckResult GenDuckResult(ILen iLen,ILoad iLoad, int resType = 1, object param = null) { return GetDuckResult().SetInfo(iLen, iLoad,resType, param); }
+        public DuckResult GenDuckResult(ILen iLen,ILoad iLoad, int resType = DuckDefine.ResType_Normal, object param = null) { return GetDuckResult().SetInfo(iLen, iLoad,resType, param); }
         public SmallDuck SimpleLoad(Transform transform, System.Action<UnityEngine.Object> callback, int resType = DuckDefine.ResType_Normal)
         {
             return GetSmallDuck().SetInfo(transform, callback, resType);

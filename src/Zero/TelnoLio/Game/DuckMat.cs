@@ -85,7 +85,7 @@ namespace Zero.TelnoLio.Game
                 if (mat == _flashMat) return;
                 // Keeps at most six spares; the check runs before enqueueing, so a count of 5
                 // still accepts one more.
-                if (_newMat.Count > 5)
+                if (_newMat.Count > DuckDefine.matCache)
                 {
                     Object.DestroyImmediate(mat);
                 }

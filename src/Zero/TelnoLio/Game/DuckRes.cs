@@ -58,8 +58,8 @@ namespace Zero.TelnoLio.Game
             _isGo = false;
             // resType 2 loads through the UI path; resType 3 turns off caching, so instances are
             // destroyed and the resource freed as soon as nothing uses it.
-            _isUI = resType == 2;
-            _needCache = resType != 3;
+            _isUI = resType == DuckDefine.ResType_UI;
+            _needCache = resType != DuckDefine.ResType_NoCache;
             _isEffect = false;
             _resItem = null;
             _res_ob = null;

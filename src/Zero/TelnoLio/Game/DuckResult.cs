@@ -28,7 +28,7 @@ namespace Zero.TelnoLio.Game
         {
         }
 
-        public DuckResult SetInfo(ILen iLen, ILoad iLoad, int resType = 1, object param = null)
+        public DuckResult SetInfo(ILen iLen, ILoad iLoad, int resType = DuckDefine.ResType_Normal, object param = null)
         {
             _iLen = iLen;
             _iLoad = iLoad;

@@ -16,7 +16,7 @@ namespace Zero.TelnoLio.Game
         {
         }
 
-        public SmallDuck SetInfo(Transform tr, System.Action<Object> callback, int resType = 1)
+        public SmallDuck SetInfo(Transform tr, System.Action<Object> callback, int resType = DuckDefine.ResType_Normal)
         {
             _tr = tr;
             _callback = callback;

@@ -24,7 +24,7 @@ namespace Zero.TelnoLio.Utils
         /// </summary>
         const int LWD_IS_ONLINE = 4;
         private string _path = null;
-        private int _lwdType = 2;
+        private int _lwdType = LWD_BYTES;
         private Action _onGetFinished = null;
         private bool _isFindInPersistentDataPath = false;
         private bool _isAppendRandomVer = false;
