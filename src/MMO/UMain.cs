@@ -390,7 +390,7 @@ namespace MMO
             
             // Guards the division, so a zero package total starts the package share at 0 instead
             // of dividing by zero.
-            float pkgUpdatedProg = pkgTotalSize > 0 ? (float)pkgDownloadedSize / (float)pkgTotalSize : 0f;
+            float pkgUpdatedProg = pkgTotalSize > 0 ? pkgDownloadedSize / (float)pkgTotalSize : 0f;
             float singleFilesUpdatedProg = 0f;
 
             Action onUpdateProgress = delegate ()
@@ -413,17 +413,17 @@ namespace MMO
                 yield return StartCoroutine(GameUpdater.DownloadPkgAndUpdate(pkgEntry.filePath, delegate (string pkgFilePath)
                 {
                     pkgDownloadedSize += pkgEntry.byteSize;
-                    updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor((float)(pkgDownloadedSize / 1024)), (int)Mathf.Ceil((float)(pkgTotalSize / 1024)));
+                    updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor(pkgDownloadedSize / 1024), (int)Mathf.Ceil(pkgTotalSize / 1024));
                     // On completion this package's full share, byteSize / pkgTotalSize, is added
                     // to the starting point.
-                    pkgUpdatedProg = curPkgProg + (float)pkgEntry.byteSize / (float)pkgTotalSize;
+                    pkgUpdatedProg = curPkgProg + pkgEntry.byteSize / (float)pkgTotalSize;
                     onUpdateProgress();
                 }, null, delegate (float totalProg, float downloadProg)
                 {
-                    updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor((pkgDownloadedSize + pkgEntry.byteSize * downloadProg) / 1024f), (int)Mathf.Ceil((float)(pkgTotalSize / 1024)));
+                    updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor((pkgDownloadedSize + pkgEntry.byteSize * downloadProg) / 1024f), (int)Mathf.Ceil(pkgTotalSize / 1024));
                     // The partial share is scaled by the package's reported progress. A 200 KB
                     // package in a 1000 KB total at 0.5 adds 0.1.
-                    pkgUpdatedProg = curPkgProg + (float)pkgEntry.byteSize / (float)pkgTotalSize * totalProg;
+                    pkgUpdatedProg = curPkgProg + pkgEntry.byteSize / (float)pkgTotalSize * totalProg;
                     onUpdateProgress();
                 }));
             }
@@ -470,7 +470,7 @@ namespace MMO
                         // aligned with updateTotalByteSize.
                         updatedByteSize = updatedByteSize + fileByteSize;
                         singleFilesUpdatedProg = updatedByteSize / updateTotalByteSize;
-                        if (showTip) updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor(updatedByteSize / 1024f), (int)Mathf.Ceil((float)(updateTotalByteSize / 1024)), updatedByteSize * 100f / updateTotalByteSize); else updateTips = GameTPHelper.I18NGetContent("UpdateTips<5M");
+                        if (showTip) updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor(updatedByteSize / 1024f), (int)Mathf.Ceil(updateTotalByteSize / 1024), updatedByteSize * 100f / updateTotalByteSize); else updateTips = GameTPHelper.I18NGetContent("UpdateTips<5M");
                         onUpdateProgress();
                         curResEntryFileIsUpdated = true;
 
@@ -488,7 +488,7 @@ namespace MMO
                         // this file's fraction, without changing the stored counter.
                         float updatedByte = updatedByteSize + fileByteSize * curFileProgress;
                         singleFilesUpdatedProg = updatedByte / updateTotalByteSize;
-                        if (showTip) updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor(updatedByte / 1024f), (int)Mathf.Ceil((float)(updateTotalByteSize / 1024)), updatedByte * 100f / updateTotalByteSize); else updateTips = GameTPHelper.I18NGetContent("UpdateTips<5M");
+                        if (showTip) updateTips = string.Format("{0} / {1}KB", (int)Mathf.Floor(updatedByte / 1024f), (int)Mathf.Ceil(updateTotalByteSize / 1024), updatedByte * 100f / updateTotalByteSize); else updateTips = GameTPHelper.I18NGetContent("UpdateTips<5M");
                         onUpdateProgress();
                     }));
                 };
@@ -612,7 +612,7 @@ namespace MMO
             ++_atlasCount;
             // Atlases fill up to 0.6 of the critical-resource stage. With 3 atlases, the second
             // one reports 2/3 * 0.6 = 0.4.
-            EventDispatcher.TriggerEvent<GameLoadingTaskType, float>(GameLoadingEvent.TaskProgUpdated, GameLoadingTaskType.GameCritRes, (float)_atlasCount / (float)_atlasTotalCount * 0.6f);
+            EventDispatcher.TriggerEvent<GameLoadingTaskType, float>(GameLoadingEvent.TaskProgUpdated, GameLoadingTaskType.GameCritRes, _atlasCount / (float)_atlasTotalCount * 0.6f);
         }
         private void OnAtlasLoaded()
         {

@@ -94,7 +94,7 @@ namespace XLua.CSObjectWrap
                     // The fourth argument only has to be a Lua number, so a fractional value
                     // passes the type check and is converted to an int here, losing the fraction.
                     int _resType = LuaAPI.xlua_tointeger(L, 4);
-                    System.Object _param = (System.Object)translator.GetObject(L, 5, typeof(System.Object));
+                    System.Object _param = translator.GetObject(L, 5, typeof(System.Object));
                     
                         var gen_ret = gen_to_be_invoked.SetInfo( _iLen, _iLoad, _resType, _param );
                         translator.Push(L, gen_ret);

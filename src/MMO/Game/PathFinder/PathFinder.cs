@@ -452,7 +452,7 @@ namespace MMO.Game.PathFinder
             // pointDis is in server units (hundredths of a scene unit), halved to a tolerance; the
             // default 100 gives 0.5, so a grid point is kept only if its snapped nav position lies
             // within half a cell of it on X and Z.
-            float dis = ((float)pointDis) / 100f / 2f;
+            float dis = pointDis / 100f / 2f;
             Vector3 navCenter;
             GetNearestPos(_navMeshCenter, out navCenter, 200, onNavDis);
             Vector3 bornpos = new Vector3(ChangeScenePosXFromServer((uint)bornServerPos.x), ChangeScenePosYFromServer((uint)bornServerPos.y), ChangeScenePosZFromServer((uint)bornServerPos.z));

@@ -57,7 +57,7 @@ namespace Zero.TelnoLio.Base
                         idx += e.CompressedSize;
                         // Progress is compressed bytes written over the total; skipped entries
                         // leave it below 1, so 1.0 is sent at the end.
-                        onProgress((float)idx / (float)sum);
+                        onProgress(idx / (float)sum);
                     }
                 }
                 if (null != onProgress)

@@ -242,7 +242,7 @@ namespace Zero.TelnoLio.Game
             }
 
             //开始创建
-            GameObject go = GameObject.Instantiate(_go, DuckLoadMgr.Instance.cachePool) as GameObject;
+            GameObject go = GameObject.Instantiate(_go, DuckLoadMgr.Instance.cachePool);
             go.transform.localPosition = Vector3.zero;
             if (_isEffect)
             {

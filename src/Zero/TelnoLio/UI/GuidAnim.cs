@@ -29,7 +29,7 @@ namespace Zero.TelnoLio.UI {
                     _timer = 0;
 
 
-                float t = (float)_timer / (float)_dragTime;
+                float t = _timer / (float)_dragTime;
                 _tran.localPosition = _startPos + t * (_endPos - _startPos);
                 // Each frame advances speed units, independent of frame time.
                 _timer += _speed;

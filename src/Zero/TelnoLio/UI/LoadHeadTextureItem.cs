@@ -141,7 +141,7 @@ namespace Zero.TelnoLio.UI
             var result = tex.LoadImage(imgData);
             if (result)
             {
-                _go = tex as Object;
+                _go = tex;
             }
             else
             {

@@ -169,7 +169,7 @@ namespace Zero.TelnoLio.UI {
         public UnityEngine.Object GetAtlasRes(string atlas) {
             AssetBundle ret = null;
             if(_atlasABDict.TryGetValue(atlas, out ret)) {
-                return ret as UnityEngine.Object;
+                return ret;
             }
             return null;
         }
@@ -181,7 +181,7 @@ namespace Zero.TelnoLio.UI {
             AssetBundle ret = null;
             if(_atlasABDict.TryGetValue(atlas, out ret)) {
                 _atlasABDict.Remove(atlas);
-                return ret as UnityEngine.Object;
+                return ret;
             }
             return null;
         }

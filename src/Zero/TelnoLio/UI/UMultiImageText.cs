@@ -916,7 +916,7 @@ namespace Zero.TelnoLio.UI
             {
                 si.String = str;                
                 int stringNum = si.LengthInTextElements - 1;
-                int cutStr = (int)(si.LengthInTextElements / 2);                
+                int cutStr = si.LengthInTextElements / 2;                
                 
                 string subStringFirst = si.SubstringByTextElements(0, cutStr);
                 string subStringSecond = si.SubstringByTextElements(cutStr, 1);
