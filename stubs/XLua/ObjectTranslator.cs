@@ -21,7 +21,7 @@ namespace XLua
         {
             lock (translators)
             {
-                IntPtr id = (IntPtr)(++lastId);
+                IntPtr id = ++lastId;
                 Marshal.WriteIntPtr(L - IntPtr.Size, id);
                 return translators[id] = new ObjectTranslator(env);
             }
@@ -135,7 +135,7 @@ namespace XLua
                 slot = objects.Count;
                 objects.Add(o);
             }
-            IntPtr p = LuaAPI.lua_newuserdatauv(L, (UIntPtr)8, 0);
+            IntPtr p = LuaAPI.lua_newuserdatauv(L, 8, 0);
             Marshal.WriteInt32(p, slot);
             Marshal.WriteInt32(p, 4, Mark);
             LuaAPI.lua_getref(L, meta);

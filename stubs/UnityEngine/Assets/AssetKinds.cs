@@ -176,7 +176,7 @@ namespace UnityEngine
                     clips[clipName] = st.Clip = new AnimationClip { m_Name = clipName, m_Length = Number(s, "length", 1f) };
                 if (s.TryGetProperty("when", out JsonElement when))
                     foreach (JsonProperty c in when.EnumerateObject())
-                        st.When.Add((c.Name, c.Value.ValueKind == JsonValueKind.Number ? (object)c.Value.GetSingle() : c.Value.GetBoolean()));
+                        st.When.Add((c.Name, c.Value.ValueKind == JsonValueKind.Number ? c.Value.GetSingle() : c.Value.GetBoolean()));
                 rac.m_States.Add(st);
             }
             rac.m_Default = Str(j, "default") ?? (rac.m_States.Count > 0 ? rac.m_States[0].Name : null);
