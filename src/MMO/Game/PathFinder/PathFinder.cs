@@ -322,8 +322,7 @@ namespace MMO.Game.PathFinder
         {
             NavMeshHit myNavHit;
             if (!_inited) return false;
-            bool result = NavMesh.SamplePosition(point, out myNavHit, ignoreDis, GroundAreaMask);
-            return result;
+            return NavMesh.SamplePosition(point, out myNavHit, ignoreDis, GroundAreaMask);
         }
 
         public bool IsSafetyArea(Vector3 point, float ignoreDis = 0.00001f)
@@ -332,8 +331,7 @@ namespace MMO.Game.PathFinder
             // With no mesh loaded, every point counts as safe, unlike IsWalkable, which reports
             // false.
             if (!_inited) return true;
-            bool result = NavMesh.SamplePosition(point, out myNavHit, ignoreDis, SafeAreaMask);
-            return result;
+            return NavMesh.SamplePosition(point, out myNavHit, ignoreDis, SafeAreaMask);
         }
         
         /// <summary>

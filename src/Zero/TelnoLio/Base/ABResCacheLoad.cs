@@ -104,8 +104,7 @@ namespace Zero.TelnoLio.Base
             // needs the raw bytes.
             cdwwwLF = () =>
             {
-                WWW www = new WWW(reqPath);
-                return www;
+                return new WWW(reqPath);
             };
 
             UnityEngine.Object asset = null;

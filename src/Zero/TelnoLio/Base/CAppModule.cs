@@ -206,8 +206,7 @@ namespace MMO
         /// </summary>
         private byte[] LuaLoader(ref string luaModule)
         {
-            var buffer = LuaFileManager.Instance.GetLuaBytes(luaModule);
-            return buffer;
+            return LuaFileManager.Instance.GetLuaBytes(luaModule);
         }
         
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]

@@ -95,8 +95,7 @@ namespace Zero.TelnoLio.Base
             ms.Position = 0;
             StreamReader sr = new StreamReader(ms);
             
-            string str = sr.ReadToEnd();
-            return str;
+            return sr.ReadToEnd();
         }
     }
 }

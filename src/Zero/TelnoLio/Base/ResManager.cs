@@ -276,9 +276,7 @@ namespace Zero.TelnoLio.Base
             resPath = SafeResPathConvert(resPath);
             // Pending tasks and tasks already in progress are cancelled separately, and the result
             // is the sum of both counts.
-            int num1 = _opTaskDispatcher.CancelTask(resPath, onLoaded);
-            int num2 = _doTaskDispatcher.CancelTask(resPath, onLoaded);
-            return num1 + num2;
+            return _opTaskDispatcher.CancelTask(resPath, onLoaded) + _doTaskDispatcher.CancelTask(resPath, onLoaded);
         }
 
         /// <summary>
@@ -293,8 +291,7 @@ namespace Zero.TelnoLio.Base
             resPath = SafeResPathConvert(resPath);
             // Matches only on the callback reference, so a different delegate instance for the
             // same method will not match.
-            int num = _opTaskDispatcher.CancelWaitTask(resPath, onLoaded);
-            return num;
+            return _opTaskDispatcher.CancelWaitTask(resPath, onLoaded);
         }
 
         /// <summary>
@@ -374,8 +371,7 @@ namespace Zero.TelnoLio.Base
             resPath = ResPathConvert(resPath);
             // Unlike OnlyGetResItem in DelRes, RequestResItem is used here; any reference count
             // this adds is not balanced in this method.
-            ResItem ri = _cachePool.RequestResItem(resPath);
-            return ri;
+            return _cachePool.RequestResItem(resPath);
         }
 
         private string SafeResPathConvert(string resPath)

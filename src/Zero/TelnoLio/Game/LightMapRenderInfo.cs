@@ -189,8 +189,7 @@ namespace Zero.TelnoLio.Game
 				return "";
 			System.Text.StringBuilder builder = new System.Text.StringBuilder();
 			InitStringBuilder(tr, builder);
-			string str = builder.ToString();
-			return str;
+			return builder.ToString();
 		}
 		/// <summary>
 		/// Only transforms with a parent contribute a segment, so a top-level object yields an

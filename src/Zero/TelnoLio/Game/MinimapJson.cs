@@ -26,8 +26,7 @@ namespace Zero.TelnoLio.Game
 
         public static MinimapJson FromJson(string jsonStr)
         {
-            MinimapJson js= JsonUtility.FromJson<MinimapJson>(jsonStr);            
-            return js;
+            return JsonUtility.FromJson<MinimapJson>(jsonStr);
         }
     }
 }
