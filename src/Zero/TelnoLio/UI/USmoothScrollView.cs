@@ -179,8 +179,8 @@ namespace Zero.TelnoLio.UI
                 mFinalPos = startPos + mDeltaPos;
                 // The upper limit is the content height minus the view height, measured from the
                 // start position.
-                if (mFinalPos > (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x) + contentInitPos) //不能超出content.sizeDelta.y
-                    mFinalPos = (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x) + contentInitPos;
+                if (mFinalPos > ScrollLength() + contentInitPos) //不能超出content.sizeDelta.y
+                    mFinalPos = ScrollLength() + contentInitPos;
             }
             else //向下移动
             {
@@ -197,6 +197,12 @@ namespace Zero.TelnoLio.UI
                 if (mFinalPos - contentInitPos < 0f) //不能超出contentInitPos
                     mFinalPos = contentInitPos;
             }
+        }
+
+        // How far the content can move along the scroll direction: its size less the view's.
+        private float ScrollLength()
+        {
+            return vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x;
         }
 
         private bool ComputeScrollOffset()
@@ -228,10 +234,10 @@ namespace Zero.TelnoLio.UI
                     mCurPos = contentInitPos;
                     mDuration = currentTime;
                 }
-                else if (mCurPos > (vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x))
+                else if (mCurPos > ScrollLength())
                 {
                     //到头
-                    mCurPos = vertical ? content.sizeDelta.y - (transform as RectTransform).sizeDelta.y : content.sizeDelta.x - (transform as RectTransform).sizeDelta.x;
+                    mCurPos = ScrollLength();
                     mDuration = currentTime;
                 }
             }
