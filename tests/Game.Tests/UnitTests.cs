@@ -144,9 +144,14 @@ namespace Game.Tests
             hero.SetShader(StrForCS.AddStr("X7/None"), true);
             Assert.Same(shared, body.sharedMaterial);
             hero.SetShader(0);
+            hero.SetWingInt("_Flag", 6);
             hero.SetWingInt("_Flag", 7);
-            Material wing = hero.GetMount("back").GetChild(0).Find("body").GetComponent<Renderer>().sharedMaterial;
+            Renderer wingBody = hero.GetMount("back").GetChild(0).Find("body").GetComponent<Renderer>();
+            Material wing = wingBody.sharedMaterial;
             Assert.Equal(7, wing.GetInt("_Flag"));
+            hero.SetWingShader(StrForCS.AddStr("X7/Ghost")); // the set ints go with the shader
+            Assert.Equal((3, 7), (wing.GetInt("_Flag"), wingBody.sharedMaterial.GetInt("_Flag")));
+            hero.SetWingShader(0);
             hero.Dispose();
             Assert.Equal(3, wing.GetInt("_Flag"));
             Zealot other = LoadedHero();
@@ -154,6 +159,20 @@ namespace Game.Tests
             Assert.Equal(5, wing.GetInt("_Flag"));
             other.Del();
             Assert.Equal(3, wing.GetInt("_Flag"));
+            // a unit reused after the flash shows its plain material
+            int flashMat = WorldData.Asset("MMO/Role/monster", ".mat", "{\"shader\":\"@asset:monster\",\"properties\":{\"_SpecIntensity\":0.5}}", ("monster.shader", DuckDefine.FlashShaderName));
+            OB ob = Hero(null);
+            ob.matPath = flashMat;
+            Zealot flashed = LoadedHero(ob);
+            flashed.SetShader(0, true, true);
+            Assert.Equal(2f, BodyOf(flashed).sharedMaterial.GetFloat(DuckDefine.FlashName));
+            flashed.Dispose();
+            int calls = 0;
+            ob = Hero(() => calls++);
+            ob.matPath = flashMat;
+            flashed.ReadyToWork(ob);
+            TestEnv.Until(() => calls > 0);
+            Assert.Equal(0.5f, BodyOf(flashed).sharedMaterial.GetFloat(DuckDefine.FlashName));
         }
 
         [Fact]

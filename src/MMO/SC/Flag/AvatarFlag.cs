@@ -48,6 +48,7 @@ namespace MMO.SC.Flag {
 			_num = 2;
 			_shader = 0;
 			_shared = true;
+			_flash = false;
 			return this;
 		}
 
@@ -112,12 +113,19 @@ namespace MMO.SC.Flag {
 				_shared = shared;
 				_flash = flash;
 				if(_done && _matDr.res_ob != null) {
-					// The renderer is detached and the old material restored before a new one is
-					// fetched, so the old one is not still in use when it goes back.
+					// The renderer is detached and the old material gets its pre ints back and is
+					// restored before a new one is fetched, so the old one is not still in use when
+					// it goes back.
 					if(_render != null && _mat != null)
 						_render.sharedMaterial = null;
-					if(_mat != null)
+					if(_mat != null) {
+						if(_setShaderIntList != null) {
+							var iter = _setShaderIntList.GetEnumerator();
+							while(iter.MoveNext())
+								_mat.SetInt(iter.Current.Key, iter.Current.Value.pre);
+						}
 						_matDr.duckMat.RestoreMaterial(_mat);
+					}
 					if(!flash) {
 						if(_shader == 0)
 							_mat = _matDr.duckMat.GetBaseMaterial(_shared);
@@ -126,6 +134,16 @@ namespace MMO.SC.Flag {
 					}
 					else
 						_mat = _matDr.duckMat.GetFlash();
+					// The set ints go onto the new material, with pre values taken from it.
+					if(_setShaderIntList != null) {
+						var iter = _setShaderIntList.GetEnumerator();
+						var values = new Dictionary<string, MatValue>();
+						while(iter.MoveNext()) {
+							values[iter.Current.Key] = new MatValue(_mat.HasProperty(iter.Current.Key) ? _mat.GetInt(iter.Current.Key) : 0, iter.Current.Value.now);
+							_mat.SetInt(iter.Current.Key, iter.Current.Value.now);
+						}
+						_setShaderIntList = values;
+					}
 					if(_render != null)
 						_render.sharedMaterial = _mat;
 				}
@@ -135,10 +153,10 @@ namespace MMO.SC.Flag {
 		public void SetInt(string name, int value) {
 			if(_setShaderIntList == null)
 				_setShaderIntList = new Dictionary<string, MatValue>();
-			// Keeps the value from before the change as pre, so _Knock can put it back on the
+			// Keeps the value from before the first change as pre, so _Knock can put it back on the
 			// material before returning it.
 			if(_mat != null)
-				_setShaderIntList[name] = new MatValue(_mat.GetInt(name), value);
+				_setShaderIntList[name] = new MatValue(_setShaderIntList.ContainsKey(name) ? _setShaderIntList[name].pre : _mat.GetInt(name), value);
 			else
 				_setShaderIntList[name] = new MatValue(0, value);
 			if(_mat != null)
@@ -319,6 +337,7 @@ namespace MMO.SC.Flag {
 			_radius = 0;
 			_shader = 0;
 			_shared = true;
+			_flash = false;
 			// _Knock runs before the DuckResults are disposed, because it still reads
 			// _matDr.duckMat, and before the ints are dropped, because it puts them back.
 			_Knock();
