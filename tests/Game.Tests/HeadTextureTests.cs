@@ -124,6 +124,9 @@ namespace Game.Tests
                 net.CancelGetFileContent("b", cb);
                 TestEnv.Until(() => { net.Update(); return got.Count == 3; });
                 Assert.Equal(2, server.Requests);
+                net.GetFileContent("c", bytes => net.GetFileContent("c", cb)); // asked again from its callback: a new download
+                TestEnv.Until(() => { net.Update(); return got.Count == 4; });
+                Assert.Equal(4, server.Requests);
             }
         }
 

@@ -175,6 +175,9 @@ namespace Zero.TelnoLio.Base
             List<OnResNetFileLoaded> _onLoadeds = null;
             if (_tasks.TryGetValue(resFileName, out _onLoadeds))
             {
+                // Removing the entry first lets a request for the same name, even one made from a
+                // callback below, start a new download.
+                _tasks.Remove(resFileName);
                 // Content may be null when the download failed; callbacks must handle that case.
                 int max = _onLoadeds.Count;
                 for (int i = 0; i < max; ++i)
@@ -191,8 +194,6 @@ namespace Zero.TelnoLio.Base
                 }
 
                 _onLoadeds.Clear();
-                // Removing the entry lets a later request for the same name start a new download.
-                _tasks.Remove(resFileName);
             }
         }
     }
