@@ -89,6 +89,17 @@ namespace Game.Tests
             Assert.False(SceneManager.GetSceneByName("u_s_a" + WorldData.N).IsValid());
             Assert.False(SceneManager.GetSceneByName("u_s_b" + WorldData.N).IsValid());
             Assert.Equal("u_s_c" + WorldData.N, map.Name);
+            // a switch back from the cache that waited for an unload may ask for the next map from its callback
+            MapData e = WorldData.Map("u_s_e"), h = WorldData.Map("u_s_h"), i = WorldData.Map("u_s_i");
+            e.CachePath = c.MapPath;
+            Load(map, e);
+            h.CachePath = e.MapPath;
+            map.StartLoad(h);
+            bool next = false;
+            i.CallBack = () => next = true;
+            map.StartLoad(new MapData { MapPath = e.MapPath, AfterLoadActive = true, CallBack = () => map.StartLoad(i) });
+            TestEnv.Until(() => next);
+            Assert.Equal("u_s_i" + WorldData.N, map.Name);
         }
 
         [Fact]

@@ -295,10 +295,10 @@ namespace Zero.TelnoLio.Game
             if (_unloadingScene || !_loadAfterDisposed)
                 return;
 
-            DoLoad();
-            // This flag is cleared after DoLoad, so StartLoad calls made during DoLoad's
-            // synchronous callbacks still see it set and return early.
+            // Cleared before DoLoad, so a StartLoad made from a callback that DoLoad completes at
+            // once is loaded too.
             _loadAfterDisposed = false;
+            DoLoad();
         }
 
         private void DoLoad()
