@@ -92,6 +92,9 @@ namespace Game.Tests
             view.delayDisapperTime = 0.1f;
             view.SetActive(true);
             view.SetActive(false);
+            view.SetActive(true); // a show cancels the waiting hide
+            Assert.False(EngineLoop.RunUntil(() => !view.gameObject.activeSelf, 10));
+            view.SetActive(false);
             TestEnv.Until(() => !view.gameObject.activeSelf);
             view.delayDisapperTime = 0f;
             Assert.DoesNotContain(Logs, l => l.StartsWith("ERROR "));

@@ -177,7 +177,8 @@ namespace Zero.TelnoLio.UI
         
         /// <summary>
         /// A matching current state returns early, so a pending delayed hide keeps running when
-        /// hide is requested again. Any change of state clears the auto-hide callback.
+        /// hide is requested again, while a show cancels it. Any change of state clears the
+        /// auto-hide callback.
         /// </summary>
         public void SetActive(bool isActive, bool at_once = false)
         {
@@ -186,7 +187,11 @@ namespace Zero.TelnoLio.UI
             if (null != _viewGO)
             {
                 if (isActive == _viewGO.activeSelf)
+                {
+                    // A show still cancels a hide that waits on its delay.
+                    if (isActive) EndDisappear();
                     return;
+                }
 
                 _autoHideCallback = null;
                 if (isActive)
