@@ -85,6 +85,8 @@ namespace Game.Tests
             Assert.Equal(2, DuckDefine.cacheCount);
             dr.Del();
             Assert.Same(dr, DuckLoadMgr.Instance.GenDuckResult(user, user));
+            DuckLoadMgr.Instance.Destroy();
+            Assert.Equal(0, DuckDefine.cacheCount);
         }
 
         [Fact]
@@ -182,7 +184,8 @@ namespace Game.Tests
             Assert.NotSame(shared, own);
             dm.RestoreMaterial(own);
             Assert.Same(own, dm.GetBaseMaterial(false));
-            Assert.Equal(2f, dm.GetFlash().GetFloat(DuckDefine.FlashName));
+            Material flash = dm.GetFlash();
+            Assert.Equal(2f, flash.GetFloat(DuckDefine.FlashName));
             Assert.Equal(0.5f, shared.GetFloat(DuckDefine.FlashName));
             Assert.NotSame(dm.GetShaderMaterial("X7/Ghost", false), dm.GetShaderMaterial("X7/Ghost"));
             Material ghost = dm.GetShaderMaterial("X7/Ghost");
@@ -190,7 +193,7 @@ namespace Game.Tests
             Assert.Same(ghost, dm.GetShaderMaterial("X7/Ghost"));
             Assert.Same(shared, dm.GetShaderMaterial("X7/None"));
             dr.Dispose();
-            Assert.True(ghost == null);
+            Assert.True(ghost == null && flash == null);
         }
 
         [Fact]

@@ -96,8 +96,8 @@ namespace Zero.TelnoLio.Game
             }
 
             /// <summary>
-            /// Destroys only pooled spares; base and flash are just dropped, since the owner
-            /// destroys the base.
+            /// Destroys pooled spares and the flash copy made here; the base is just dropped, since
+            /// the owner destroys it.
             /// </summary>
             public void Dispose()
             {
@@ -105,6 +105,7 @@ namespace Zero.TelnoLio.Game
                 {
                     Object.DestroyImmediate(_newMat.Dequeue());
                 }
+                if (_flashMat != _baseMat) Object.DestroyImmediate(_flashMat);
                 _baseMat = null;
                 _flashMat = null;
             }

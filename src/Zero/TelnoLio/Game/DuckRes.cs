@@ -351,6 +351,7 @@ namespace Zero.TelnoLio.Game
             while (_cacheCount > 0)
             {
                 _cacheCount--;
+                DuckDefine.cacheCount--;
                 GameObject.DestroyImmediate(_cacheList.Dequeue());
             }
             _Dispose(false);
